@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class WallDestroyer : MonoBehaviour
+{
+	/// <summary>
+	/// Breaks the struck stage object and uses itself up, so one destroyer removes one wall.
+	/// </summary>
+	private void OnTriggerEnter2D(Collider2D _coll)
+	{
+		if (_coll.gameObject.CompareTag("StageObj"))
+		{
+			StageObj component = _coll.GetComponent<StageObj>();
+			if ((bool)component)
+			{
+				// The hardest walls get the larger break effect.
+				if (component.m_Durability == WALL_DURABILITY.MostHard)
+				{
+					EffectMgr.I.PlayEffect(MAIN_EFFECT.BreakStageEffectBig, _coll.transform.position);
+				}
+				else
+				{
+					EffectMgr.I.PlayEffect(MAIN_EFFECT.BreakStageEffect, _coll.transform.position);
+				}
+				_coll.gameObject.SetActive(false);
+				base.gameObject.SetActive(false);
+			}
+		}
+	}
+}
