@@ -112,7 +112,7 @@ public class BuffMgr : MonoBehaviour
 
         // 自身がアクティブカードを使用したなら
         SoundMgr.I.PlaySe(SeType.SetWeaponMech);
-        MainManager.I.DoMinSound();
+        MainManager.I.DoMinSound(1f);
 
         // Cases that return early when the game is not a battle also skip the send at the end.
         // Cases with only a message here act on the rival's side through OtherPlayerUseCardModule.
@@ -430,7 +430,7 @@ public class BuffMgr : MonoBehaviour
                 // The boss is chosen locally at random, so the two players may see different
                 // bosses.
                 EnemyNo _boss = CommonDefine.GetRandomBoss();
-                StageMgr.I.SpawnEnemyButtonEnemy((int)_boss);
+                StageMgr.I.SpawnEnemyButtonEnemy((int)_boss, 1);
                 break;
 
             // The sender's own buffs need no action on the receiving side.
@@ -505,7 +505,7 @@ public class BuffMgr : MonoBehaviour
                 }
 
                 // 6 is the enemy number passed to the spawner for this card.
-                StageMgr.I.SpawnEnemyButtonEnemy(6);
+                StageMgr.I.SpawnEnemyButtonEnemy(6, 1);
                 break;
 
             case MODULE_CARD_EFFECT.SendMesRival:
@@ -559,7 +559,7 @@ public class BuffMgr : MonoBehaviour
 
             case MODULE_CARD_EFFECT.RemoveStageObj:
                 // 障害物は削除する
-                MainManager.I.DoMinSound();
+                MainManager.I.DoMinSound(1f);
                 SoundMgr.I.PlaySe(SeType.BreakStageObj);
                 // Disables the whole obstacle root, unlike the local RemoveStageObj case, which
                 // disables only its children.

@@ -1133,42 +1133,42 @@ public static class CommonDefine
 
         if (_listNo >= 0)
         {
-            listArray.Add((int)DRONE_TYPE.MiniBomb);
-            listArray.Add((int)DRONE_TYPE.Star);
+            listArray.Add((int)DRONE_TYPE.Shot4Way);
+            listArray.Add((int)DRONE_TYPE.Repair);
         }
 
         if (_listNo >= 1)
         {
-            listArray.Add((int)DRONE_TYPE.Stealther);
-            listArray.Add((int)DRONE_TYPE.Shield);
+            listArray.Add((int)DRONE_TYPE.Mine);
+            listArray.Add((int)DRONE_TYPE.Decoy);
         }
 
         if (_listNo >= 2)
         {
-            listArray.Add((int)DRONE_TYPE.Rotater);
-            listArray.Add((int)DRONE_TYPE.Recover);
+            listArray.Add((int)DRONE_TYPE.ShotGun);
+            listArray.Add((int)DRONE_TYPE.Cash);
         }
         
         if (_listNo >= 3)
         {
             listArray.Add((int)DRONE_TYPE.Laser);
-            listArray.Add((int)DRONE_TYPE.SplitLaser);
+            listArray.Add((int)DRONE_TYPE.Spike);
         }
         if (_listNo >= 4)
         {
-            listArray.Add((int)DRONE_TYPE.Starter);
+            listArray.Add((int)DRONE_TYPE.Missile);
         }
         if (_listNo >= 5)
         {
-            listArray.Add((int)DRONE_TYPE.TwinLaser);
+            listArray.Add((int)DRONE_TYPE.Double);
         }
         if (_listNo >= 6)
         {
-            listArray.Add((int)DRONE_TYPE.Counter);
+            listArray.Add((int)DRONE_TYPE.Cannon);
         }
         if (_listNo >= 7)
         {
-            listArray.Add((int)DRONE_TYPE.Buster);
+            listArray.Add((int)DRONE_TYPE.Taser);
         }
 
         return listArray;

@@ -117,7 +117,7 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 		this.m_HighscoreText.text = LocalDataMgr.I.m_RankingData.NewHighscore.ToString();
 
 		//レンタル船の情報を選択しているか
-		if (GameArchive.I.CurrentShipType != SHIP_TYPE.NONE)
+		if (GameArchive.I.CurrentShipType != SHIP_TYPE.None)
 		{
 			//船名の表示テキストを更新
 			this.UpdateShipName();
@@ -218,7 +218,7 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 		UpdateShipName();
 
 		//レンタル船が存在する場合は非表示
-		if (GameArchive.I.CurrentShipType != SHIP_TYPE.NONE)
+		if (GameArchive.I.CurrentShipType != SHIP_TYPE.None)
 		{
 			// With a ship rented, the offers are hidden and the rented ship is shown in the rental
 			// garage's player slot instead.
@@ -394,7 +394,7 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 	public void UpdateShipName()
 	{
 		//レンタル船が存在する場合は非表示
-		if (GameArchive.I.CurrentShipType != SHIP_TYPE.NONE)
+		if (GameArchive.I.CurrentShipType != SHIP_TYPE.None)
 		{
 			//テキストの更新
 			int remain = LocalDataMgr.I.m_GameData.m_RentalShipRemain;
@@ -454,7 +454,7 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 		if (!this.IsCurrentState(State.Wait)) return;
 
 		//サポートが未定ならば、遷移して開く
-		if (GameArchive.I.CurrentSupport == SkillSupport.NONE)
+		if (GameArchive.I.CurrentSupport == RANDOM_SUPPORT.None)
 		{
 			this.ChangeState(State.RandomSupport);
 			UiRandomSupport.I.OpenPanel();

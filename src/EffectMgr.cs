@@ -102,7 +102,7 @@ public class EffectMgr : MonoBehaviour
 		obj.transform.position = _pos;
 
 		//SE入れる場所があるか
-		if( m_EffectDataArray[ effectNo ].m_EffectSe != SeType.Non )
+		if( m_EffectDataArray[ effectNo ].m_EffectSe != SeType.None )
 		{
 			SoundMgr.I.PlaySe( m_EffectDataArray[ effectNo ].m_EffectSe );
 		}
@@ -168,7 +168,7 @@ public class EffectMgr : MonoBehaviour
 		// The second circle is offset by up to 1 unit on each axis, so the two rings do not
 		// overlap exactly.
 		Vector2 mutantPlus = new Vector2( Random.Range( -1f, 1f ), Random.Range( -1f, 1f ) );
-		if( _enemyNo.IsBoss() || _enemyNo.IsElite() || _enemyNo == EnemyNo.Pirate || _enemyNo == EnemyNo.Rotater || _isMutant || _enemyNo == EnemyNo.ZakoSpawnerMama )
+		if( CommonDefine.IsBoss(_enemyNo) || CommonDefine.IsElite(_enemyNo) || _enemyNo == EnemyNo.Pirate || _enemyNo == EnemyNo.Rotater || _isMutant || _enemyNo == EnemyNo.ZakoSpawnerMama )
 		{
 			DeathEnemyCircle( _pos, 1.5f );
 			DeathEnemyCircle( _pos + mutantPlus, 3f );

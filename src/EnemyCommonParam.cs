@@ -58,7 +58,7 @@ public class EnemyCommonParam : MonoBehaviour
 		m_CanMove = false;
 		SetColl( false );
 
-		if( MyEnmeyNo.IsElite() )
+		if( CommonDefine.IsElite(MyEnmeyNo) )
 		{
 			//ゾンビ無制限なので、計算式を変更
 			if( GameArchive.I.IsModeZone )
@@ -75,7 +75,7 @@ public class EnemyCommonParam : MonoBehaviour
 			m_Hp = (int)( m_MaxHp * StageMgr.I.EnemyHpRate * MainManager.I.EnemyHpRateForTagTeam );
 		}
 		//ボスのみの計算
-		if( MyEnmeyNo.IsBoss() )
+		if( CommonDefine.IsBoss(MyEnmeyNo) )
 		{
 			//テラ方面は固定値
 			if( GameArchive.I.IsModeTowardsTerra )
@@ -190,7 +190,7 @@ public class EnemyCommonParam : MonoBehaviour
 		// An enemy already at 0 HP ignores further hits and cannot die twice.
 		if( m_Hp <= 0 ) return false;
 		m_Hp -= _value;
-		if( MyEnmeyNo.IsBoss() && GameArchive.I.IsCoop && !MultiCoopMgr.I.IsHost && m_Hp < 90000 )
+		if( CommonDefine.IsBoss(MyEnmeyNo) && GameArchive.I.IsCoop && !MultiCoopMgr.I.IsHost && m_Hp < 90000 )
 		{
 			MultiCoopMgr.I.SendBossDamage( m_EnemyNoInt,m_Index );
 			// Any damage at all on a guest boss is sent to the host, and HP is then reset, so the

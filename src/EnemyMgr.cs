@@ -179,7 +179,7 @@ public class EnemyMgr : MonoBehaviour
     }
 
     // 難易度による敵の増員制御
-    if (_data.m_EnemyNum >= 20 && GameArchive.I.CurrentDifficulty == Const.Difficulty.Easy)
+    if (_data.m_EnemyNum >= 20 && GameArchive.I.CurrentDifficulty == DIFFICULTY.SpaceTrucker)
     {
       _data.m_EnemyNum = (int)(_data.m_EnemyNum * 0.8f);
     }

@@ -232,7 +232,7 @@ public class MainFlow : StateObjectBase<MainFlow, MainFlow.State> {
 					MainManager.I.PlayRandomMusic();
 					MainManager.I.UpdateStageRate();
 				}
-				else if (GameArchive.I.CurrentDifficulty == DIFFICULTY.Pilot && MainManager.I.CurrentStageNo > CommonDefine.EASY_END_STAGE) {
+				else if (GameArchive.I.CurrentDifficulty == DIFFICULTY.SpaceTrucker && MainManager.I.CurrentStageNo > CommonDefine.EASY_END_STAGE) {
 					Owner.ChangeState(MainFlow.State.Result);
 				}
 				else if (GameArchive.I.CurrentDifficulty == DIFFICULTY.StarFighter && MainManager.I.CurrentStageNo > CommonDefine.NORMAL_END_STAGE && !GameArchive.I.IsBattle && !GameArchive.I.IsModeZone) {

@@ -1415,7 +1415,7 @@ public class MainManager : MonoBehaviour
 
 		if(GameArchive.I.IsModeVoyage)
 		{
-			SoundMgr.I.PlayBgm(BgmType.Voyage, sync: true);
+			SoundMgr.I.PlayBgm(BgmType.Voyage, isClossFade: true);
 			return;
 		}
 
@@ -1502,7 +1502,7 @@ public class MainManager : MonoBehaviour
 		// no dublicate
 		int no = randomNo[Random.Range(0, randomNo.Count)];
 		m_CurrentMusicNo = no;
-		SoundMgr.I.PlayBgm((BgmType)no, sync: true);
+		SoundMgr.I.PlayBgm((BgmType)no, isClossFade: true);
 
 		// 残りの再生時間から次の曲のスキップ数を計算
 		int length = (int)SoundMgr.I.CurrentBgmSource.clip.length;
@@ -1692,7 +1692,7 @@ public class MainManager : MonoBehaviour
 						{
 							m_BossParams.Clear();
 							m_BossIsAllive = true;
-							SoundMgr.I.PlayBgm(BgmType.Music09, fade: 2f);
+							SoundMgr.I.PlayBgm(BgmType.Music09, _fadeTime: 2f);
 
 							if(GameArchive.I.RegionIsJapan())
 							{
@@ -1707,7 +1707,7 @@ public class MainManager : MonoBehaviour
 							Vector2 spawnPos = Vector2.Lerp((Vector2)MainBinder.I.m_PlayerTransf.position, (Vector2)MainBinder.I.m_TerraTranf.position, 0.5f);
 
 							// depend distance
-							if(GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Light)
+							if(GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
 							{
 								EnemyNo enemyNo = EnemyNo.BossCircle;
 								GameObject obj = EnemyMgr.I.InstanceEnemy(enemyNo, spawnPos, false);

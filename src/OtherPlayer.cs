@@ -126,7 +126,7 @@ public class OtherPlayer : MonoBehaviour
         m_WeaponSpriteRArray[_indexY, _indexX].transform.localRotation = Quaternion.Euler(0, 0,_rota);
         m_WeaponSpriteRArray[_indexY, _indexX].enabled = true;
 
-        if (_weaponNo == (int)WEAPON_TYPE.CANNON)
+        if (_weaponNo == (int)WEAPON_TYPE.Cannon)
         {
             GameObject tObj = (GameObject)Instantiate(m_CannonSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
             Transform tTransf = tObj.transform;
@@ -135,7 +135,7 @@ public class OtherPlayer : MonoBehaviour
             tTransf.localRotation = Quaternion.Euler(0, 0, 0);
         }
 
-        if (_weaponNo == (int)WEAPON_TYPE.HALF_CROSS_CUTTER)
+        if (_weaponNo == (int)WEAPON_TYPE.Saw)
         {
             GameObject tObj = (GameObject)Instantiate(m_SawSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
             Transform tTransf = tObj.transform;

@@ -183,7 +183,7 @@ public class SettingUI : StateObjectBase<SettingUI, SettingUI.State>
     }
     private void ChangeQualityButtonText()
     {
-        if (GameArchive.I.CurrentQuality == QUALITY.HIGH)
+        if (GameArchive.I.CurrentQuality == QUALITY.High)
         {
             m_QualityButtonText.text = "Quality : High";
         }

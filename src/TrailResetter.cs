@@ -30,7 +30,7 @@ public class TrailResetter : MonoBehaviour
         }).SetUpdate(false);
     }
 
-    void OnDisnable()
+    void OnDisable()
     {
         m_Trail.time = 0.0f;
     }

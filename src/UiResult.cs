@@ -313,7 +313,7 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 		{
 			if( !MainManager.I.IsPlayerDeath )
 			{
-				if( GameArchive.I.CurrentTerraDistance == StageMgr.Distance.NearDistance )
+				if( GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short )
 				{
 					// For Terra, a lower time is better, so the comparison is reversed.
 					if( terraTime < LocalDataMgr.I.m_RankingData.NewTerraHighScoreTime )
@@ -439,7 +439,7 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 		{
 			if( !MainManager.I.IsPlayerDeath )
 			{
-				if( GameArchive.I.CurrentTerraDistance == StageMgr.Distance.NearDistance )
+				if( GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short )
 				{
 					// A finished Terra run reports the full value at once.
 					RankingUtility.ReportProgress(ACHIEVEMENT.SaveTerraNear, 100f );
@@ -741,7 +741,7 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 						imageArray = m_NewShipImageArray02;
 						break;
 				}
-				if( weaponArray[iY,iX] != (int)WEAPON_TYPE.NONE )
+				if( weaponArray[iY,iX] != (int)WEAPON_TYPE.None )
 				{
 					if( iY == centerNum && iX == centerNum )
 					{
