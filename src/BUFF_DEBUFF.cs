@@ -1,0 +1,5 @@
+public enum BUFF_DEBUFF
+{
+    Buff,
+    Debuff,
+}

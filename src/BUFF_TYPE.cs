@@ -1,0 +1,9 @@
+public enum BUFF_TYPE
+{
+    AllWeaponAttack,
+    CounterEnemy,
+    Speed,
+    Muteki,
+    SealedUsingBomb,
+    SealedUsingEnemy,
+}

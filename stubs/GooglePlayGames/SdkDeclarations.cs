@@ -1,0 +1,79 @@
+// Stand-in for the Google Play Games plugin's types that only its pieces in src/ name (GooglePlayGames, Com.Google.*, Google.Developers): empty.
+namespace GooglePlayGames
+{
+    public interface TokenClient
+    {
+    }
+}
+
+namespace GooglePlayGames.Native.PInvoke
+{
+    public class PlatformConfiguration
+    {
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum CommonStatusCodes
+    {
+    }
+
+    public class PlayerStats
+    {
+    }
+}
+
+namespace GooglePlayGames.BasicApi.Events
+{
+    public interface IEvent
+    {
+    }
+}
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public class Invitation
+    {
+    }
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public interface ISavedGameMetadata
+    {
+    }
+}
+
+namespace Google.Developers
+{
+    public class JavaObjWrapper
+    {
+    }
+}
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public class Status
+    {
+    }
+
+    public class PendingResult<R>
+    {
+    }
+
+    public class GoogleApiClient
+    {
+    }
+}
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public class PlayerStats
+    {
+    }
+
+    public class Stats_LoadPlayerStatsResultObject
+    {
+    }
+}

@@ -1,0 +1,141 @@
+// Stand-in-only door of the Photon stand-in: lets a test play the other player, and delivers the PUN callbacks by name.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ExitGames.Client.Photon;
+using UnityEngine;
+
+public static class PhotonStandIn
+{
+    const BindingFlags k_Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    internal static readonly List<Photon.MonoBehaviour> s_Behaviours = new List<Photon.MonoBehaviour>();
+    internal static readonly List<PhotonView> s_Views = new List<PhotonView>();
+    internal static readonly List<(string Method, object[] Args)> s_SentRpcs = new List<(string, object[])>();
+    internal static bool s_OfflineMode;
+    internal static bool s_Connected;
+    internal static Room s_Room;
+    internal static Room s_OpenRoom;
+
+    static readonly List<(string Name, object[] Args)> s_Queue = new List<(string, object[])>();
+    static Runner s_Runner;
+
+    // The RPCs this side sent to Others, oldest first.
+    public static IReadOnlyList<(string Method, object[] Args)> SentRpcs
+    {
+        get { Fresh(); return s_SentRpcs; }
+    }
+
+    // The other player opens a room that JoinRandomRoom finds if it fits the filter; the other player is its master client.
+    public static void OpenRoom(Hashtable properties)
+    {
+        Fresh();
+        s_OpenRoom = new Room(properties, false);
+    }
+
+    public static void OtherPlayerJoins()
+    {
+        Fresh();
+        s_Room.PlayerCount = 2;
+        Post("OnPhotonPlayerConnected", new PhotonPlayer());
+    }
+
+    // The local player is left alone and so becomes the master client.
+    public static void OtherPlayerLeaves()
+    {
+        Fresh();
+        s_Room.PlayerCount = 1;
+        s_Room.m_LocalIsMaster = true;
+        Post("OnPhotonPlayerDisconnected", new PhotonPlayer());
+    }
+
+    // The other player's RPC arrives: calls at once the [PunRPC] methods of that name beside the live PhotonViews.
+    public static void DeliverRpc(string method, params object[] args)
+    {
+        s_Views.RemoveAll(x => x == null);
+        foreach (PhotonView view in s_Views.ToArray())
+        {
+            foreach (UnityEngine.MonoBehaviour behaviour in view.GetComponentsInChildren<UnityEngine.MonoBehaviour>())
+            {
+                if (behaviour.gameObject != view.gameObject)
+                {
+                    continue;
+                }
+                MethodInfo rpc = Find(behaviour.GetType(), method);
+                if (rpc != null && rpc.IsDefined(typeof(PunRPC)))
+                {
+                    rpc.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+                }
+            }
+        }
+    }
+
+    // A fresh start (StandIn.SetDataPath) destroys the runner: the stand-in's state goes with it.
+    internal static void Fresh()
+    {
+        if (s_Runner != null)
+        {
+            return;
+        }
+        s_SentRpcs.Clear();
+        s_Queue.Clear();
+        s_OfflineMode = false;
+        s_Connected = false;
+        s_Room = null;
+        s_OpenRoom = null;
+        GameObject obj = new GameObject();
+        obj.name = "PhotonStandIn";
+        UnityEngine.Object.DontDestroyOnLoad(obj);
+        s_Runner = obj.AddComponent<Runner>();
+    }
+
+    internal static void Post(string callback, params object[] args)
+    {
+        Fresh();
+        s_Queue.Add((callback, args));
+    }
+
+    static MethodInfo Find(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            MethodInfo method = type.GetMethod(name, k_Methods | BindingFlags.DeclaredOnly);
+            if (method != null)
+            {
+                return method;
+            }
+        }
+        return null;
+    }
+
+    // Sends the callbacks posted before this frame, by name, to every live Photon.MonoBehaviour.
+    class Runner : UnityEngine.MonoBehaviour
+    {
+        void Update()
+        {
+            var callbacks = s_Queue.ToArray();
+            s_Queue.Clear();
+            s_Behaviours.RemoveAll(x => x == null);
+            foreach (var callback in callbacks)
+            {
+                foreach (Photon.MonoBehaviour behaviour in s_Behaviours.ToArray())
+                {
+                    MethodInfo method = Find(behaviour.GetType(), callback.Name);
+                    if (method == null || behaviour == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null,
+                            method.GetParameters().Length == 0 ? null : callback.Args, null);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogError(e.ToString());
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's CanvasGroup (UnityEngine): keeps its alpha and flags.
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}
