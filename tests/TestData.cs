@@ -16,6 +16,30 @@ public static class TestData
     static readonly MethodInfo s_Fill = s_Engine.GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static);
     static readonly MethodInfo s_Placeholder = s_Engine.GetMethod("Placeholder", BindingFlags.NonPublic | BindingFlags.Static);
 
+    static GameObject s_Shelf;
+
+    /// <summary>
+    /// A prefab: an object with these components, kept on an inactive shelf (so it runs no
+    /// messages itself), its serialized fields given the engine's placeholders.
+    /// </summary>
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        if (s_Shelf == null)
+        {
+            s_Shelf = new GameObject("Prefabs");
+            s_Shelf.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(s_Shelf);
+        }
+        var go = new GameObject(name);
+        go.transform.SetParent(s_Shelf.transform, false);
+        foreach (var type in components)
+        {
+            var c = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
+            s_Fill.Invoke(null, new object[] { c, go, new[] { go }, 1 });
+        }
+        return go;
+    }
+
     public static void Fill(string scene, GameObject[] roots)
     {
         foreach (var root in roots)
@@ -24,6 +48,10 @@ public static class TestData
             {
                 FillArrays(c, c.gameObject, roots, 0);
             }
+        }
+        if (scene == "Scene_Main")
+        {
+            MainData.Fill(roots);
         }
     }
 

@@ -400,22 +400,15 @@ namespace UnityEngine
             return go;
         }
 
+        // A component that the scene's roots hold (not another field's placeholder).
         static Component FindInScene(GameObject[] scene, Type t)
         {
             foreach (GameObject go in scene)
             {
-                Component c = FindInTree(go, t);
+                Component c = go.GetComponent(t);
                 if (c != null) return c;
             }
             return null;
-        }
-
-        static Component FindInTree(GameObject go, Type t)
-        {
-            Component c = go.GetComponent(t);
-            foreach (Transform child in go.transform.m_Children)
-                if (c == null) c = FindInTree(child.gameObject, t);
-            return c;
         }
 
         // ---- Serialized fields and Instantiate ----

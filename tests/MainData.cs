@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Scene_Main's inspector data that a run needs on top of TestData's blank arrays: the prefabs
+/// with the components the code takes from their copies.
+/// </summary>
+public static class MainData
+{
+    public static void Fill(GameObject[] roots)
+    {
+        var main = Find<MainManager>(roots);
+        World.Set(main, "m_WeaponSetterPrefab", TestData.Prefab("WeaponSetter", typeof(WeaponSetter)));
+        World.Set(main, "m_MoneyPrefab", TestData.Prefab("Money", typeof(SpriteRenderer)));
+        World.Set(Find<EffectMgr>(roots), "m_Prefab", TestData.Prefab("DeathCircle", typeof(SpriteRenderer)));
+        World.Set(Find<UiWeaponStats>(roots), "m_SetImage", TestData.Prefab("SetImage", typeof(UnityEngine.UI.Image)));
+        World.Set(Find<RythmParticle>(roots), "m_Prefab", TestData.Prefab("Rythm", typeof(SpriteRenderer)));
+        foreach (var root in roots)
+        {
+            foreach (var rainbow in root.GetComponentsInChildren<RainbowText>())
+            {
+                rainbow.gameObject.AddComponent<UnityEngine.UI.Text>();
+            }
+        }
+        var stage = Find<StageMgr>(roots);
+        World.Get<Transform>(stage, "m_MinPos").position = new Vector3(-12, -20);
+        World.Get<Transform>(stage, "m_MaxPos").position = new Vector3(12, 20);
+        World.Get<Transform>(stage, "m_PlayerMinPos").position = new Vector3(-10, -18);
+        World.Get<Transform>(stage, "m_PlayerMaxPos").position = new Vector3(10, 18);
+    }
+
+    public static T Find<T>(GameObject[] roots) where T : Component
+    {
+        foreach (var root in roots)
+        {
+            var found = root.GetComponentInChildren<T>();
+            if (found != null) return found;
+        }
+        return null;
+    }
+}
