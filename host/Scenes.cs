@@ -26,6 +26,7 @@ public static class Scenes
         StandIn.RegisterScene(CommonDefine.GetSceneString(SCENE.Dock),
             new Root("DockFlow", typeof(DockFlow)),
             new Root("UiMainPlayerLog", typeof(UiMainPlayerLog)),
+            new Root("TipsMessage", typeof(TipsMessage)),
             new Root("UiRandomSupport", typeof(UiRandomSupport)),
             new Root("UiUpgrade", typeof(UiUpgrade)),
             new Root("UiSelectPalette", typeof(UiSelectPalette)),

@@ -53,6 +53,14 @@ public static class TestData
         {
             MainData.Fill(roots);
         }
+        if (scene == "Scene_Dock")
+        {
+            // The dock's sticks steer the dock ship.
+            foreach (var root in roots)
+            {
+                foreach (var stick in root.GetComponentsInChildren<TouchController>()) World.Set(stick, "IsDockScene", true);
+            }
+        }
     }
 
     static void FillArrays(object owner, GameObject holder, GameObject[] scene, int depth)

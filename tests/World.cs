@@ -71,6 +71,15 @@ public static class World
         return folder;
     }
 
+    /// <summary>A fresh start in the dock of a player who has seen the dock tutorial.</summary>
+    public static string StartInDock(Action<string, GameObject[]> inspector = null)
+    {
+        string folder = StartIn(SCENE.GameStart);
+        LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
+        LocalDataMgr.I.Save(LOCAL_DATA.TutorialData);
+        return StartIn(SCENE.Dock, inspector, folder);
+    }
+
     public static void Frames(int count)
     {
         for (int i = 0; i < count; i++) StandIn.Step(1f / 60f);
