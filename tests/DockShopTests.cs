@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DockShopTests
+{
+    [Fact]
+    public void RentingAGarageShipTakesItsCostAndSetsTheShip()
+    {
+        StartDock();
+        var garage = World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0];
+
+        Touch(garage);
+
+        Assert.Equal(15000 - CommonDefine.GetShipValue(SHIP_TYPE.Single), LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.Equal(SHIP_TYPE.Single, GameArchive.I.CurrentShipType);
+        Assert.InRange(LocalDataMgr.I.m_GameData.m_RentalShipRemain, 2, 3);
+        Assert.StartsWith(CommonDefine.GetShipTypeName(SHIP_TYPE.Single), World.Get<Text>(DockFlow.I, "m_ShipNameTextMesh").text);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void RentingWithTooLittleCashIsRefusedAndChangesNothing()
+    {
+        StartDock((name, roots) => LocalDataMgr.I.m_GameData.m_Cash = 100);
+
+        Touch(World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0]);
+
+        Assert.Equal(100, LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.Equal(SHIP_TYPE.None, GameArchive.I.CurrentShipType);
+        Assert.Equal(0, LocalDataMgr.I.m_GameData.m_RentalShipRemain);
+    }
+
+    [Fact]
+    public void ADueGiftPaysAfterTheRewardedAdAndIsClearedAndSaved()
+    {
+        string folder = StartDock((name, roots) => LocalDataMgr.I.m_GameData.m_HaveGift = true);
+
+        Touch(GiftObj.I);
+        Assert.Equal(15000, LocalDataMgr.I.m_GameData.m_Cash);
+        World.Frames(5);
+
+        Assert.Equal(15000 + 4000, LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.Wait));
+        World.StartIn(SCENE.GameStart, folder: folder);
+        Assert.False(LocalDataMgr.I.m_GameData.m_HaveGift);
+        Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountGift);
+        Assert.Equal(19000, LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void WithNoAdsTheGiftPaysAtOnceAndCashStopsAtItsMaximum()
+    {
+        StartDock((name, roots) =>
+        {
+            LocalDataMgr.I.m_GameData.m_HaveGift = true;
+            LocalDataMgr.I.m_GameData.m_Cash = CommonDefine.CASH_MAX - 1000;
+        });
+        GameArchive.I.PurchaseNoAds();
+
+        Touch(GiftObj.I);
+
+        Assert.Equal(CommonDefine.CASH_MAX, LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.False(LocalDataMgr.I.m_GameData.m_HaveGift);
+    }
+
+    [Fact]
+    public void RandomSupportIsSetAndShownAfterTheRewardedAd()
+    {
+        StartDock();
+        Touch(World.Find<RandomSupportObj>());
+        World.Seconds(1f);
+
+        UiRandomSupport.I.PushWatch();
+        World.Frames(5);
+
+        Assert.NotEqual(RANDOM_SUPPORT.None, GameArchive.I.CurrentSupport);
+        string support = CommonDefine.GetRandomSupportLog();
+        Assert.Equal(support, World.Get<Text>(UiRandomSupport.I, "m_SupportText").text);
+        var result = World.Get<Text>(UiRandomSupport.I, "m_ResultText");
+        Assert.True(result.gameObject.activeSelf);
+        Assert.Contains(support, result.text);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void DeliveredWeaponsBoughtOrWonByAdStartTheNextRun()
+    {
+        StartDock((name, roots) =>
+        {
+            if (name != "Scene_Main") return;
+            var prefabs = World.Get<GameObject[]>(MainData.Find<StageMgr>(roots), "m_WeaponPrefab");
+            for (int i = 0; i < prefabs.Length; i++) prefabs[i] = TestData.Prefab("Delivered" + i);
+        });
+        Touch(World.Find<DockObjDeliveryWeapon>());
+        World.Seconds(1f);
+
+        UiDeliveryWeapon.I.BuyDeliveryWeapon();
+        Assert.Equal(15000 - 250, LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.Single(LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList);
+        UiDeliveryWeapon.I.PushWatch();
+        World.Frames(5);
+        UiDeliveryWeapon.I.BuyDeliveryWeapon();
+        Assert.Equal(15000 - 250, LocalDataMgr.I.m_GameData.m_Cash);
+        var delivered = LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList.ToArray();
+        Assert.Equal(CommonDefine.DELIVERY_WEAPON_MAX, delivered.Length);
+
+        World.Load(SCENE.Main);
+        World.Seconds(4f);
+
+        var spawned = new List<string>();
+        foreach (Transform t in StageMgr.I.m_WeaponParent) spawned.Add(t.name);
+        foreach (int w in delivered) Assert.Contains("Delivered" + w + "(Clone)", spawned);
+        Assert.Empty(LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList);
+    }
+
+    [Fact]
+    public void PurchasePanelShowsWhatIsBoughtAndOnlyACompletedPurchaseBuys()
+    {
+        string folder = StartDock();
+        DockFlow.I.PushPurchaseButton();
+        World.Seconds(1f);
+        var noAdsSold = World.Get<GameObject>(UiPurchase.I, "m_NoAdsSoldObj");
+        var doubleCashSold = World.Get<GameObject>(UiPurchase.I, "m_DoubleCashSoldObj");
+        Assert.True(UiPurchase.I.IsCurrentState(UiPurchase.State.Wait));
+        Assert.False(noAdsSold.activeSelf || doubleCashSold.activeSelf);
+
+        UiPurchase.I.FailedPurchase();
+        Assert.False(GameArchive.I.IsNoAds || GameArchive.I.IsDoubleCash);
+        Assert.False(noAdsSold.activeSelf || doubleCashSold.activeSelf);
+
+        UiPurchase.I.CompleteNoAds();
+        UiPurchase.I.CompleteDoubleCash();
+        Assert.True(noAdsSold.activeSelf && doubleCashSold.activeSelf);
+
+        StartDock(folder: folder);
+        Assert.True(GameArchive.I.IsNoAds && GameArchive.I.IsDoubleCash);
+        DockFlow.I.PushPurchaseButton();
+        World.Seconds(1f);
+        Assert.True(World.Get<GameObject>(UiPurchase.I, "m_NoAdsSoldObj").activeSelf);
+        Assert.False(World.Get<CanvasGroup>(UiPurchase.I, "m_DoubleCashCanvasG").interactable);
+        Assert.Equal("", World.Errors());
+    }
+
+    static string StartDock(Action<string, GameObject[]> inspector = null, string folder = null)
+    {
+        return World.StartIn(SCENE.Dock, (name, roots) =>
+        {
+            if (name == "Scene_Dock")
+            {
+                LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
+            }
+            if (name != "Scene_GameStart") inspector?.Invoke(name, roots);
+        }, folder);
+    }
+
+    static void Touch(Component target)
+    {
+        target.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Player").AddComponent<CircleCollider2D>());
+    }
+}
