@@ -46,7 +46,7 @@ public static class Scenes
             new Root("DockObjModuleCard", typeof(DockObjModuleCard)),
             new Root("DockObjSelectPalette", typeof(DockObjSelectPalette)),
             new Root("DockObjDeliveryWeapon", typeof(DockObjDeliveryWeapon)),
-            new Root("DockObjWarpHole", typeof(DockObjWarpHole)),
+            new Root("DockObjWarpHole", typeof(DockObjWarpHole), typeof(UnlockWarp)),
             new Root("DockObjWarpZone", typeof(DockObjWarpZone)),
             new Root("DockObjVoyage", typeof(DockObjVoyage)),
             new Root("DockObjTerra", typeof(DockObjTerra)),

@@ -956,6 +956,9 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         ChangeState(State.Buy);
         SoundMgr.I.PlaySe(SeType.SetWeaponPowerUp);
 
+        // Taken before the card is made, since SetModuleCardUi below recounts m_FreeCards with it.
+        bool isFree = m_FreeCards;
+
         //カードの生成
         ModuleCard card = GameArchive.I.GenerateModuleCard();
         m_BuyResultCardName.text = CommonDefine.GetModuleCardName(card.ModuleCardTypeNo, card.WeaponNo);
@@ -976,7 +979,7 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         SetModuleCardUi();
 
         //現金を減らす(無料のカードまだ交換してないなら減らさない)
-        if (!m_FreeCards)
+        if (!isFree)
         {
             // The cost is passed as a negative amount, which is how this call reduces cash.
             GameArchive.I.GetLostCash(-CommonDefine.MODULE_CARD_COST);
