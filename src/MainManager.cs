@@ -3578,6 +3578,8 @@ public class MainManager : MonoBehaviour
 	public float TerraTimer{get{return m_TowardsTimer;}}
 	public float MoveSpeedRate{get{return m_MoveSpeedRate;}}
 	public float TimeBombTIme {get{return m_BombTime;}}
+	public StageBomb PlayerBomb {get{return m_PlayerBomb;}}
+	public StageBomb WingmansBomb {get{return m_WingmansBomb;}}
 	public bool IsPlayerDeath
 	{
 		get

@@ -3,22 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// A bomb: the stage's bomb (set off by a BombSwitch), the player's bomb on MainManager's
-/// m_BombTransf, or the wingman's bomb. SetBomb arms it where it stands, at its scale;
-/// RcvActivateBomb sets it off. Its attack area is a child, so it covers the bomb's position and
-/// scale.
+/// m_BombTransf (MainManager.PlayerBomb), or the wingman's (MainManager.WingmansBomb). SetBomb
+/// arms it where it stands, at its scale; RcvActivateBomb sets it off. Its attack area is a
+/// child, so it covers the bomb's position and scale.
 /// </summary>
 public class StageBomb : MonoBehaviour
 {
-	public enum Owner
-	{
-		Stage,
-		Player,
-		Wingman,
-	}
-
-	// The player's bomb must be marked Player: only that one calls MainManager.PlayerBombEnd.
-	[SerializeField] Owner m_Owner = Owner.Stage;
-
 	[SerializeField] PlayerAttackCollBomb m_AttackColl = null;		// 攻撃エリア
 	[SerializeField] ParticleSystem m_BombEffect = null;			// 爆発エフェクト
 
@@ -58,7 +48,7 @@ public class StageBomb : MonoBehaviour
 
 		m_AttackColl.gameObject.SetActive(false);
 
-		if (m_Owner == Owner.Player)
+		if (IsPlayerBomb)
 		{
 			// Shield off, bomb usable again, damage taken again; it also hides this bomb.
 			MainManager.I.PlayerBombEnd();
@@ -69,19 +59,24 @@ public class StageBomb : MonoBehaviour
 		}
 	}
 
+	bool IsPlayerBomb
+	{
+		get { return MainManager.I.PlayerBomb == this; }
+	}
+
 	float BombTime
 	{
 		get
 		{
-			switch (m_Owner)
+			if (IsPlayerBomb)
 			{
-				case Owner.Player:
-					return MainManager.I.TimeBombTIme;
-				case Owner.Wingman:
-					return MultiCoopMgr.I.m_OtherBombTime;
-				default:
-					return CommonDefine.STAGE_BOMB_DEFAULT_TIME;
+				return MainManager.I.TimeBombTIme;
 			}
+			if (MainManager.I.WingmansBomb == this)
+			{
+				return MultiCoopMgr.I.m_OtherBombTime;
+			}
+			return CommonDefine.STAGE_BOMB_DEFAULT_TIME;
 		}
 	}
 }

@@ -3,15 +3,18 @@ using UnityEngine;
 
 /// <summary>
 /// Scene_Main's inspector data that a run needs on top of TestData's blank arrays: the prefabs
-/// with the components the code takes from their copies.
+/// with the components the code takes from their copies, the player's bomb and body, and the
+/// stage's bounds.
 /// </summary>
 public static class MainData
 {
     public static void Fill(GameObject[] roots)
     {
         var main = Find<MainManager>(roots);
-        World.Set(main, "m_WeaponSetterPrefab", TestData.Prefab("WeaponSetter", typeof(WeaponSetter)));
-        World.Set(main, "m_MoneyPrefab", TestData.Prefab("Money", typeof(SpriteRenderer)));
+        World.Set(main, "m_WeaponSetterPrefab", TestData.Prefab("WeaponSetter", typeof(CircleCollider2D), typeof(WeaponSetter)));
+        World.Set(main, "m_MoneyPrefab", TestData.Prefab("Money", typeof(SpriteRenderer), typeof(CircleCollider2D)));
+        World.Set(main, "m_BombTransf", UnityEngine.Object.Instantiate(TestData.Prefab("PlayerBomb", typeof(StageBomb)), main.transform).transform);
+        Find<PlayerControler>(roots).gameObject.AddComponent<Rigidbody2D>();
         World.Set(Find<EffectMgr>(roots), "m_Prefab", TestData.Prefab("DeathCircle", typeof(SpriteRenderer)));
         World.Set(Find<UiWeaponStats>(roots), "m_SetImage", TestData.Prefab("SetImage", typeof(UnityEngine.UI.Image)));
         World.Set(Find<RythmParticle>(roots), "m_Prefab", TestData.Prefab("Rythm", typeof(SpriteRenderer)));
