@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RunUiTests
+{
+    /// <summary>
+    /// A fresh Main run by a player past both tutorials (unless told otherwise); runs until the
+    /// first warp has ended. Returns the data folder.
+    /// </summary>
+    internal static string StartRun(Action<string, GameObject[]> inspector = null, bool tutorialsSeen = true)
+    {
+        string folder = World.StartIn(SCENE.Main, (name, roots) =>
+        {
+            if (name == "Scene_Main")
+            {
+                LocalDataMgr.I.m_TutorialData.m_TutoMain = tutorialsSeen;
+                LocalDataMgr.I.m_TutorialData.m_TutoDock = tutorialsSeen;
+            }
+            inspector?.Invoke(name, roots);
+        });
+        World.Seconds(3f);
+        return folder;
+    }
+
+    /// <summary>The card master's row for a card type (Scene_GameStart's inspector data).</summary>
+    internal static ref ModuleParam Card(GameObject[] roots, MODULE_CARD_EFFECT type) =>
+        ref World.Get<ModuleParam[]>(MainData.Find<ModuleCardMaster>(roots), "m_ModuleParams")[(int)type];
+
+    static void OpenPause()
+    {
+        MainFlow.I.PushPause();
+        World.Seconds(1.5f);
+    }
+
+    [Fact]
+    public void ActiveCardAppliesItsBuffWhilePlayingAndTheBuffRunsForItsTime()
+    {
+        StartRun((name, roots) =>
+        {
+            if (name == "Scene_GameStart") Card(roots, MODULE_CARD_EFFECT.HeavyWeapon).isActiveCard = true;
+            if (name != "Scene_Main") return;
+            LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard.Add(new ModuleCard { ListId = 1, ModuleCardTypeNo = (int)MODULE_CARD_EFFECT.HeavyWeapon, ModuleCardEffectValue = 50 });
+            LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList.Add(1);
+            var meter = TestData.Prefab("BuffMeter", typeof(Image));
+            var label = new GameObject("Name");
+            label.AddComponent<Text>();
+            label.transform.SetParent(meter.transform, false);
+            World.Set(MainData.Find<BuffMgr>(roots), "m_MaterObjBase", meter);
+        });
+        var card = World.Get<ActiveCardButton[]>(MainManager.I, "m_ActiveCardButtonArray")[0];
+        Assert.Equal(MODULE_CARD_EFFECT.HeavyWeapon, card.m_Type);
+        Assert.Equal("50", World.Get<Text>(card, "m_ValueText").text);
+
+        OpenPause();
+        card.PushButton();
+        Assert.False(card.m_Used);
+        UiPause.I.PushResume();
+        World.Seconds(1f);
+        card.PushButton();
+        Assert.True(card.m_Used);
+        Assert.Equal(1.5f, BuffMgr.I.m_BuffAllWeaponAttackRate, 3);
+        World.Seconds(14.5f);
+        Assert.Equal(1.5f, BuffMgr.I.m_BuffAllWeaponAttackRate, 3);
+        World.Seconds(1f);
+        Assert.Equal(1f, BuffMgr.I.m_BuffAllWeaponAttackRate, 3);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void PauseStopsTimeThenResumeReplayAndQuitEachLeaveIt()
+    {
+        StartRun();
+        OpenPause();
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Pause));
+        Assert.Equal(0f, Time.timeScale);
+        float played = GameArchive.I.m_GamingTimer;
+        World.Seconds(2f);
+        Assert.Equal(played, GameArchive.I.m_GamingTimer);
+
+        UiPause.I.PushResume();
+        World.Seconds(1f);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        Assert.True(GameArchive.I.m_GamingTimer > played);
+
+        var run = MainFlow.I;
+        OpenPause();
+        UiPause.I.PushReplay();
+        World.Seconds(2f);
+        Assert.NotSame(run, MainFlow.I);
+        Assert.Equal("Scene_Main", SceneManager.GetActiveScene().name);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.ChangingStage));
+
+        World.Seconds(3f);
+        OpenPause();
+        UiPause.I.PushQuit();
+        World.Seconds(2f);
+        Assert.Equal("Scene_Dock", SceneManager.GetActiveScene().name);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void PauseOpensOnlyWhilePlayingAndClosingRestoresTheGameSpeed()
+    {
+        StartRun((name, roots) =>
+        {
+            if (name == "Scene_Main") GameArchive.I.ChangeGameSpeed();
+        });
+        Assert.Equal(1.2f, Time.timeScale, 3);
+        UiPause.I.PushResume();
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        StandIn.PressKey(KeyCode.Escape);
+        World.Frames(1);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Pause));
+        MainFlow.I.PushPause();
+        World.Seconds(1.5f);
+        Assert.True(UiPause.I.IsCurrentState(UiPause.State.Wait));
+
+        StandIn.PressKey(KeyCode.Escape);
+        World.Seconds(1f);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        Assert.Equal(1.2f, Time.timeScale, 3);
+
+        MainManager.I.RcvPlayerMiss();
+        MainFlow.I.PushPause();
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Miss));
+        Assert.True(UiPause.I.IsCurrentState(UiPause.State.None));
+    }
+
+    [Fact]
+    public void AMissCostsALifeAndTheLastOffersOneReviveByAdThenTheResult()
+    {
+        StartRun();
+        int lives = MainManager.I.PlayerRemain;
+        MainManager.I.RcvPlayerMiss();
+        Assert.Equal(lives - 1, MainManager.I.PlayerRemain);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Miss));
+        Assert.Equal(0f, Time.timeScale);
+        World.Seconds(3f);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+
+        World.Set(MainManager.I, "m_CurrentStageNo", 3);
+        while (MainManager.I.PlayerRemain > 0)
+        {
+            MainManager.I.RcvPlayerMiss();
+            World.Seconds(5f);
+        }
+        int bombs = MainManager.I.BombNum;
+        MainManager.I.RcvPlayerMiss();
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.WcallResurrect));
+        World.Seconds(2.5f);
+        UiResurrection.I.PushWatchAd();
+        World.Seconds(3f);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        Assert.Equal(0, MainManager.I.PlayerRemain);
+        Assert.Equal(bombs + 1, MainManager.I.BombNum);
+
+        int cash = LocalDataMgr.I.m_GameData.m_Cash;
+        World.Set(MainManager.I, "m_Cash", 2000);
+        World.Seconds(3f);
+        MainManager.I.RcvPlayerMiss();
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Result));
+        World.Seconds(8f);
+        Assert.Contains("AdMobReward: showing a rewarded ad", World.Log.ToString());
+        Assert.Equal(cash + 2000 + CommonDefine.GetAdBonus(2000), LocalDataMgr.I.m_GameData.m_Cash);
+        Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void AChosenUpgradeModuleRaisesTheWeaponItNames()
+    {
+        StartRun((name, roots) =>
+        {
+            if (name == "Scene_GameStart")
+            {
+                ref var param = ref Card(roots, MODULE_CARD_EFFECT.OneWeaponDamageRate);
+                param.Type = MODULE_CARD_EFFECT.OneWeaponDamageRate;
+                param.m_CanUpgradeModule = true;
+                param.ValueForUpGrade = 30;
+                param.DetailTextEn = param.DetailTextJp = "#ww# +#nn#%";
+            }
+            if (name != "Scene_Main") return;
+            var ui = MainData.Find<UiUpgradeModule>(roots);
+            World.Set(ui, "m_ModuleButton", World.Get<UpgradeModuleButton[]>(ui, "m_ModuleButton").Take(3).ToArray());
+        });
+        UiUpgradeModule.I.AppearUpgradeModule();
+        Assert.True(UiUpgradeModule.I.IsCurrentState(UiUpgradeModule.State.Select));
+        var offered = World.Get<List<ModuleCard>>(UiUpgradeModule.I, "m_CurrentCardModuleList");
+        int weapon = offered[1].WeaponNo;
+        var shown = World.Get<UpgradeModuleButton[]>(UiUpgradeModule.I, "m_ModuleButton")[1].m_DetailText.text;
+        Assert.Equal(CommonDefine.GetWeaponName((WEAPON_TYPE)weapon) + " +30%", shown);
+
+        UiUpgradeModule.I.SelectedUpgradeModule(1);
+        var rates = World.Get<float[]>(MainManager.I, "m_AllWeaponDamagesRate");
+        for (int i = 0; i < rates.Length; i++) Assert.Equal(i == weapon ? 1.3f : 1f, rates[i], 3);
+        Assert.True(UiUpgradeModule.I.IsCurrentState(UiUpgradeModule.State.None));
+        UiUpgradeModule.I.SelectedUpgradeModule(0);
+        Assert.Equal(1.3f, rates[weapon], 3);
+        Assert.Equal("", World.Errors());
+    }
+}
