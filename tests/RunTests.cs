@@ -99,7 +99,7 @@ public class RunTests
     /// A fresh run of this mode with the tutorials seen, on test stage data: stage n of the fixed
     /// arrays lasts n + 2 seconds, Voyage and Terra stages 99; every enemy has a pool of one.
     /// </summary>
-    public static void Start(MODE mode, DIFFICULTY? difficulty = null, Action<GameObject[]> inspector = null)
+    internal static void Start(MODE mode, DIFFICULTY? difficulty = null, Action<GameObject[]> inspector = null)
     {
         World.StartIn(SCENE.Main, (name, roots) =>
         {
@@ -136,7 +136,7 @@ public class RunTests
     }
 
     /// <summary>Frames until MainFlow is in that state (at most 10 seconds).</summary>
-    public static void Until(MainFlow.State state)
+    internal static void Until(MainFlow.State state)
     {
         for (int i = 0; i < 600 && !MainFlow.I.IsCurrentState(state); i++) World.Frames(1);
         Assert.True(MainFlow.I.IsCurrentState(state), "MainFlow never reached " + state);
