@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Root = UnityEngine.StandIn.Root;
 
 /// <summary>
@@ -50,7 +51,8 @@ public static class Scenes
             new Root("DockObjWarpZone", typeof(DockObjWarpZone)),
             new Root("DockObjVoyage", typeof(DockObjVoyage)),
             new Root("DockObjTerra", typeof(DockObjTerra)),
-            new Root("DockObjBattle", typeof(DockObjBattle)));
+            new Root("DockObjBattle", typeof(DockObjBattle)),
+            new Root("EventSystem", typeof(EventSystem)));
 
         StandIn.RegisterScene(CommonDefine.GetSceneString(SCENE.Main),
             new Root("Main Camera", typeof(Camera), typeof(MainCameraAct)) { Tag = "MainCamera" },
@@ -71,6 +73,8 @@ public static class Scenes
             new Root("UiMainTutorial", typeof(UiMainTutorial)),
             new Root("UiMainDebug", typeof(UiMainDebug)),
             new Root("MultiBattleMgr", typeof(MultiBattleMgr), typeof(PhotonView)),
-            new Root("MultiCoopMgr", typeof(MultiCoopMgr), typeof(PhotonView)));
+            new Root("MultiCoopMgr", typeof(MultiCoopMgr), typeof(PhotonView)),
+            new Root("MultiTouchReciever", typeof(MultiTouchReciever)),
+            new Root("EventSystem", typeof(EventSystem)));
     }
 }

@@ -328,8 +328,8 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 			PhotonNetwork.room.IsOpen = false;
 		}
 
-		//ソロかそのソロ後なら送らない
-		if (m_CurrentCoopState == CoopState.Solo || m_CurrentCoopState == CoopState.SoloAfterMulti) {
+		//相手がまだ来ていないか、ソロかそのソロ後なら送らない
+		if (m_CurrentCoopState == CoopState.None || m_CurrentCoopState == CoopState.Solo || m_CurrentCoopState == CoopState.SoloAfterMulti) {
 			return;
 		}
 

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scene_Main's inspector data that a run needs on top of TestData's blank arrays: the prefabs
-/// with the components the code takes from their copies, the player's bomb and body, and the
-/// stage's bounds.
+/// with the components the code takes from their copies, the player's bomb and body, Terra's
+/// guide line and the stage's bounds.
 /// </summary>
 public static class MainData
 {
@@ -15,6 +15,7 @@ public static class MainData
         World.Set(main, "m_MoneyPrefab", TestData.Prefab("Money", typeof(SpriteRenderer), typeof(CircleCollider2D)));
         World.Set(main, "m_BombTransf", UnityEngine.Object.Instantiate(TestData.Prefab("PlayerBomb", typeof(StageBomb)), main.transform).transform);
         Find<PlayerControler>(roots).gameObject.AddComponent<Rigidbody2D>();
+        new GameObject("Guide").AddComponent<LineRenderer>().transform.SetParent(Find<MainBinder>(roots).m_TerraWay.transform, false);
         World.Set(Find<EffectMgr>(roots), "m_Prefab", TestData.Prefab("DeathCircle", typeof(SpriteRenderer)));
         World.Set(Find<UiWeaponStats>(roots), "m_SetImage", TestData.Prefab("SetImage", typeof(UnityEngine.UI.Image)));
         World.Set(Find<RythmParticle>(roots), "m_Prefab", TestData.Prefab("Rythm", typeof(SpriteRenderer)));

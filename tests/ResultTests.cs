@@ -69,9 +69,6 @@ public class ResultTests
             ranking.NewHighscore = ranking.NewHighYoyageScore = ranking.m_ZoneHighScore = record;
             ranking.NewTerraLongHighScoreTime = record;
             LocalDataMgr.I.Save(LOCAL_DATA.RankingData);
-            var guide = new GameObject("Guide");
-            guide.AddComponent<LineRenderer>();
-            guide.transform.SetParent(MainData.Find<MainBinder>(roots).m_TerraWay.transform, false);
         });
         if (mode == MODE.TowardsTerra)
         {

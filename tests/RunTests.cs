@@ -110,8 +110,6 @@ public class RunTests
             if (difficulty.HasValue) GameArchive.I.SetDifficulty(difficulty.Value);
 
             World.Get<GameObject>(MainData.Find<UiMainDebug>(roots), "m_MainPanel").SetActive(false);
-            var way = MainData.Find<MainBinder>(roots).m_TerraWay;
-            new GameObject("Guide").AddComponent<LineRenderer>().transform.SetParent(way.transform, false);
 
             var stage = MainData.Find<StageMgr>(roots);
             foreach (var field in new[] { "m_StageDataArray", "m_StageDataArrayMorneseala", "m_VoyageStageData" })

@@ -17,7 +17,7 @@ public static class PhotonStandIn
     internal static Room s_Room;
     internal static Room s_OpenRoom;
 
-    static readonly List<(string Name, object[] Args)> s_Queue = new List<(string, object[])>();
+    static readonly List<(string Name, object[] Args, int Frame)> s_Queue = new List<(string, object[], int)>();
     static Runner s_Runner;
 
     // The RPCs this side sent to Others, oldest first.
@@ -61,10 +61,13 @@ public static class PhotonStandIn
                 {
                     continue;
                 }
-                MethodInfo rpc = Find(behaviour.GetType(), method);
-                if (rpc != null && rpc.IsDefined(typeof(PunRPC)))
+                foreach (MethodInfo rpc in behaviour.GetType().GetMethods(k_Methods))
                 {
-                    rpc.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+                    // Of overloads, the one whose parameters take the arguments, as PUN matches them.
+                    if (rpc.Name == method && rpc.IsDefined(typeof(PunRPC)) && rpc.GetParameters().Length == args.Length)
+                    {
+                        rpc.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+                    }
                 }
             }
         }
@@ -92,7 +95,7 @@ public static class PhotonStandIn
     internal static void Post(string callback, params object[] args)
     {
         Fresh();
-        s_Queue.Add((callback, args));
+        s_Queue.Add((callback, args, UnityEngine.Engine.s_Frame));
     }
 
     static MethodInfo Find(Type type, string name)
@@ -113,8 +116,8 @@ public static class PhotonStandIn
     {
         void Update()
         {
-            var callbacks = s_Queue.ToArray();
-            s_Queue.Clear();
+            var callbacks = s_Queue.FindAll(x => x.Frame < UnityEngine.Engine.s_Frame);
+            s_Queue.RemoveAll(x => x.Frame < UnityEngine.Engine.s_Frame);
             s_Behaviours.RemoveAll(x => x == null);
             foreach (var callback in callbacks)
             {

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class TouchTests
+{
+    [Fact]
+    public void TheLeftStickMovesTheShipInARunAndTheDockShipInTheDockAndTheRightStickAims()
+    {
+        RunTests.Start(MODE.Main, null, roots =>
+        {
+            var result = MainData.Find<UiResult>(roots);
+            Sticks(MainData.Find<MultiTouchReciever>(roots),
+                World.Get<TouchController>(result, "m_LeftControler"), World.Get<TouchController>(result, "m_RightControler"), false);
+        });
+        RunTests.Until(MainFlow.State.Gaming);
+        var body = PlayerControler.I.GetComponent<Rigidbody2D>();
+
+        Drag(0, Left, Left + new Vector2(100, 0));
+        Assert.True(body.velocity.x > 0f);
+        Assert.Equal(0f, body.velocity.y);
+        Drag(1, Right, Right + new Vector2(100, 0));
+        Assert.Equal(270f, PlayerControler.I.GetPlayerRotaTransf.eulerAngles.z, 1);
+        Lift(0, Left + new Vector2(100, 0));
+        Assert.Equal(Vector2.zero, body.velocity);
+        Assert.Equal("", World.Errors());
+
+        World.StartInDock((name, roots) =>
+        {
+            if (name != "Scene_Dock") return;
+            var dock = MainData.Find<DockFlow>(roots);
+            Sticks(dock.m_Touch, World.Get<TouchController>(dock, "m_LeftTouch"), World.Get<TouchController>(dock, "m_RightTouch"), true);
+            var ship = MainData.Find<PlayerControlerDock>(roots);
+            World.Get<Transform>(ship, "m_MinPos").position = new Vector3(-10, -10);
+            World.Get<Transform>(ship, "m_MaxPos").position = new Vector3(10, 10);
+        });
+        var dockShip = PlayerControlerDock.I.GetPlayerTransf;
+        Drag(0, Left, Left + new Vector2(0, 100));
+        float y = dockShip.position.y;
+        Assert.True(y > 0f);
+        Assert.Equal(0f, dockShip.position.x);
+        Lift(0, Left + new Vector2(0, 100));
+        World.Frames(5);
+        Assert.Equal(y, dockShip.position.y, 3);
+        Assert.Equal("", World.Errors());
+    }
+
+    static Vector2 Left => new Vector2(Screen.width * 0.25f, 300);
+    static Vector2 Right => new Vector2(Screen.width * 0.75f, 300);
+
+    /// <summary>The scene's touch receiver with its two sticks.</summary>
+    static void Sticks(MultiTouchReciever touch, TouchController left, TouchController right, bool dock)
+    {
+        World.Set(left, "IsDockScene", dock);
+        World.Set(right, "IsDockScene", dock);
+        World.Set(touch, "m_LeftCont", left);
+        World.Set(touch, "m_RightCont", right);
+        World.Set(right, "m_TouchSide", SIDE.Right);
+    }
+
+    /// <summary>A finger lands, moves, and stays down; two frames each.</summary>
+    static void Drag(int finger, Vector2 from, Vector2 to)
+    {
+        Touch(finger, from, TouchPhase.Began);
+        Touch(finger, to, TouchPhase.Moved);
+    }
+
+    static void Lift(int finger, Vector2 at) => Touch(finger, at, TouchPhase.Ended);
+
+    static void Touch(int finger, Vector2 at, TouchPhase phase)
+    {
+        StandIn.SetTouches(new Touch { fingerId = finger, position = at, phase = phase });
+        World.Frames(2);
+    }
+}
