@@ -62,7 +62,7 @@ namespace DG.Tweening
             int count = 0;
             foreach (Tween t in s_Tweens.ToArray())
             {
-                if (!t.m_Active || t.m_Owner != null) { continue; }
+                if (!t.Running) { continue; }
                 if (!Equals(t.m_Target, targetOrId) && !Equals(t.m_Id, targetOrId)) { continue; }
                 t.Stop(complete);
                 count++;
@@ -76,10 +76,7 @@ namespace DG.Tweening
             {
                 // First tween, or the runner was destroyed by a fresh start: the old tweens go with it.
                 s_Tweens.Clear();
-                GameObject go = new GameObject();
-                go.name = "[DOTween]";
-                Object.DontDestroyOnLoad(go);
-                s_Runner = go.AddComponent<Runner>();
+                s_Runner = Runner.Create("[DOTween]", Update);
             }
             s_Tweens.Add(tween);
         }
@@ -91,16 +88,11 @@ namespace DG.Tweening
             for (int i = 0; i < count; i++)
             {
                 Tween t = s_Tweens[i];
-                if (!t.m_Active || t.m_Owner != null) { continue; }
+                if (!t.Running) { continue; }
                 if (t.TargetGone) { t.m_Active = false; continue; }
                 t.Advance(t.m_Unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
             }
-            s_Tweens.RemoveAll(t => !t.m_Active || t.m_Owner != null);
-        }
-
-        sealed class Runner : MonoBehaviour
-        {
-            void Update() { DOTween.Update(); }
+            s_Tweens.RemoveAll(t => !t.Running);
         }
     }
 

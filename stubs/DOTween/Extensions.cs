@@ -39,7 +39,7 @@ namespace DG.Tweening
         }
 
         // One axis (0 x, 1 y, 2 z) of a Vector3 property; the other axes are left as they are.
-        static Tweener Axis(Component target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float end)
+        internal static Tweener Axis(Component target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float end)
         {
             return Float(target, duration, () => Get(get(), axis), f =>
             {
@@ -50,6 +50,17 @@ namespace DG.Tweening
         }
 
         static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
+
+        // The alpha of a Color property; the colour itself is left as it is.
+        internal static Tweener Alpha(Component target, float duration, Func<Color> get, Action<Color> set, float end)
+        {
+            return Float(target, duration, () => get().a, f =>
+            {
+                Color c = get();
+                c.a = f;
+                set(c);
+            }, end);
+        }
 
         static Tweener Vector(Component target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end)
         {
@@ -220,12 +231,7 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return Float(target, duration, () => target.color.a, f =>
-            {
-                Color c = target.color;
-                c.a = f;
-                target.color = c;
-            }, endValue);
+            return Alpha(target, duration, () => target.color, c => target.color = c, endValue);
         }
 
         // Kills the running tweens of this target (complete: they jump to the end and call OnComplete first).
@@ -244,12 +250,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return ShortcutExtensions.Float(target, duration, () => target.color.a, f =>
-            {
-                Color c = target.color;
-                c.a = f;
-                target.color = c;
-            }, endValue);
+            return ShortcutExtensions.Alpha(target, duration, () => target.color, c => target.color = c, endValue);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
@@ -259,22 +260,12 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return ShortcutExtensions.Float(target, duration, () => target.anchoredPosition.x, f =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.x = f;
-                target.anchoredPosition = p;
-            }, endValue);
+            return ShortcutExtensions.Axis(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, 0, endValue);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return ShortcutExtensions.Float(target, duration, () => target.anchoredPosition.y, f =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.y = f;
-                target.anchoredPosition = p;
-            }, endValue);
+            return ShortcutExtensions.Axis(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, 1, endValue);
         }
     }
 }

@@ -30,6 +30,9 @@ namespace DG.Tweening
 
         internal bool TargetGone => m_Target is UnityEngine.Object o && o == null;
 
+        // Active and not nested: DOTween's runner drives it.
+        internal bool Running => m_Active && m_Owner == null;
+
         internal abstract void Startup();              // takes the start values
         internal abstract void Goto(float time);       // shows the state at `time` seconds into a loop (0..duration)
         internal virtual void Rewind() { Goto(0f); }
@@ -59,11 +62,7 @@ namespace DG.Tweening
                 }
                 Goto(m_Elapsed);
             }
-            catch (Exception e)
-            {
-                m_Active = false;
-                UnityEngine.Debug.LogError("Exception in a tween, which is killed: " + e);
-            }
+            catch (Exception e) { Fail(e); }
         }
 
         internal void Stop(bool complete)
@@ -76,17 +75,19 @@ namespace DG.Tweening
                 Goto(m_Duration);
                 Finish();
             }
-            catch (Exception e)
-            {
-                m_Active = false;
-                UnityEngine.Debug.LogError("Exception in a tween, which is killed: " + e);
-            }
+            catch (Exception e) { Fail(e); }
         }
 
         void Finish()
         {
             m_Active = false;
             m_OnComplete?.Invoke();
+        }
+
+        void Fail(Exception e)
+        {
+            m_Active = false;
+            UnityEngine.Debug.LogError("Exception in a tween, which is killed: " + e);
         }
     }
 

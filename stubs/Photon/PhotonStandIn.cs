@@ -1,5 +1,4 @@
 // Stand-in-only door of the Photon stand-in: lets a test play the other player, and delivers the PUN callbacks by name.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using ExitGames.Client.Photon;
@@ -55,9 +54,9 @@ public static class PhotonStandIn
         s_Views.RemoveAll(x => x == null);
         foreach (PhotonView view in s_Views.ToArray())
         {
-            foreach (UnityEngine.MonoBehaviour behaviour in view.GetComponentsInChildren<UnityEngine.MonoBehaviour>())
+            foreach (Component component in view.gameObject.m_Components.ToArray())
             {
-                if (behaviour.gameObject != view.gameObject)
+                if (!(component is UnityEngine.MonoBehaviour behaviour))
                 {
                     continue;
                 }
@@ -86,10 +85,7 @@ public static class PhotonStandIn
         s_Connected = false;
         s_Room = null;
         s_OpenRoom = null;
-        GameObject obj = new GameObject();
-        obj.name = "PhotonStandIn";
-        UnityEngine.Object.DontDestroyOnLoad(obj);
-        s_Runner = obj.AddComponent<Runner>();
+        s_Runner = Runner.Create("PhotonStandIn", Deliver);
     }
 
     internal static void Post(string callback, params object[] args)
@@ -98,45 +94,19 @@ public static class PhotonStandIn
         s_Queue.Add((callback, args, UnityEngine.Engine.s_Frame));
     }
 
-    static MethodInfo Find(Type type, string name)
+    // Each frame: sends the callbacks posted before it, by name, to every live Photon.MonoBehaviour.
+    static void Deliver()
     {
-        for (; type != null; type = type.BaseType)
+        var callbacks = s_Queue.FindAll(x => x.Frame < UnityEngine.Engine.s_Frame);
+        s_Queue.RemoveAll(x => x.Frame < UnityEngine.Engine.s_Frame);
+        s_Behaviours.RemoveAll(x => x == null);
+        foreach (var callback in callbacks)
         {
-            MethodInfo method = type.GetMethod(name, k_Methods | BindingFlags.DeclaredOnly);
-            if (method != null)
+            foreach (Photon.MonoBehaviour behaviour in s_Behaviours.ToArray())
             {
-                return method;
-            }
-        }
-        return null;
-    }
-
-    // Sends the callbacks posted before this frame, by name, to every live Photon.MonoBehaviour.
-    class Runner : UnityEngine.MonoBehaviour
-    {
-        void Update()
-        {
-            var callbacks = s_Queue.FindAll(x => x.Frame < UnityEngine.Engine.s_Frame);
-            s_Queue.RemoveAll(x => x.Frame < UnityEngine.Engine.s_Frame);
-            s_Behaviours.RemoveAll(x => x == null);
-            foreach (var callback in callbacks)
-            {
-                foreach (Photon.MonoBehaviour behaviour in s_Behaviours.ToArray())
+                if (behaviour != null)
                 {
-                    MethodInfo method = Find(behaviour.GetType(), callback.Name);
-                    if (method == null || behaviour == null)
-                    {
-                        continue;
-                    }
-                    try
-                    {
-                        method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null,
-                            method.GetParameters().Length == 0 ? null : callback.Args, null);
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogError(e.ToString());
-                    }
+                    UnityEngine.Engine.Send(behaviour, callback.Name, callback.Args);
                 }
             }
         }

@@ -1,11 +1,8 @@
-// Stand-in for Unity's Animator (UnityEngine): remembers the last state asked for; nothing is animated.
+// Stand-in for Unity's Animator (UnityEngine): nothing is animated.
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        // Stand-in only: the state name last passed to Play (null before any).
-        public string PlayedState { get; private set; }
-
-        public void Play(string stateName) { PlayedState = stateName; }
+        public void Play(string stateName) { }
     }
 }

@@ -58,6 +58,12 @@ namespace UnityEngine
             return true;
         }
 
+        // The method that takes the arguments, else the one without any, as SendMessage and PUN's callbacks find it.
+        internal static void Send(Behaviour b, string name, object[] args)
+        {
+            if (!Call(b, name, args) && args.Length > 0) Call(b, name, s_NoArgs);
+        }
+
         static void Message(Behaviour b, string name) => Call(b, name, s_NoArgs);
 
         internal static void LogException(Exception e)
@@ -180,6 +186,11 @@ namespace UnityEngine
                 if (c is Behaviour b && b.m_Awoken) Message(b, "OnDestroy");
             foreach (Transform child in go.transform.m_Children.ToArray())
                 DestroyTree(child.gameObject);
+            MarkDestroyed(go);
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
             go.m_Destroyed = true;
             foreach (Component c in go.m_Components) c.m_Destroyed = true;
         }
@@ -260,7 +271,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
                 if (!co.m_Done && (co.m_Wait is WaitForEndOfFrame) == endOfFrame && Ready(co)) Advance(co);
-            s_Coroutines.RemoveAll(co => co.m_Done);
         }
 
         static bool Ready(Coroutine co)
@@ -533,11 +543,7 @@ namespace UnityEngine
 
         internal static void Reset(string folder)
         {
-            foreach (GameObject go in s_Objects)
-            {
-                go.m_Destroyed = true;
-                foreach (Component c in go.m_Components) c.m_Destroyed = true;
-            }
+            foreach (GameObject go in s_Objects) MarkDestroyed(go);
             foreach (Behaviour b in s_Behaviours) b.m_On = false;
             s_Objects.Clear();
             s_Behaviours.Clear();

@@ -71,8 +71,7 @@ namespace UnityEngine
         {
             if (!activeInHierarchy) return;
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && !Engine.Call(mb, methodName, new[] { value }))
-                    Engine.Call(mb, methodName, new object[0]);
+                if (c is MonoBehaviour mb && !mb.m_Destroyed) Engine.Send(mb, methodName, new[] { value });
         }
     }
 }

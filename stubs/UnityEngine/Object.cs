@@ -21,8 +21,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            Engine.Root(go).m_DontDestroy = true;
+            Engine.Root(Engine.GameObjectOf(target)).m_DontDestroy = true;
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
