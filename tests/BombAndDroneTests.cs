@@ -18,9 +18,9 @@ public class BombAndDroneTests
         Assert.Equal("1", World.Get<Text>(MainManager.I, "m_BombNumText").text);
         Assert.True(MainManager.I.IsNoDamage);
         Assert.True(MainManager.I.m_SieldTranf.gameObject.activeSelf);
-        CombatTests.Touch(Area(MainManager.I.PlayerBomb), CombatTests.Weak(enemy));
+        World.Touch(Area(MainManager.I.PlayerBomb), CombatTests.Weak(enemy));
         Assert.False(enemy.gameObject.activeSelf);
-        CombatTests.Touch(weapon, CombatTests.EnemyShot());
+        World.Touch(weapon, CombatTests.EnemyShot());
         Assert.Equal(3, weapon.m_Hp);
 
         MainManager.I.RcvUseBomb();
@@ -42,7 +42,7 @@ public class BombAndDroneTests
         CombatTests.Run(roots =>
         {
             bombSwitch = new GameObject("BombSwitch").AddComponent<BombSwitch>();
-            var bomb = World.Get<StageBomb>(MainData.Find<StageMgr>(roots), "m_StageBomb");
+            var bomb = World.Get<StageBomb>(World.Find<StageMgr>(roots), "m_StageBomb");
             bombSwitch.transform.SetParent(bomb.transform, false);
             World.Set(bombSwitch, "m_StageBomb", bomb);
         });
@@ -50,9 +50,9 @@ public class BombAndDroneTests
         var enemy = CombatTests.Spawn(new Vector2(4, 4));
         Assert.False(Area(stageBomb).gameObject.activeSelf);
 
-        CombatTests.Touch(bombSwitch, null);
+        World.Touch(bombSwitch);
         Assert.True(Area(stageBomb).gameObject.activeSelf);
-        CombatTests.Touch(Area(stageBomb), CombatTests.Weak(enemy));
+        World.Touch(Area(stageBomb), CombatTests.Weak(enemy));
         Assert.False(enemy.gameObject.activeSelf);
 
         World.Seconds(0.5f);
@@ -71,7 +71,7 @@ public class BombAndDroneTests
         CombatTests.Run(roots =>
         {
             World.Get<UpGradeValueAndCost[]>(UpgradeMaster.I, "m_DroneType")[0].Value = 0;
-            var main = MainData.Find<MainManager>(roots);
+            var main = World.Find<MainManager>(roots);
             World.Set(main, "m_DroneButtonPrefab", TestData.Prefab("DroneButton", typeof(DroneButton), typeof(Image)));
             var drones = World.Get<DronePrefabData[]>(main, "m_DroneDataArray");
             drones[(int)DRONE_TYPE.Repair].Prefab = Drone(DRONE_TYPE.Repair);
@@ -80,8 +80,8 @@ public class BombAndDroneTests
             CombatTests.Pool(main, PLAYER_BULLET.DubbleShot, WEAPON_TYPE.DubbleShot);
         });
         var weapon = CombatTests.Attach();
-        CombatTests.Touch(weapon, CombatTests.EnemyShot());
-        CombatTests.Touch(weapon, CombatTests.EnemyShot());
+        World.Touch(weapon, CombatTests.EnemyShot());
+        World.Touch(weapon, CombatTests.EnemyShot());
         var button = World.Get<Transform>(MainManager.I, "m_DroneButtonParent").GetComponentInChildren<DroneButton>();
         Assert.Equal(1, MainManager.I.HaveDroneNum);
 

@@ -17,7 +17,7 @@ public class CombatTests
 
         StageMgr.I.SpawnWeapon(new Vector2(5, 5));
         var refused = Loose();
-        Touch(refused, OpenSetter().GetComponent<Collider2D>());
+        World.Touch(refused, OpenSetter().GetComponent<Collider2D>());
         Assert.False(refused.m_IsSet);
         Assert.Equal(1, MainManager.I.EquipedWeaponNum);
 
@@ -25,10 +25,10 @@ public class CombatTests
         var shot = MainManager.I.GetBulletData(PLAYER_BULLET.SingleShot).m_BulletPool.First(b => b.activeSelf);
         var enemy = Spawn(new Vector2(6, 6));
         int hp = enemy.m_Hp;
-        Touch(shot.transform, Weak(enemy));
+        World.Touch(shot.transform, Weak(enemy));
         Assert.Equal(hp - MainManager.I.GetWeaponsDamage(WEAPON_TYPE.SingleShot), enemy.m_Hp);
 
-        for (int i = 0; i < 3; i++) Touch(weapon, EnemyShot());
+        for (int i = 0; i < 3; i++) World.Touch(weapon, EnemyShot());
         World.Frames(1);
         Assert.True(weapon == null);
         Assert.Equal(0, MainManager.I.EquipedWeaponNum);
@@ -58,7 +58,7 @@ public class CombatTests
         Assert.Equal("4560", World.Get<Text>(MainManager.I, "m_StageScoreText").text);
 
         var coins = World.Get<Transform[]>(MainManager.I, "m_MoneyPoolTransf").Where(c => c.gameObject.activeSelf).ToArray();
-        foreach (var coin in coins) Touch(weapon.m_MoneySensor, coin.GetComponent<Collider2D>());
+        foreach (var coin in coins) World.Touch(weapon.m_MoneySensor, coin.GetComponent<Collider2D>());
         Assert.Equal(15 * coins.Length, MainManager.I.Cash);
         World.Seconds(1f);
         Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
@@ -66,30 +66,27 @@ public class CombatTests
     }
 
     /// <summary>
-    /// A fresh StarFighter run with the tutorials seen, played up to Gaming, with the prefabs these
+    /// A fresh StarFighter run past the tutorials, played up to Gaming, with the prefabs these
     /// jobs take from the scene: every stage weapon a SingleShot weapon (a ship of one slot), its
     /// shot pool and ZakoMove enemies in a pool of sixteen.
     /// </summary>
     internal static void Run(Action<GameObject[]> inspector = null)
     {
-        World.StartIn(SCENE.Main, (name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name != "Scene_Main") return;
-            LocalDataMgr.I.m_TutorialData.m_TutoMain = true;
-            LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
             GameArchive.I.SetDifficulty(DIFFICULTY.StarFighter);
 
-            var main = MainData.Find<MainManager>(roots);
+            var main = World.Find<MainManager>(roots);
             Pool(main, PLAYER_BULLET.SingleShot, WEAPON_TYPE.SingleShot);
-            var weapons = World.Get<GameObject[]>(MainData.Find<StageMgr>(roots), "m_WeaponPrefab");
+            var weapons = World.Get<GameObject[]>(World.Find<StageMgr>(roots), "m_WeaponPrefab");
             var weapon = Weapon();
             for (int i = 0; i < weapons.Length; i++) weapons[i] = weapon;
-            World.Get<EnemyData[]>(MainData.Find<EnemyMgr>(roots), "m_EnemyData")[(int)EnemyNo.ZakoMove] =
+            World.Get<EnemyData[]>(World.Find<EnemyMgr>(roots), "m_EnemyData")[(int)EnemyNo.ZakoMove] =
                 new EnemyData { m_EnemyNo = EnemyNo.ZakoMove, m_EnemyPrefab = Enemy(), m_CanPoolNum = 16 };
             inspector?.Invoke(roots);
         });
-        for (int i = 0; i < 600 && !MainFlow.I.IsCurrentState(MainFlow.State.Gaming); i++) World.Frames(1);
-        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        World.Until(MainFlow.State.Gaming);
     }
 
     internal static void Pool(MainManager main, PLAYER_BULLET bullet, WEAPON_TYPE type)
@@ -126,11 +123,10 @@ public class CombatTests
         return prefab;
     }
 
-    /// <summary>The stage's loose weapon touches an open setter.</summary>
     internal static WeaponData Attach()
     {
         var weapon = Loose();
-        Touch(weapon, OpenSetter().GetComponent<Collider2D>());
+        World.Touch(weapon, OpenSetter().GetComponent<Collider2D>());
         return weapon;
     }
 
@@ -144,7 +140,5 @@ public class CombatTests
 
     internal static Collider2D Weak(EnemyCommonParam enemy) => enemy.GetComponentInChildren<Collider2D>();
 
-    internal static Collider2D EnemyShot() => new GameObject("EnemyShot") { tag = "EnemyWeapon" }.AddComponent<CircleCollider2D>();
-
-    internal static void Touch(Component target, Collider2D with) => target.gameObject.SendMessage("OnTriggerEnter2D", with);
+    internal static Collider2D EnemyShot() => World.Collider("EnemyShot", "EnemyWeapon");
 }

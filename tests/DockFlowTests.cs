@@ -6,38 +6,23 @@ using Xunit;
 
 public class DockFlowTests
 {
-    static void Touch(Component dockObject)
-    {
-        var ship = new GameObject("Player");
-        dockObject.gameObject.SendMessage("OnTriggerEnter2D", ship.AddComponent<CircleCollider2D>());
-    }
-
     [Fact]
     public void DockWaitsOpensEachPanelOpensSettingOnEscapeAndGoesOutToMain()
     {
-        World.StartIn(SCENE.Dock);
-        Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.Tutorial));
-        World.Frames(1);
-        Assert.True(UiTutoDock.I.IsCurrentState(UiTutoDock.State.Dock));
-
         World.StartInDock((name, roots) =>
         {
-            foreach (var root in roots)
-            {
-                var sensor = root.GetComponent<DockObjSensor>();
-                if (sensor != null) World.Set(sensor, "m_Upgrade", UPGRADE.Ship);
-            }
+            if (name == "Scene_Dock") World.Set(World.Find<DockObjSensor>(roots), "m_Upgrade", UPGRADE.Ship);
         });
         Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.Wait));
 
         var panels = new (Action open, DockFlow.State state, Func<bool> shown)[]
         {
-            (() => Touch(World.Find<DockObjSensor>()), DockFlow.State.UpGrade, () => !UiUpgrade.I.IsCurrentState(UiUpgrade.State.None)),
-            (() => Touch(World.Find<DockObjModuleCard>()), DockFlow.State.ModuleCard, () => !UiModuleCard.I.IsCurrentState(UiModuleCard.State.None)),
-            (() => Touch(World.Find<DockObjSelectPalette>()), DockFlow.State.SelectPalatte, () => !UiSelectPalette.I.IsCurrentState(UiSelectPalette.State.None)),
-            (() => Touch(World.Find<DockObjDeliveryWeapon>()), DockFlow.State.DeliveryWeapon, () => !UiDeliveryWeapon.I.IsCurrentState(UiDeliveryWeapon.State.None)),
-            (() => Touch(World.Find<DockObjWarpHole>()), DockFlow.State.SelectDifficulty, () => !UiSelectDifficulty.I.IsCurrentState(UiSelectDifficulty.State.None)),
-            (() => Touch(World.Find<RandomSupportObj>()), DockFlow.State.RandomSupport, () => !UiRandomSupport.I.IsCurrentState(UiRandomSupport.State.None)),
+            (() => World.Touch(World.Find<DockObjSensor>()), DockFlow.State.UpGrade, () => !UiUpgrade.I.IsCurrentState(UiUpgrade.State.None)),
+            (() => World.Touch(World.Find<DockObjModuleCard>()), DockFlow.State.ModuleCard, () => !UiModuleCard.I.IsCurrentState(UiModuleCard.State.None)),
+            (() => World.Touch(World.Find<DockObjSelectPalette>()), DockFlow.State.SelectPalatte, () => !UiSelectPalette.I.IsCurrentState(UiSelectPalette.State.None)),
+            (() => World.Touch(World.Find<DockObjDeliveryWeapon>()), DockFlow.State.DeliveryWeapon, () => !UiDeliveryWeapon.I.IsCurrentState(UiDeliveryWeapon.State.None)),
+            (() => World.Touch(World.Find<DockObjWarpHole>()), DockFlow.State.SelectDifficulty, () => !UiSelectDifficulty.I.IsCurrentState(UiSelectDifficulty.State.None)),
+            (() => World.Touch(World.Find<RandomSupportObj>()), DockFlow.State.RandomSupport, () => !UiRandomSupport.I.IsCurrentState(UiRandomSupport.State.None)),
             (() => DockFlow.I.PushDuel(), DockFlow.State.DuelPrepare, () => !UiDuelPrepare.I.IsCurrentState(UiDuelPrepare.State.None)),
             (() => DockFlow.I.PushPurchaseButton(), DockFlow.State.Purchase, () => !UiPurchase.I.IsCurrentState(UiPurchase.State.None)),
         };
@@ -90,13 +75,9 @@ public class DockFlowTests
     {
         string folder = World.StartInDock((name, roots) =>
         {
-            foreach (var root in roots)
-            {
-                var debug = root.GetComponent<UiDockDebug>();
-                if (debug != null) World.Get<GameObject>(debug, "m_MainPanel").SetActive(false);
-                var flow = root.GetComponent<DockFlow>();
-                if (flow != null) World.Set(flow, "m_CashText", new GameObject("Cash").AddComponent<Text>());
-            }
+            if (name != "Scene_Dock") return;
+            World.Get<GameObject>(World.Find<UiDockDebug>(roots), "m_MainPanel").SetActive(false);
+            World.Set(World.Find<DockFlow>(roots), "m_CashText", new GameObject("Cash").AddComponent<Text>());
         });
         var panel = World.Find<UiDockDebug>();
         panel.SwitchDebugPanel();

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,10 +8,10 @@ public class DockShopTests
     [Fact]
     public void RentingAGarageShipTakesItsCostAndSetsTheShip()
     {
-        StartDock();
+        World.StartInDock();
         var garage = World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0];
 
-        Touch(garage);
+        World.Touch(garage);
 
         Assert.Equal(15000 - CommonDefine.GetShipValue(SHIP_TYPE.Single), LocalDataMgr.I.m_GameData.m_Cash);
         Assert.Equal(SHIP_TYPE.Single, GameArchive.I.CurrentShipType);
@@ -24,9 +23,12 @@ public class DockShopTests
     [Fact]
     public void RentingWithTooLittleCashIsRefusedAndChangesNothing()
     {
-        StartDock((name, roots) => LocalDataMgr.I.m_GameData.m_Cash = 100);
+        World.StartInDock((name, roots) =>
+        {
+            if (name == "Scene_Dock") LocalDataMgr.I.m_GameData.m_Cash = 100;
+        });
 
-        Touch(World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0]);
+        World.Touch(World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0]);
 
         Assert.Equal(100, LocalDataMgr.I.m_GameData.m_Cash);
         Assert.Equal(SHIP_TYPE.None, GameArchive.I.CurrentShipType);
@@ -36,9 +38,12 @@ public class DockShopTests
     [Fact]
     public void ADueGiftPaysAfterTheRewardedAdAndIsClearedAndSaved()
     {
-        string folder = StartDock((name, roots) => LocalDataMgr.I.m_GameData.m_HaveGift = true);
+        string folder = World.StartInDock((name, roots) =>
+        {
+            if (name == "Scene_Dock") LocalDataMgr.I.m_GameData.m_HaveGift = true;
+        });
 
-        Touch(GiftObj.I);
+        World.Touch(GiftObj.I);
         Assert.Equal(15000, LocalDataMgr.I.m_GameData.m_Cash);
         World.Frames(5);
 
@@ -54,14 +59,15 @@ public class DockShopTests
     [Fact]
     public void WithNoAdsTheGiftPaysAtOnceAndCashStopsAtItsMaximum()
     {
-        StartDock((name, roots) =>
+        World.StartInDock((name, roots) =>
         {
+            if (name != "Scene_Dock") return;
             LocalDataMgr.I.m_GameData.m_HaveGift = true;
             LocalDataMgr.I.m_GameData.m_Cash = CommonDefine.CASH_MAX - 1000;
         });
         GameArchive.I.PurchaseNoAds();
 
-        Touch(GiftObj.I);
+        World.Touch(GiftObj.I);
 
         Assert.Equal(CommonDefine.CASH_MAX, LocalDataMgr.I.m_GameData.m_Cash);
         Assert.False(LocalDataMgr.I.m_GameData.m_HaveGift);
@@ -70,8 +76,8 @@ public class DockShopTests
     [Fact]
     public void RandomSupportIsSetAndShownAfterTheRewardedAd()
     {
-        StartDock();
-        Touch(World.Find<RandomSupportObj>());
+        World.StartInDock();
+        World.Touch(World.Find<RandomSupportObj>());
         World.Seconds(1f);
 
         UiRandomSupport.I.PushWatch();
@@ -89,13 +95,13 @@ public class DockShopTests
     [Fact]
     public void DeliveredWeaponsBoughtOrWonByAdStartTheNextRun()
     {
-        StartDock((name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (name != "Scene_Main") return;
-            var prefabs = World.Get<GameObject[]>(MainData.Find<StageMgr>(roots), "m_WeaponPrefab");
+            var prefabs = World.Get<GameObject[]>(World.Find<StageMgr>(roots), "m_WeaponPrefab");
             for (int i = 0; i < prefabs.Length; i++) prefabs[i] = TestData.Prefab("Delivered" + i);
         });
-        Touch(World.Find<DockObjDeliveryWeapon>());
+        World.Touch(World.Find<DockObjDeliveryWeapon>());
         World.Seconds(1f);
 
         UiDeliveryWeapon.I.BuyDeliveryWeapon();
@@ -120,7 +126,7 @@ public class DockShopTests
     [Fact]
     public void PurchasePanelShowsWhatIsBoughtAndOnlyACompletedPurchaseBuys()
     {
-        string folder = StartDock();
+        string folder = World.StartInDock();
         DockFlow.I.PushPurchaseButton();
         World.Seconds(1f);
         var noAdsSold = World.Get<GameObject>(UiPurchase.I, "m_NoAdsSoldObj");
@@ -136,29 +142,12 @@ public class DockShopTests
         UiPurchase.I.CompleteDoubleCash();
         Assert.True(noAdsSold.activeSelf && doubleCashSold.activeSelf);
 
-        StartDock(folder: folder);
+        World.StartInDock(folder: folder);
         Assert.True(GameArchive.I.IsNoAds && GameArchive.I.IsDoubleCash);
         DockFlow.I.PushPurchaseButton();
         World.Seconds(1f);
         Assert.True(World.Get<GameObject>(UiPurchase.I, "m_NoAdsSoldObj").activeSelf);
         Assert.False(World.Get<CanvasGroup>(UiPurchase.I, "m_DoubleCashCanvasG").interactable);
         Assert.Equal("", World.Errors());
-    }
-
-    static string StartDock(Action<string, GameObject[]> inspector = null, string folder = null)
-    {
-        return World.StartIn(SCENE.Dock, (name, roots) =>
-        {
-            if (name == "Scene_Dock")
-            {
-                LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
-            }
-            if (name != "Scene_GameStart") inspector?.Invoke(name, roots);
-        }, folder);
-    }
-
-    static void Touch(Component target)
-    {
-        target.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Player").AddComponent<CircleCollider2D>());
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +8,7 @@ public class ModuleCardTests
     [Fact]
     public void CardsAreFreeUpToTheTenthThenCostCashAndSellForCash()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (Cards(name)) LocalDataMgr.I.m_ModuleCardData.LastListId = 9;
         });
@@ -35,7 +34,7 @@ public class ModuleCardTests
     [Fact]
     public void PassiveAndActiveCardsEquipAndUnequipInTwoSetsAndAreSaved()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (Cards(name)) Have(2, 1, 2);
         });
@@ -67,7 +66,7 @@ public class ModuleCardTests
     [Fact]
     public void BuyingWithTooLittleCashAndEquippingAFourthPassiveCardAreRefused()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (!Cards(name)) return;
             Have(10, 1, 1, 1, 1);
@@ -95,15 +94,15 @@ public class ModuleCardTests
             new PaletteData { m_GroundColor = new Color(0.3f, 0f, 0f, 1f) },
         };
         PaletteButton standard = null;
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (name == "Scene_GameStart") World.Find<GameArchive>().m_PaletteArray = palettes;
-            if (!UpgradeTests.Dock(name)) return;
+            if (name != "Scene_Dock") return;
             LocalDataMgr.I.m_HavePaletteData.m_HavePalette.Add(0);
             standard = PaletteButtons(World.Find<UiSelectPalette>());
         });
         var ground = World.Get<SpriteRenderer>(DockFlow.I, "m_DockBaseSpriteR");
-        World.Find<DockObjSelectPalette>().gameObject.SendMessage("OnTriggerEnter2D", new GameObject("DockShip").AddComponent<CircleCollider2D>());
+        World.Touch(World.Find<DockObjSelectPalette>());
         World.Seconds(1f);
 
         UiSelectPalette.I.PushBuyButton();
@@ -132,13 +131,12 @@ public class ModuleCardTests
             master[1] = new ModuleParam { DetailTextJp = "#nn#", DetailTextEn = "#nn#" };
             master[2] = new ModuleParam { isActiveCard = true, DetailTextJp = "#nn#", DetailTextEn = "#nn#" };
         }
-        if (!UpgradeTests.Dock(name)) return false;
+        if (name != "Scene_Dock") return false;
         LocalDataMgr.I.m_TutorialData.m_TutoModuleCard = true;
         World.Set(World.Find<UiModuleCard>(), "m_ModuleButtonBase", TestData.Prefab("ModuleCardButton", typeof(Image), typeof(ModuleCardButton)));
         return true;
     }
 
-    // Owned cards of these types, with list ids from 1.
     static void Have(int lastListId, params int[] types)
     {
         for (int i = 0; i < types.Length; i++)
@@ -150,7 +148,7 @@ public class ModuleCardTests
 
     static void OpenCards()
     {
-        World.Find<DockObjModuleCard>().gameObject.SendMessage("OnTriggerEnter2D", new GameObject("DockShip").AddComponent<CircleCollider2D>());
+        World.Touch(World.Find<DockObjModuleCard>());
         World.Seconds(1f);
         Assert.True(UiModuleCard.I.IsCurrentState(UiModuleCard.State.Wait));
     }

@@ -22,7 +22,7 @@ public class OnlineTests
         Assert.Equal(BATTLE_RESULT.NotYetResult, MainManager.I.m_BattleResult);
         Assert.Equal(1500, Sent("RcvOtherRating")[0]);
         PhotonStandIn.DeliverRpc("RcvOtherRating", 1700, 3f, 2f);
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         PhotonStandIn.DeliverRpc("RcvPlayerName", "Rival", 1700);
         Assert.Equal("Rival: 1700", MainBinder.I.m_DuelistNameText.text);
 
@@ -62,9 +62,8 @@ public class OnlineTests
         PhotonStandIn.OtherPlayerJoins();
         World.Frames(1);
         PhotonStandIn.DeliverRpc("RcvOtherRating", other, 1f, 1f);
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
 
-        if (end == "death") PhotonStandIn.DeliverRpc("RcvOtherPlayerDeath");
         if (end == "leaves") PhotonStandIn.OtherPlayerLeaves();
         if (end == "lose")
         {
@@ -72,7 +71,7 @@ public class OnlineTests
             MainManager.I.RcvPlayerMiss();
             Assert.NotNull(Sent("RcvOtherPlayerDeath"));
         }
-        RunTests.Until(MainFlow.State.Result);
+        World.Until(MainFlow.State.Result);
         Assert.Equal(end == "lose" ? BATTLE_RESULT.Lose : BATTLE_RESULT.Win, MainManager.I.m_BattleResult);
         Assert.Equal(rating, LocalDataMgr.I.m_RankingData.m_DuelRating);
         Assert.Equal(shown, World.Get<Text>(UiResult.I, "m_ScoreResultText").text);
@@ -85,15 +84,15 @@ public class OnlineTests
         World.Frames(3);
         Assert.True(MultiCoopMgr.I.IsHost);
         Assert.Equal(true, PhotonNetwork.room.CustomProperties["isMulti"]);
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
 
         PhotonStandIn.OtherPlayerJoins();
         World.Frames(1);
         Assert.Equal(CoopState.Wait, MultiCoopMgr.I.m_CurrentCoopState);
         Assert.False(PhotonNetwork.room.IsOpen);
 
-        RunTests.Until(MainFlow.State.ChangingStage);
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.ChangingStage);
+        World.Until(MainFlow.State.Gaming);
         Assert.NotNull(Sent("RcvChangeStage"));
         Assert.Equal(2, PhotonNetwork.room.CustomProperties["stano"]);
         Assert.Equal((int)DIFFICULTY.StarFighter, PhotonNetwork.room.CustomProperties["diff"]);
@@ -128,7 +127,7 @@ public class OnlineTests
                 { "objno", 0 }, { "diff", (int)DIFFICULTY.SpaceTrucker },
             });
             PhotonStandIn.DeliverRpc("RcvChangeStage");
-            RunTests.Until(MainFlow.State.Gaming);
+            World.Until(MainFlow.State.Gaming);
             Assert.Equal(3, MainManager.I.CurrentStageNo);
             Assert.Equal(STAR_SYSTEM.Fottun, GameArchive.I.CurrentStarSystem);
             Assert.Equal(DIFFICULTY.SpaceTrucker, GameArchive.I.CurrentDifficulty);
@@ -148,22 +147,19 @@ public class OnlineTests
     /// <summary>A duel or co-op run on the test stage data, with the enemy buttons and the other player's prefab; returns the data folder.</summary>
     static string Start(bool battle, Action<GameObject[]> inspector = null)
     {
-        string folder = null;
-        RunTests.Start(MODE.Main, DIFFICULTY.StarFighter, roots =>
+        return RunTests.Start(MODE.Main, DIFFICULTY.StarFighter, roots =>
         {
-            folder = Application.persistentDataPath;
             if (battle) GameArchive.I.SetBattle(true); else GameArchive.I.SetCoop(true);
-            var main = MainData.Find<MainManager>(roots);
+            var main = World.Find<MainManager>(roots);
             World.Set(main, "m_EnemyButtonObj", TestData.Prefab("EnemyButton", typeof(EnemyButton)));
             foreach (var data in main.m_EnemySpriteData) data.MaxNum = 5;
-            var groups = World.Get<EnemyGroupData[]>(MainData.Find<StageMgr>(roots), "m_BattleEnemyButtonGroupDataArray");
+            var groups = World.Get<EnemyGroupData[]>(World.Find<StageMgr>(roots), "m_BattleEnemyButtonGroupDataArray");
             for (int i = 0; i < groups.Length; i++) groups[i].m_EnemyNo = (EnemyNo)i;
             var other = TestData.Prefab("OtherPlayer", typeof(OtherPlayer));
-            World.Set(MainData.Find<MultiBattleMgr>(roots), "m_OtherPlayerPrefab", other);
-            World.Set(MainData.Find<MultiCoopMgr>(roots), "m_OtherPlayerPrefab", other);
+            World.Set(World.Find<MultiBattleMgr>(roots), "m_OtherPlayerPrefab", other);
+            World.Set(World.Find<MultiCoopMgr>(roots), "m_OtherPlayerPrefab", other);
             inspector?.Invoke(roots);
         });
-        return folder;
     }
 
     static object[] Sent(string method) => PhotonStandIn.SentRpcs.Last(rpc => rpc.Method == method).Args;

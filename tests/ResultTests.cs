@@ -5,7 +5,6 @@ using Xunit;
 
 public class ResultTests
 {
-    /// <summary>The run ends as the player loses the last ship.</summary>
     static void LoseTheLastShip(int score, int cash)
     {
         World.Set(MainManager.I, "m_Score", score);
@@ -20,12 +19,13 @@ public class ResultTests
     [Fact]
     public void ResultSavesTheHighScoreAndDoubledCashAddsExperienceUnlocksAShipReportsAndRetriesAfterAnAd()
     {
-        RunUiTests.StartRun((name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name != "Scene_Main") return;
             GameArchive.I.PurchaseDoubleCash();
             GameArchive.I.m_InterAdCount = CommonDefine.TriggerCountShowAd - 1;
         });
+        World.Until(MainFlow.State.Gaming);
         LoseTheLastShip(1500000, 1234);
         World.Seconds(8f);
 
@@ -60,7 +60,7 @@ public class ResultTests
     [InlineData(MODE.TowardsTerra, 0, 999, null, 0.01f, 10f)]
     public void EachModeShowsItsScoreKeepsTheBetterRecordAndQuitsToTheDock(MODE mode, int score, int record, string shown, float low, float high)
     {
-        RunUiTests.StartRun((name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name != "Scene_Main") return;
             GameArchive.I.SetMode(mode);
@@ -70,6 +70,7 @@ public class ResultTests
             ranking.NewTerraLongHighScoreTime = record;
             LocalDataMgr.I.Save(LOCAL_DATA.RankingData);
         });
+        World.Until(MainFlow.State.Gaming);
         if (mode == MODE.TowardsTerra)
         {
             MainBinder.I.m_PlayerTransf.position = MainBinder.I.m_TerraTranf.position;

@@ -10,7 +10,7 @@ public class RunTests
         Start(MODE.Main);
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.ChangingStage));
 
-        Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         Assert.Equal(1, MainManager.I.CurrentStageNo);
         Assert.Equal("Planet 1", MainBinder.I.m_ZoneText.text);
         Assert.Equal(3f, MainManager.I.StageTimer, 1);
@@ -18,7 +18,7 @@ public class RunTests
         World.Seconds(3.1f);
         Assert.Equal(2, MainManager.I.CurrentStageNo);
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.ChangingStage));
-        Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         Assert.Equal("Planet 2", MainBinder.I.m_ZoneText.text);
         Assert.Equal(4f, MainManager.I.StageTimer, 1);
         Assert.Equal("", World.Errors());
@@ -32,25 +32,24 @@ public class RunTests
     public void TheRunEndsAfterTheLastStageOfItsDifficultyAndZoneGoesOn(MODE mode, DIFFICULTY difficulty, int stage, MainFlow.State after)
     {
         Start(mode, difficulty);
-        Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         World.Set(MainManager.I, "m_CurrentStageNo", stage);
         World.Set(MainManager.I, "m_StageTimer", 0.1f);
 
-        Until(MainFlow.State.ChangingStage);
-        Until(after);
+        World.Until(MainFlow.State.ChangingStage);
+        World.Until(after);
         Assert.Equal(stage + 1, MainManager.I.CurrentStageNo);
         Assert.False(MainManager.I.IsPlayerDeath);
     }
 
     [Theory]
-    [InlineData(MODE.Main, 3f, "Planet 1")]
     [InlineData(MODE.Zone, 30f, "Planet 1")]
     [InlineData(MODE.Voyage, 99f, "Take a Voyage")]
     [InlineData(MODE.TowardsTerra, 99f, "Towards Terra")]
-    public void EachModeSetsItsStage(MODE mode, float timer, string title)
+    public void ZoneVoyageAndTerraEachSetTheirStage(MODE mode, float timer, string title)
     {
         Start(mode);
-        Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         Assert.Equal(mode, GameArchive.I.CurrentMode);
         Assert.Equal(timer, StageMgr.I.GetCurrentStageData.Timer);
         Assert.Equal(title, MainBinder.I.m_ZoneText.text);
@@ -63,7 +62,7 @@ public class RunTests
     public void MainDebugPanelSwitchesApply()
     {
         Start(MODE.Main, DIFFICULTY.StarFighter);
-        Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         var debug = World.Find<UiMainDebug>();
         var panel = World.Get<GameObject>(debug, "m_MainPanel");
 
@@ -96,22 +95,21 @@ public class RunTests
     }
 
     /// <summary>
-    /// A fresh run of this mode with the tutorials seen, on test stage data: stage n of the fixed
+    /// A fresh run of this mode past the tutorials, on test stage data: stage n of the fixed
     /// arrays lasts n + 2 seconds, Voyage and Terra stages 99; every enemy has a pool of one.
+    /// Returns the data folder.
     /// </summary>
-    internal static void Start(MODE mode, DIFFICULTY? difficulty = null, Action<GameObject[]> inspector = null)
+    internal static string Start(MODE mode, DIFFICULTY? difficulty = null, Action<GameObject[]> inspector = null)
     {
-        World.StartIn(SCENE.Main, (name, roots) =>
+        return World.StartRun((name, roots) =>
         {
             if (name != "Scene_Main") return;
-            LocalDataMgr.I.m_TutorialData.m_TutoMain = true;
-            LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
             GameArchive.I.SetMode(mode);
             if (difficulty.HasValue) GameArchive.I.SetDifficulty(difficulty.Value);
 
-            World.Get<GameObject>(MainData.Find<UiMainDebug>(roots), "m_MainPanel").SetActive(false);
+            World.Get<GameObject>(World.Find<UiMainDebug>(roots), "m_MainPanel").SetActive(false);
 
-            var stage = MainData.Find<StageMgr>(roots);
+            var stage = World.Find<StageMgr>(roots);
             foreach (var field in new[] { "m_StageDataArray", "m_StageDataArrayMorneseala", "m_VoyageStageData" })
             {
                 var data = World.Get<StageData[]>(stage, field);
@@ -121,7 +119,7 @@ public class RunTests
                     data[i].m_EnemyGroups = new EnemyGroupData[0];
                 }
             }
-            var enemies = World.Get<EnemyData[]>(MainData.Find<EnemyMgr>(roots), "m_EnemyData");
+            var enemies = World.Get<EnemyData[]>(World.Find<EnemyMgr>(roots), "m_EnemyData");
             for (int i = 0; i < enemies.Length; i++)
             {
                 enemies[i].m_EnemyNo = (EnemyNo)i;
@@ -131,12 +129,5 @@ public class RunTests
             }
             inspector?.Invoke(roots);
         });
-    }
-
-    /// <summary>Frames until MainFlow is in that state (at most 10 seconds).</summary>
-    internal static void Until(MainFlow.State state)
-    {
-        for (int i = 0; i < 600 && !MainFlow.I.IsCurrentState(state); i++) World.Frames(1);
-        Assert.True(MainFlow.I.IsCurrentState(state), "MainFlow never reached " + state);
     }
 }

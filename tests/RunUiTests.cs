@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,28 +7,9 @@ using Xunit;
 
 public class RunUiTests
 {
-    /// <summary>
-    /// A fresh Main run by a player past both tutorials (unless told otherwise); runs until the
-    /// first warp has ended. Returns the data folder.
-    /// </summary>
-    internal static string StartRun(Action<string, GameObject[]> inspector = null, bool tutorialsSeen = true)
-    {
-        string folder = World.StartIn(SCENE.Main, (name, roots) =>
-        {
-            if (name == "Scene_Main")
-            {
-                LocalDataMgr.I.m_TutorialData.m_TutoMain = tutorialsSeen;
-                LocalDataMgr.I.m_TutorialData.m_TutoDock = tutorialsSeen;
-            }
-            inspector?.Invoke(name, roots);
-        });
-        World.Seconds(3f);
-        return folder;
-    }
-
     /// <summary>The card master's row for a card type (Scene_GameStart's inspector data).</summary>
     internal static ref ModuleParam Card(GameObject[] roots, MODULE_CARD_EFFECT type) =>
-        ref World.Get<ModuleParam[]>(MainData.Find<ModuleCardMaster>(roots), "m_ModuleParams")[(int)type];
+        ref World.Get<ModuleParam[]>(World.Find<ModuleCardMaster>(roots), "m_ModuleParams")[(int)type];
 
     static void OpenPause()
     {
@@ -40,7 +20,7 @@ public class RunUiTests
     [Fact]
     public void ActiveCardAppliesItsBuffWhilePlayingAndTheBuffRunsForItsTime()
     {
-        StartRun((name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name == "Scene_GameStart") Card(roots, MODULE_CARD_EFFECT.HeavyWeapon).isActiveCard = true;
             if (name != "Scene_Main") return;
@@ -50,8 +30,9 @@ public class RunUiTests
             var label = new GameObject("Name");
             label.AddComponent<Text>();
             label.transform.SetParent(meter.transform, false);
-            World.Set(MainData.Find<BuffMgr>(roots), "m_MaterObjBase", meter);
+            World.Set(World.Find<BuffMgr>(roots), "m_MaterObjBase", meter);
         });
+        World.Until(MainFlow.State.Gaming);
         var card = World.Get<ActiveCardButton[]>(MainManager.I, "m_ActiveCardButtonArray")[0];
         Assert.Equal(MODULE_CARD_EFFECT.HeavyWeapon, card.m_Type);
         Assert.Equal("50", World.Get<Text>(card, "m_ValueText").text);
@@ -74,7 +55,8 @@ public class RunUiTests
     [Fact]
     public void PauseStopsTimeThenResumeReplayAndQuitEachLeaveIt()
     {
-        StartRun();
+        World.StartRun();
+        World.Until(MainFlow.State.Gaming);
         OpenPause();
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Pause));
         Assert.Equal(0f, Time.timeScale);
@@ -106,10 +88,11 @@ public class RunUiTests
     [Fact]
     public void PauseOpensOnlyWhilePlayingAndClosingRestoresTheGameSpeed()
     {
-        StartRun((name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name == "Scene_Main") GameArchive.I.ChangeGameSpeed();
         });
+        World.Until(MainFlow.State.Gaming);
         Assert.Equal(1.2f, Time.timeScale, 3);
         UiPause.I.PushResume();
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
@@ -134,7 +117,8 @@ public class RunUiTests
     [Fact]
     public void AMissCostsALifeAndTheLastOffersOneReviveByAdThenTheResult()
     {
-        StartRun();
+        World.StartRun();
+        World.Until(MainFlow.State.Gaming);
         int lives = MainManager.I.PlayerRemain;
         MainManager.I.RcvPlayerMiss();
         Assert.Equal(lives - 1, MainManager.I.PlayerRemain);
@@ -173,7 +157,7 @@ public class RunUiTests
     [Fact]
     public void AChosenUpgradeModuleRaisesTheWeaponItNames()
     {
-        StartRun((name, roots) =>
+        World.StartRun((name, roots) =>
         {
             if (name == "Scene_GameStart")
             {
@@ -184,9 +168,10 @@ public class RunUiTests
                 param.DetailTextEn = param.DetailTextJp = "#ww# +#nn#%";
             }
             if (name != "Scene_Main") return;
-            var ui = MainData.Find<UiUpgradeModule>(roots);
+            var ui = World.Find<UiUpgradeModule>(roots);
             World.Set(ui, "m_ModuleButton", World.Get<UpgradeModuleButton[]>(ui, "m_ModuleButton").Take(3).ToArray());
         });
+        World.Until(MainFlow.State.Gaming);
         UiUpgradeModule.I.AppearUpgradeModule();
         Assert.True(UiUpgradeModule.I.IsCurrentState(UiUpgradeModule.State.Select));
         var offered = World.Get<List<ModuleCard>>(UiUpgradeModule.I, "m_CurrentCardModuleList");

@@ -1,28 +1,13 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class ServiceTests
 {
-    static void StartInDockWaiting()
-    {
-        string folder = World.StartIn(SCENE.GameStart);
-        LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
-        LocalDataMgr.I.Save(LOCAL_DATA.TutorialData);
-        World.StartIn(SCENE.Dock, (name, roots) =>
-        {
-            if (name != CommonDefine.GetSceneString(SCENE.Dock)) return;
-            var dock = roots[0].GetComponent<DockFlow>();
-            World.Set(World.Get<TouchController>(dock, "m_LeftTouch"), "IsDockScene", true);
-            World.Set(World.Get<TouchController>(dock, "m_RightTouch"), "IsDockScene", true);
-        }, folder);
-    }
-
     [Fact]
     public void SignedInPlayerReportsScoresAndProgressAndOpensTheBoards()
     {
-        StartInDockWaiting();
+        World.StartInDock();
         Assert.True(GameArchive.I.m_IsLogin);
         LocalDataMgr.I.m_RankingData.NewHighscore = 123456;
         LocalDataMgr.I.m_RankingData.NewTerraHighScoreTime = 12.345f;
@@ -47,7 +32,7 @@ public class ServiceTests
     [Fact]
     public void SignedOutPlayerSendsNothingAndIsAskedToSignIn()
     {
-        StartInDockWaiting();
+        World.StartInDock();
         GameArchive.I.m_IsLogin = false;
         Social.ReportedScores.TryGetValue("YOUR_LEADERBOARD_ID_01", out long before);
         LocalDataMgr.I.m_RankingData.NewHighscore = (int)before + 1;
@@ -104,7 +89,7 @@ public class ServiceTests
         {
             if (name == CommonDefine.GetSceneString(SCENE.GameStart))
             {
-                var all = World.Get<TipsData[]>(roots[0].GetComponent<MasterData>(), "m_TipsDataArray");
+                var all = World.Get<TipsData[]>(World.Find<MasterData>(roots), "m_TipsDataArray");
                 for (int i = 0; i < all.Length; i++) all[i].TipsJp = all[i].TipsEN = "Upgrade often";
             }
         });

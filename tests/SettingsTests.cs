@@ -10,18 +10,15 @@ public class SettingsTests
     {
         string folder = World.StartInDock((name, roots) =>
         {
-            foreach (var root in roots)
+            if (name != "Scene_Dock") return;
+            var ui = World.Find<SettingUI>(roots);
+            foreach (var field in new[] { "m_BgmSlider", "m_SeSlider", "m_LeftStickSizeSlider", "m_RightStickSizeSlider" })
             {
-                var ui = root.GetComponent<SettingUI>();
-                if (ui == null) continue;
-                foreach (var field in new[] { "m_BgmSlider", "m_SeSlider", "m_LeftStickSizeSlider", "m_RightStickSizeSlider" })
-                {
-                    World.Set(ui, field, new GameObject(field).AddComponent<Slider>());
-                }
-                foreach (var field in new[] { "m_FpsButtonText", "m_LanguageButtonText", "m_VibrateText" })
-                {
-                    World.Set(ui, field, new GameObject(field).AddComponent<Text>());
-                }
+                World.Set(ui, field, new GameObject(field).AddComponent<Slider>());
+            }
+            foreach (var field in new[] { "m_FpsButtonText", "m_LanguageButtonText", "m_VibrateText" })
+            {
+                World.Set(ui, field, new GameObject(field).AddComponent<Text>());
             }
         });
         DockFlow.I.RcvSetting();

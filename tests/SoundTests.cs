@@ -42,7 +42,7 @@ public class SoundTests
         World.StartIn(SCENE.Dock, (name, roots) =>
         {
             if (name != CommonDefine.GetSceneString(SCENE.GameStart)) return;
-            var se = World.Get<SeData[]>(roots[0].GetComponent<SoundMaster>(), "m_SeData");
+            var se = World.Get<SeData[]>(World.Find<SoundMaster>(roots), "m_SeData");
             se[(int)SeType.Button_Act].BaseVol = 0.8f;
             se[(int)SeType.Button_Cancel].BaseVol = 0.8f;
         }, folder);

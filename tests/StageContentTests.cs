@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,19 +21,19 @@ public class StageContentTests
                 humans[i] = human.AddComponent<Human>();
             }
             World.Set(pod.GetComponent<RescuePod>(), "m_Human", humans);
-            World.Set(MainData.Find<StageMgr>(roots), "m_RescuePosPrefab", pod);
+            World.Set(World.Find<StageMgr>(roots), "m_RescuePosPrefab", pod);
             SensorPrefab(roots);
         });
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
 
         StageMgr.I.SpawnRescuePod();
         World.Frames(1);
-        var rescue = Live<RescuePod>().Single();
-        rescue.gameObject.SendMessage("OnTriggerEnter2D", Player());
+        var rescue = World.Live<RescuePod>().Single();
+        World.Touch(rescue);
         World.Seconds(22.5f);
         foreach (var human in rescue.GetComponentsInChildren<Human>())
         {
-            human.gameObject.SendMessage("OnTriggerEnter2D", Player());
+            World.Touch(human);
         }
         World.Seconds(0.5f);
 
@@ -49,20 +48,18 @@ public class StageContentTests
     {
         RunTests.Start(MODE.Voyage, null, roots =>
         {
-            World.Set(MainData.Find<StageMgr>(roots), "m_TreasurePrefab", TestData.Prefab("Treasure", typeof(CircleCollider2D), typeof(Treasure)));
+            World.Set(World.Find<StageMgr>(roots), "m_TreasurePrefab", TestData.Prefab("Treasure", typeof(CircleCollider2D), typeof(Treasure)));
             SensorPrefab(roots);
         });
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
 
         StageMgr.I.SpawnTreasure();
         World.Frames(1);
-        var treasure = Live<Treasure>().Single();
-        var weak = Player();
-        weak.name = "PlayerWeak";
-        treasure.gameObject.SendMessage("OnTriggerEnter2D", weak);
+        var treasure = World.Live<Treasure>().Single();
+        World.Touch(treasure, World.Collider("PlayerWeak"));
         Assert.Equal(0, MainManager.I.Score);
 
-        treasure.gameObject.SendMessage("OnTriggerEnter2D", Player());
+        World.Touch(treasure);
         World.Seconds(0.5f);
         Assert.Equal(CommonDefine.VOYAGE_TREASURE_SCORE, MainManager.I.Score);
         Assert.True(treasure == null);
@@ -75,22 +72,22 @@ public class StageContentTests
         RunTests.Start(MODE.Main, null, roots =>
         {
             LocalDataMgr.I.m_TutorialData.m_TutoMain = false;
-            World.Set(MainData.Find<StageMgr>(roots), "m_StageItemPrefab", TestData.Prefab("StageItem", typeof(StageItem)));
+            World.Set(World.Find<StageMgr>(roots), "m_StageItemPrefab", TestData.Prefab("StageItem", typeof(StageItem)));
         });
-        RunTests.Until(MainFlow.State.Tutorial);
+        World.Until(MainFlow.State.Tutorial);
         for (int i = 0; i < 4; i++) UiMainTutorial.I.PushOk();
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
 
-        var item = Live<StageItem>().Single();
+        var item = World.Live<StageItem>().Single();
         Assert.Equal("10", MainBinder.I.m_StageItemText.text);
-        item.gameObject.SendMessage("OnTriggerEnter2D", Player());
+        World.Touch(item);
         Assert.Equal("10", MainBinder.I.m_StageItemText.text);
 
-        var attack = Player();
+        var attack = World.Collider();
         attack.gameObject.AddComponent<PlayerAttackColl>();
-        for (int i = 0; i < 9; i++) item.gameObject.SendMessage("OnTriggerEnter2D", attack);
+        for (int i = 0; i < 9; i++) World.Touch(item, attack);
         Assert.Equal("1", MainBinder.I.m_StageItemText.text);
-        item.gameObject.SendMessage("OnTriggerEnter2D", attack);
+        World.Touch(item, attack);
         World.Seconds(0.5f);
 
         Assert.Matches(new Regex(@"^(\+ BOMB|\+\d+ CASH|\+\d+ SCORE|REPAIR|FIND WEAPON|\+2 SLOT|\+ DRONE)!$"),
@@ -105,12 +102,12 @@ public class StageContentTests
     {
         RunTests.Start(MODE.Voyage, null, roots =>
         {
-            var stage = MainData.Find<StageMgr>(roots);
+            var stage = World.Find<StageMgr>(roots);
             World.Set(stage, "m_AsteroidObjArray", new[] { TestData.Prefab("Asteroid", typeof(Rigidbody2D), typeof(AsteroidMove)) });
             World.Set(stage, "m_SupernovaPrefab", TestData.Prefab("Supernova", typeof(CircleCollider2D), typeof(Supernova)));
         });
-        RunTests.Until(MainFlow.State.Gaming);
-        var asteroids = Live<AsteroidMove>();
+        World.Until(MainFlow.State.Gaming);
+        var asteroids = World.Live<AsteroidMove>();
         Assert.Equal(2, asteroids.Length);
         foreach (var asteroid in asteroids)
         {
@@ -118,25 +115,25 @@ public class StageContentTests
             Assert.True(Vector2.Angle(asteroid.GetComponent<Rigidbody2D>().velocity, toPlayer) < 1f);
         }
         World.Seconds(20f);
-        Assert.Equal(3, Live<AsteroidMove>().Length);
+        Assert.Equal(3, World.Live<AsteroidMove>().Length);
 
         StageMgr.I.SpawnNovaVoyage();
         World.Seconds(6f);
-        var nova = Live<Supernova>().Single();
+        var nova = World.Live<Supernova>().Single();
         Assert.InRange(nova.transform.localScale.x, 100f, 249f);
         World.Seconds(8f);
         Assert.True(nova == null);
 
         PlayerControler.I.GetPlayerTransf.position = new Vector3(1000f, 0f);
         World.Frames(2);
-        Assert.Empty(Live<AsteroidMove>());
+        Assert.Empty(World.Live<AsteroidMove>());
     }
 
     [Fact]
     public void TerraBringsBonusCashAndBossesOnTheWayAndReachingItAfterThemEndsTheRunAsAWin()
     {
         RunTests.Start(MODE.TowardsTerra);
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         Vector2 terra = MainBinder.I.m_TerraTranf.position;
         Assert.Equal(CommonDefine.GOAL_DISTANCE_TERRA, Vector2.Distance(terra, Vector2.zero), 1);
 
@@ -157,20 +154,7 @@ public class StageContentTests
 
     static void SensorPrefab(GameObject[] roots)
     {
-        MainData.Find<MainBinder>(roots).m_WeaponSensorPrefab = TestData.Prefab("WeaponSensor", typeof(WeaponSensorEffect));
-    }
-
-    static Collider2D Player()
-    {
-        return new GameObject("Player").AddComponent<CircleCollider2D>();
-    }
-
-    /// <summary>The behaviours of that type on active objects, wherever they stand.</summary>
-    static T[] Live<T>() where T : Behaviour
-    {
-        var engine = typeof(StandIn).Assembly.GetType("UnityEngine.Engine");
-        var all = (System.Collections.Generic.List<Behaviour>)engine.GetField("s_Behaviours", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        return all.OfType<T>().Where(b => b != null && b.gameObject.activeInHierarchy).ToArray();
+        World.Find<MainBinder>(roots).m_WeaponSensorPrefab = TestData.Prefab("WeaponSensor", typeof(WeaponSensorEffect));
     }
 
     static int ActiveCoins()

@@ -8,11 +8,11 @@ public class TouchTests
     {
         RunTests.Start(MODE.Main, null, roots =>
         {
-            var result = MainData.Find<UiResult>(roots);
-            Sticks(MainData.Find<MultiTouchReciever>(roots),
-                World.Get<TouchController>(result, "m_LeftControler"), World.Get<TouchController>(result, "m_RightControler"), false);
+            var result = World.Find<UiResult>(roots);
+            Sticks(World.Find<MultiTouchReciever>(roots),
+                World.Get<TouchController>(result, "m_LeftControler"), World.Get<TouchController>(result, "m_RightControler"));
         });
-        RunTests.Until(MainFlow.State.Gaming);
+        World.Until(MainFlow.State.Gaming);
         var body = PlayerControler.I.GetComponent<Rigidbody2D>();
 
         Drag(0, Left, Left + new Vector2(100, 0));
@@ -27,9 +27,9 @@ public class TouchTests
         World.StartInDock((name, roots) =>
         {
             if (name != "Scene_Dock") return;
-            var dock = MainData.Find<DockFlow>(roots);
-            Sticks(dock.m_Touch, World.Get<TouchController>(dock, "m_LeftTouch"), World.Get<TouchController>(dock, "m_RightTouch"), true);
-            var ship = MainData.Find<PlayerControlerDock>(roots);
+            var dock = World.Find<DockFlow>(roots);
+            Sticks(dock.m_Touch, World.Get<TouchController>(dock, "m_LeftTouch"), World.Get<TouchController>(dock, "m_RightTouch"));
+            var ship = World.Find<PlayerControlerDock>(roots);
             World.Get<Transform>(ship, "m_MinPos").position = new Vector3(-10, -10);
             World.Get<Transform>(ship, "m_MaxPos").position = new Vector3(10, 10);
         });
@@ -48,10 +48,8 @@ public class TouchTests
     static Vector2 Right => new Vector2(Screen.width * 0.75f, 300);
 
     /// <summary>The scene's touch receiver with its two sticks.</summary>
-    static void Sticks(MultiTouchReciever touch, TouchController left, TouchController right, bool dock)
+    static void Sticks(MultiTouchReciever touch, TouchController left, TouchController right)
     {
-        World.Set(left, "IsDockScene", dock);
-        World.Set(right, "IsDockScene", dock);
         World.Set(touch, "m_LeftCont", left);
         World.Set(touch, "m_RightCont", right);
         World.Set(right, "m_TouchSide", SIDE.Right);

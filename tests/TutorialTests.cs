@@ -10,13 +10,13 @@ public class TutorialTests
     public void FirstRunShowsEachTutorialPageInOrderSavesTheFlagAndTheNextRunSkipsIt()
     {
         var pages = new[] { "m_TutoMainObj", "m_TutoControlObj", "m_TutoStageObj", "m_TutoPracticeObj" };
-        string folder = RunUiTests.StartRun((name, roots) =>
+        string folder = World.StartIn(SCENE.Main, (name, roots) =>
         {
             if (name != "Scene_Main") return;
-            var tutorial = MainData.Find<UiMainTutorial>(roots);
+            var tutorial = World.Find<UiMainTutorial>(roots);
             foreach (var field in pages.Append("m_TutoRescue").Append("m_TutoTreasure")) World.Get<GameObject>(tutorial, field).SetActive(false);
-        }, tutorialsSeen: false);
-        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Tutorial));
+        });
+        World.Until(MainFlow.State.Tutorial);
         Assert.Equal(0f, Time.timeScale);
 
         for (int i = 0; i < pages.Length; i++)
@@ -54,7 +54,7 @@ public class TutorialTests
         World.StartIn(SCENE.Dock, (name, roots) =>
         {
             if (name != "Scene_Dock") return;
-            var tutorial = MainData.Find<UiTutoDock>(roots);
+            var tutorial = World.Find<UiTutoDock>(roots);
             World.Get<GameObject>(tutorial, "m_TutoDockObj").SetActive(false);
             World.Get<GameObject>(tutorial, "m_FirstRecommendObj").SetActive(false);
         });

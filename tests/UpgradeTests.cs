@@ -8,10 +8,10 @@ public class UpgradeTests
     public void UpgradeFromTheSensorRaisesTheLevelTakesTheCostSavesAndRedrawsTheRow()
     {
         UpgradeWeaponSetter row = null;
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (name == "Scene_GameStart") World.Set(World.Find<UpgradeMaster>(), "m_ShipsRemain", Costs(0, 1200, 3000));
-            if (!Dock(name)) return;
+            if (name != "Scene_Dock") return;
             row = Row(UPGRADE.Ship, WEAPON_TYPE.None);
             World.Get<UpgradeWeaponUiData>(World.Find<UiUpgrade>(), "m_UpgradeShipSetter").m_UpgradeWeaponSetter = row;
         });
@@ -39,9 +39,9 @@ public class UpgradeTests
     public void UnlockBuysAWeaponAndResetLocksItAgain()
     {
         UpgradeWeaponSetter row = null;
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
-            if (!Dock(name)) return;
+            if (name != "Scene_Dock") return;
             row = Row(UPGRADE.Weapon, WEAPON_TYPE.Laser);
             World.Get<UpgradeWeaponUiData[]>(World.Find<UiUpgrade>(), "m_UpgradeWeaponUiSetter")[(int)WEAPON_TYPE.Laser].m_UpgradeWeaponSetter = row;
         });
@@ -69,9 +69,9 @@ public class UpgradeTests
     [Fact]
     public void UpgradeCountOpensTheDuelAfterTenTerraAtFifteenAndTheZoneAtThirty()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
-            if (!Dock(name)) return;
+            if (name != "Scene_Dock") return;
             LocalDataMgr.I.m_GameData.m_UpgradeNum = 10;
             World.Set(World.Find<DockObjTerra>(), "m_TriggerColl", new GameObject("TerraTrigger").AddComponent<CircleCollider2D>());
             World.Set(World.Find<UnlockZone>(), "m_TriggerColl", new GameObject("ZoneTrigger").AddComponent<CircleCollider2D>());
@@ -98,10 +98,10 @@ public class UpgradeTests
     [Fact]
     public void UpgradeAndUnlockRefuseWithTooLittleCashAndUpgradeRefusesAtTheTopLevel()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
             if (name == "Scene_GameStart") World.Set(World.Find<UpgradeMaster>(), "m_ShipsRemain", Costs(0, 300));
-            if (!Dock(name)) return;
+            if (name != "Scene_Dock") return;
             LocalDataMgr.I.m_GameData.m_Cash = 299;
         });
         OpenAt(UPGRADE.Weapon, WEAPON_TYPE.Laser);
@@ -121,20 +121,12 @@ public class UpgradeTests
         Assert.Equal("", World.Errors());
     }
 
-    /// <summary>The dock's inspector data the tests share: a player past the dock tutorial.</summary>
-    public static bool Dock(string name)
-    {
-        if (name != "Scene_Dock") return false;
-        LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
-        return true;
-    }
-
     static void OpenAt(UPGRADE upgrade, WEAPON_TYPE weapon)
     {
         var sensor = World.Find<DockObjSensor>();
         World.Set(sensor, "m_Upgrade", upgrade);
         World.Set(sensor, "m_WeaponType", weapon);
-        sensor.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("DockShip").AddComponent<CircleCollider2D>());
+        World.Touch(sensor);
         World.Seconds(1f);
         Assert.True(UiUpgrade.I.IsCurrentState(UiUpgrade.State.Wait));
     }

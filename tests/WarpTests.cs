@@ -9,13 +9,13 @@ public class WarpTests
     [Fact]
     public void WarpHoleRefusesALockedDifficultyThenSetsTheChosenOneWithCoopAndLoadsTheRun()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
-            if (UpgradeTests.Dock(name)) LocalDataMgr.I.m_RankingData.NewSurvivePlanetFottun = 8;
+            if (name == "Scene_Dock") LocalDataMgr.I.m_RankingData.NewSurvivePlanetFottun = 8;
         });
         var hole = World.Find<DockObjWarpHole>();
         World.Set(hole, "m_StarSystem", STAR_SYSTEM.Fottun);
-        Touch(hole);
+        World.Touch(hole);
         World.Seconds(1f);
 
         UiSelectDifficulty.I.PushWarpButton(2);
@@ -38,9 +38,9 @@ public class WarpTests
     [InlineData("DockObjBattle", MODE.Main, true)]
     public void EachGateSetsItsRunAndLeavesTheDock(string gate, MODE mode, bool battle)
     {
-        World.StartIn(SCENE.Dock, (name, roots) => UpgradeTests.Dock(name));
+        World.StartInDock();
         PlayerControlerDock.I.GetPlayerTransf.position = new Vector3(1f, 0f, 0f);
-        Touch(World.Roots["Scene_Dock"].Single(root => root.name == gate).transform);
+        World.Touch(World.Roots["Scene_Dock"].Single(root => root.name == gate).transform);
 
         Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.GoOut));
         Assert.Equal(mode, GameArchive.I.CurrentMode);
@@ -53,9 +53,9 @@ public class WarpTests
     [Fact]
     public void DuelSetupSavesTheNameRefusesUntilMoreThanTenUpgradesThenLoadsADuelRun()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
+        World.StartInDock((name, roots) =>
         {
-            if (UpgradeTests.Dock(name)) LocalDataMgr.I.m_GameData.m_UpgradeNum = 10;
+            if (name == "Scene_Dock") LocalDataMgr.I.m_GameData.m_UpgradeNum = 10;
         });
         DockFlow.I.PushDuel();
         World.Seconds(1f);
@@ -83,7 +83,4 @@ public class WarpTests
         for (int i = 0; i < 300 && SceneManager.GetActiveScene().name == "Scene_Dock"; i++) World.Frames(1);
         return SceneManager.GetActiveScene().name;
     }
-
-    static void Touch(Component target) =>
-        target.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("DockShip").AddComponent<CircleCollider2D>());
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -72,12 +73,33 @@ public static class World
     }
 
     /// <summary>A fresh start in the dock of a player who has seen the dock tutorial.</summary>
-    public static string StartInDock(Action<string, GameObject[]> inspector = null)
+    public static string StartInDock(Action<string, GameObject[]> inspector = null, string folder = null)
     {
-        string folder = StartIn(SCENE.GameStart);
+        folder = StartIn(SCENE.GameStart, null, folder);
         LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
         LocalDataMgr.I.Save(LOCAL_DATA.TutorialData);
         return StartIn(SCENE.Dock, inspector, folder);
+    }
+
+    /// <summary>A fresh start in Scene_Main by a player past both tutorials: a plain run, first ChangingStage.</summary>
+    public static string StartRun(Action<string, GameObject[]> inspector = null)
+    {
+        return StartIn(SCENE.Main, (name, roots) =>
+        {
+            if (name == "Scene_Main")
+            {
+                LocalDataMgr.I.m_TutorialData.m_TutoMain = true;
+                LocalDataMgr.I.m_TutorialData.m_TutoDock = true;
+            }
+            inspector?.Invoke(name, roots);
+        });
+    }
+
+    /// <summary>Frames until MainFlow is in that state (at most 10 seconds).</summary>
+    public static void Until(MainFlow.State state)
+    {
+        for (int i = 0; i < 600 && !MainFlow.I.IsCurrentState(state); i++) Frames(1);
+        Assert.True(MainFlow.I.IsCurrentState(state), "MainFlow never reached " + state);
     }
 
     public static void Frames(int count)
@@ -87,20 +109,44 @@ public static class World
 
     public static void Seconds(float seconds) => StandIn.Run(seconds);
 
-    /// <summary>The first component of that type in the active scene's roots or on GameArchive's object.</summary>
+    /// <summary>The first component of that type in the built scenes' roots.</summary>
     public static T Find<T>() where T : Component
     {
         foreach (var roots in Roots.Values)
         {
-            foreach (var root in roots)
-            {
-                if (root == null) continue;
-                var found = root.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
+            var found = Find<T>(roots);
+            if (found != null) return found;
         }
         return null;
     }
+
+    /// <summary>The first component of that type in these roots (a scene's, in the inspector callback).</summary>
+    public static T Find<T>(GameObject[] roots) where T : Component
+    {
+        foreach (var root in roots)
+        {
+            if (root == null) continue;
+            var found = root.GetComponentInChildren<T>();
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>The behaviours of that type on active objects, wherever they stand (the engine's own list).</summary>
+    public static T[] Live<T>() where T : Behaviour
+    {
+        var all = (List<Behaviour>)typeof(StandIn).Assembly.GetType("UnityEngine.Engine")
+            .GetField("s_Behaviours", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return all.OfType<T>().Where(b => b != null && b.gameObject.activeInHierarchy).ToArray();
+    }
+
+    /// <summary>A collider on a new object of that name and tag.</summary>
+    public static Collider2D Collider(string name = "Player", string tag = "Untagged") =>
+        new GameObject(name) { tag = tag }.AddComponent<CircleCollider2D>();
+
+    /// <summary>A contact: the collider (a new "Player" one if none is given) enters the target's trigger.</summary>
+    public static void Touch(Component target, Collider2D with = null) =>
+        target.gameObject.SendMessage("OnTriggerEnter2D", with ?? Collider());
 
     public static T Get<T>(object owner, string field) => (T)FieldOf(owner.GetType(), field).GetValue(owner);
 
