@@ -34,8 +34,7 @@ public static class TestData
         go.transform.SetParent(s_Shelf.transform, false);
         foreach (var type in components)
         {
-            var c = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
-            s_Fill.Invoke(null, new object[] { c, go, new[] { go }, 1 });
+            Add(go, type, new[] { go });
         }
         return go;
     }
@@ -99,9 +98,7 @@ public static class TestData
         {
             var go = new GameObject(name);
             go.transform.SetParent(holder.transform, false);
-            var c = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
-            s_Fill.Invoke(null, new object[] { c, go, scene, 1 });
-            return c;
+            return Add(go, type, scene);
         }
         var blank = s_Placeholder.Invoke(null, new object[] { type, name, holder, scene, 1 });
         if (blank != null && depth < 1 && !(blank is UnityEngine.Object) && !(blank is string) && !(blank is Array))
@@ -109,5 +106,13 @@ public static class TestData
             FillArrays(blank, holder, scene, depth + 1);
         }
         return blank;
+    }
+
+    /// <summary>A component of that type on the object, with the engine's placeholders in its fields.</summary>
+    static object Add(GameObject go, Type type, GameObject[] scene)
+    {
+        var c = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
+        s_Fill.Invoke(null, new object[] { c, go, scene, 1 });
+        return c;
     }
 }
