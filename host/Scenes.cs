@@ -5,7 +5,7 @@ using Root = UnityEngine.StandIn.Root;
 /// <summary>
 /// The game's scenes as the start program and the tests build them: each scene's root objects
 /// and the components on them. The scene files themselves are not here; their inspector content
-/// is the engine stand-in's blank placeholders.
+/// is the engine stand-in's blank placeholders, laid out by Layout.
 /// </summary>
 public static class Scenes
 {
@@ -14,6 +14,7 @@ public static class Scenes
 
     public static void Register()
     {
+        StandIn.SceneBuilt += Layout.Fill;
         StandIn.RegisterScene(Boot, new Root("LoadStart", typeof(LoadStart)));
 
         // GameArchive keeps its object across scenes, so the managers every scene uses sit on it.
@@ -48,7 +49,7 @@ public static class Scenes
             new Root("DockObjSelectPalette", typeof(DockObjSelectPalette)),
             new Root("DockObjDeliveryWeapon", typeof(DockObjDeliveryWeapon)),
             new Root("DockObjWarpHole", typeof(DockObjWarpHole), typeof(UnlockWarp)),
-            new Root("DockObjWarpZone", typeof(DockObjWarpZone)),
+            new Root("DockObjWarpZone", typeof(DockObjWarpZone), typeof(UnlockZone)),
             new Root("DockObjVoyage", typeof(DockObjVoyage)),
             new Root("DockObjTerra", typeof(DockObjTerra)),
             new Root("DockObjBattle", typeof(DockObjBattle)),

@@ -38,15 +38,9 @@ public class BombAndDroneTests
     [Fact]
     public void TheStageBombGoesOffAtItsSwitchAndEndsWithoutEndingThePlayersBomb()
     {
-        BombSwitch bombSwitch = null;
-        CombatTests.Run(roots =>
-        {
-            bombSwitch = new GameObject("BombSwitch").AddComponent<BombSwitch>();
-            var bomb = World.Get<StageBomb>(World.Find<StageMgr>(roots), "m_StageBomb");
-            bombSwitch.transform.SetParent(bomb.transform, false);
-            World.Set(bombSwitch, "m_StageBomb", bomb);
-        });
+        CombatTests.Run();
         var stageBomb = World.Get<StageBomb>(StageMgr.I, "m_StageBomb");
+        var bombSwitch = stageBomb.GetComponentInChildren<BombSwitch>();
         var enemy = CombatTests.Spawn(new Vector2(4, 4));
         Assert.False(Area(stageBomb).gameObject.activeSelf);
 
@@ -72,7 +66,7 @@ public class BombAndDroneTests
         {
             World.Get<UpGradeValueAndCost[]>(UpgradeMaster.I, "m_DroneType")[0].Value = 0;
             var main = World.Find<MainManager>(roots);
-            World.Set(main, "m_DroneButtonPrefab", TestData.Prefab("DroneButton", typeof(DroneButton), typeof(Image)));
+            World.Set(main, "m_DroneButtonPrefab", Layout.Prefab("DroneButton", typeof(DroneButton), typeof(Image)));
             var drones = World.Get<DronePrefabData[]>(main, "m_DroneDataArray");
             drones[(int)DRONE_TYPE.Repair].Prefab = Drone(DRONE_TYPE.Repair);
             drones[(int)DRONE_TYPE.Shot4Way].Prefab = Drone(DRONE_TYPE.Shot4Way, typeof(ShotBullet));
@@ -105,7 +99,7 @@ public class BombAndDroneTests
 
     static GameObject Drone(DRONE_TYPE type, params System.Type[] more)
     {
-        var prefab = TestData.Prefab(type + "Drone", new[] { typeof(DroneData) }.Concat(more).ToArray());
+        var prefab = Layout.Prefab(type + "Drone", new[] { typeof(DroneData) }.Concat(more).ToArray());
         var drone = prefab.GetComponent<DroneData>();
         drone.m_DroneType = type;
         World.Set(drone, "m_Transf", prefab.transform);

@@ -91,7 +91,7 @@ public class CombatTests
 
     internal static void Pool(MainManager main, PLAYER_BULLET bullet, WEAPON_TYPE type)
     {
-        var prefab = TestData.Prefab(type + "Shot", typeof(CircleCollider2D), typeof(Bullet), typeof(PlayerAttackColl));
+        var prefab = Layout.Prefab(type + "Shot", typeof(CircleCollider2D), typeof(Bullet), typeof(PlayerAttackColl));
         World.Set(prefab.GetComponent<Bullet>(), "m_Type", type);
         World.Set(prefab.GetComponent<Bullet>(), "m_Transf", prefab.transform);
         prefab.GetComponent<PlayerAttackColl>().m_Type = type;
@@ -102,7 +102,7 @@ public class CombatTests
 
     static GameObject Weapon()
     {
-        var prefab = TestData.Prefab("SingleShot", typeof(SpriteRenderer), typeof(WeaponData), typeof(ShotBullet));
+        var prefab = Layout.Prefab("SingleShot", typeof(SpriteRenderer), typeof(WeaponData), typeof(ShotBullet));
         var data = prefab.GetComponent<WeaponData>();
         data.m_WeaponType = WEAPON_TYPE.SingleShot;
         data.m_MoneySensor.gameObject.AddComponent<MoneySensor>();
@@ -112,7 +112,7 @@ public class CombatTests
 
     static GameObject Enemy()
     {
-        var prefab = TestData.Prefab("ZakoMove", typeof(EnemyCommonParam), typeof(AiZakoMove));
+        var prefab = Layout.Prefab("ZakoMove", typeof(EnemyCommonParam), typeof(AiZakoMove));
         var weak = new GameObject("Weak") { tag = "EnemyWeak" };
         weak.transform.SetParent(prefab.transform, false);
         var param = prefab.GetComponent<EnemyCommonParam>();

@@ -76,7 +76,6 @@ public class DockFlowTests
         string folder = World.StartInDock((name, roots) =>
         {
             if (name != "Scene_Dock") return;
-            World.Get<GameObject>(World.Find<UiDockDebug>(roots), "m_MainPanel").SetActive(false);
             World.Set(World.Find<DockFlow>(roots), "m_CashText", new GameObject("Cash").AddComponent<Text>());
         });
         var panel = World.Find<UiDockDebug>();

@@ -99,7 +99,7 @@ public class DockShopTests
         {
             if (name != "Scene_Main") return;
             var prefabs = World.Get<GameObject[]>(World.Find<StageMgr>(roots), "m_WeaponPrefab");
-            for (int i = 0; i < prefabs.Length; i++) prefabs[i] = TestData.Prefab("Delivered" + i);
+            for (int i = 0; i < prefabs.Length; i++) prefabs[i] = Layout.Prefab("Delivered" + i);
         });
         World.Touch(World.Find<DockObjDeliveryWeapon>());
         World.Seconds(1f);

@@ -133,7 +133,7 @@ public class ModuleCardTests
         }
         if (name != "Scene_Dock") return false;
         LocalDataMgr.I.m_TutorialData.m_TutoModuleCard = true;
-        World.Set(World.Find<UiModuleCard>(), "m_ModuleButtonBase", TestData.Prefab("ModuleCardButton", typeof(Image), typeof(ModuleCardButton)));
+        World.Set(World.Find<UiModuleCard>(), "m_ModuleButtonBase", Layout.Prefab("ModuleCardButton", typeof(Image), typeof(ModuleCardButton)));
         return true;
     }
 

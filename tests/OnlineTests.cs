@@ -151,11 +151,11 @@ public class OnlineTests
         {
             if (battle) GameArchive.I.SetBattle(true); else GameArchive.I.SetCoop(true);
             var main = World.Find<MainManager>(roots);
-            World.Set(main, "m_EnemyButtonObj", TestData.Prefab("EnemyButton", typeof(EnemyButton)));
+            World.Set(main, "m_EnemyButtonObj", Layout.Prefab("EnemyButton", typeof(EnemyButton)));
             foreach (var data in main.m_EnemySpriteData) data.MaxNum = 5;
             var groups = World.Get<EnemyGroupData[]>(World.Find<StageMgr>(roots), "m_BattleEnemyButtonGroupDataArray");
             for (int i = 0; i < groups.Length; i++) groups[i].m_EnemyNo = (EnemyNo)i;
-            var other = TestData.Prefab("OtherPlayer", typeof(OtherPlayer));
+            var other = Layout.Prefab("OtherPlayer", typeof(OtherPlayer));
             World.Set(World.Find<MultiBattleMgr>(roots), "m_OtherPlayerPrefab", other);
             World.Set(World.Find<MultiCoopMgr>(roots), "m_OtherPlayerPrefab", other);
             inspector?.Invoke(roots);

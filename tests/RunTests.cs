@@ -107,8 +107,6 @@ public class RunTests
             GameArchive.I.SetMode(mode);
             if (difficulty.HasValue) GameArchive.I.SetDifficulty(difficulty.Value);
 
-            World.Get<GameObject>(World.Find<UiMainDebug>(roots), "m_MainPanel").SetActive(false);
-
             var stage = World.Find<StageMgr>(roots);
             foreach (var field in new[] { "m_StageDataArray", "m_StageDataArrayMorneseala", "m_VoyageStageData" })
             {
@@ -124,7 +122,7 @@ public class RunTests
             {
                 enemies[i].m_EnemyNo = (EnemyNo)i;
                 enemies[i].m_CanPoolNum = 1;
-                enemies[i].m_EnemyPrefab = TestData.Prefab("Enemy" + i, typeof(EnemyCommonParam));
+                enemies[i].m_EnemyPrefab = Layout.Prefab("Enemy" + i, typeof(EnemyCommonParam));
                 enemies[i].m_EnemyPrefab.GetComponent<EnemyCommonParam>().MyEnmeyNo = (EnemyNo)i;
             }
             inspector?.Invoke(roots);

@@ -26,7 +26,7 @@ public class RunUiTests
             if (name != "Scene_Main") return;
             LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard.Add(new ModuleCard { ListId = 1, ModuleCardTypeNo = (int)MODULE_CARD_EFFECT.HeavyWeapon, ModuleCardEffectValue = 50 });
             LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList.Add(1);
-            var meter = TestData.Prefab("BuffMeter", typeof(Image));
+            var meter = Layout.Prefab("BuffMeter", typeof(Image));
             var label = new GameObject("Name");
             label.AddComponent<Text>();
             label.transform.SetParent(meter.transform, false);
@@ -167,9 +167,6 @@ public class RunUiTests
                 param.ValueForUpGrade = 30;
                 param.DetailTextEn = param.DetailTextJp = "#ww# +#nn#%";
             }
-            if (name != "Scene_Main") return;
-            var ui = World.Find<UiUpgradeModule>(roots);
-            World.Set(ui, "m_ModuleButton", World.Get<UpgradeModuleButton[]>(ui, "m_ModuleButton").Take(3).ToArray());
         });
         World.Until(MainFlow.State.Gaming);
         UiUpgradeModule.I.AppearUpgradeModule();

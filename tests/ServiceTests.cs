@@ -74,7 +74,7 @@ public class ServiceTests
         UiMainPlayerLog.I.SetLog("Cash +100", 1f);
         UiMainPlayerLog.I.SetLog("Level up", 1f);
         Assert.True(text.gameObject.activeSelf);
-        Assert.EndsWith("Cash +100\nLevel up", text.text);
+        Assert.Equal("Cash +100\nLevel up", text.text);
         World.Seconds(1.1f);
         Assert.False(text.gameObject.activeSelf);
 
@@ -97,6 +97,7 @@ public class ServiceTests
         var text = World.Get<Text>(tips, "m_LogText");
         var balloon = World.Get<GameObject>(tips, "m_MessageObj");
         var follow = World.Get<RectFollowTransform>(tips, "m_Follow");
+        Assert.False(balloon.activeSelf);
 
         World.Seconds(5.6f);
         Assert.True(balloon.activeSelf);

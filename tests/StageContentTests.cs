@@ -11,7 +11,7 @@ public class StageContentTests
     {
         RunTests.Start(MODE.Voyage, null, roots =>
         {
-            var pod = TestData.Prefab("RescuePod", typeof(RescuePod));
+            var pod = Layout.Prefab("RescuePod", typeof(RescuePod));
             var humans = new Human[4];
             for (int i = 0; i < humans.Length; i++)
             {
@@ -48,7 +48,7 @@ public class StageContentTests
     {
         RunTests.Start(MODE.Voyage, null, roots =>
         {
-            World.Set(World.Find<StageMgr>(roots), "m_TreasurePrefab", TestData.Prefab("Treasure", typeof(CircleCollider2D), typeof(Treasure)));
+            World.Set(World.Find<StageMgr>(roots), "m_TreasurePrefab", Layout.Prefab("Treasure", typeof(CircleCollider2D), typeof(Treasure)));
             SensorPrefab(roots);
         });
         World.Until(MainFlow.State.Gaming);
@@ -72,7 +72,7 @@ public class StageContentTests
         RunTests.Start(MODE.Main, null, roots =>
         {
             LocalDataMgr.I.m_TutorialData.m_TutoMain = false;
-            World.Set(World.Find<StageMgr>(roots), "m_StageItemPrefab", TestData.Prefab("StageItem", typeof(StageItem)));
+            World.Set(World.Find<StageMgr>(roots), "m_StageItemPrefab", Layout.Prefab("StageItem", typeof(StageItem)));
         });
         World.Until(MainFlow.State.Tutorial);
         for (int i = 0; i < 4; i++) UiMainTutorial.I.PushOk();
@@ -103,8 +103,8 @@ public class StageContentTests
         RunTests.Start(MODE.Voyage, null, roots =>
         {
             var stage = World.Find<StageMgr>(roots);
-            World.Set(stage, "m_AsteroidObjArray", new[] { TestData.Prefab("Asteroid", typeof(Rigidbody2D), typeof(AsteroidMove)) });
-            World.Set(stage, "m_SupernovaPrefab", TestData.Prefab("Supernova", typeof(CircleCollider2D), typeof(Supernova)));
+            World.Set(stage, "m_AsteroidObjArray", new[] { Layout.Prefab("Asteroid", typeof(Rigidbody2D), typeof(AsteroidMove)) });
+            World.Set(stage, "m_SupernovaPrefab", Layout.Prefab("Supernova", typeof(CircleCollider2D), typeof(Supernova)));
         });
         World.Until(MainFlow.State.Gaming);
         var asteroids = World.Live<AsteroidMove>();
@@ -154,7 +154,7 @@ public class StageContentTests
 
     static void SensorPrefab(GameObject[] roots)
     {
-        World.Find<MainBinder>(roots).m_WeaponSensorPrefab = TestData.Prefab("WeaponSensor", typeof(WeaponSensorEffect));
+        World.Find<MainBinder>(roots).m_WeaponSensorPrefab = Layout.Prefab("WeaponSensor", typeof(WeaponSensorEffect));
     }
 
     static int ActiveCoins()

@@ -6,12 +6,7 @@ public class TouchTests
     [Fact]
     public void TheLeftStickMovesTheShipInARunAndTheDockShipInTheDockAndTheRightStickAims()
     {
-        RunTests.Start(MODE.Main, null, roots =>
-        {
-            var result = World.Find<UiResult>(roots);
-            Sticks(World.Find<MultiTouchReciever>(roots),
-                World.Get<TouchController>(result, "m_LeftControler"), World.Get<TouchController>(result, "m_RightControler"));
-        });
+        RunTests.Start(MODE.Main);
         World.Until(MainFlow.State.Gaming);
         var body = PlayerControler.I.GetComponent<Rigidbody2D>();
 
@@ -24,15 +19,7 @@ public class TouchTests
         Assert.Equal(Vector2.zero, body.velocity);
         Assert.Equal("", World.Errors());
 
-        World.StartInDock((name, roots) =>
-        {
-            if (name != "Scene_Dock") return;
-            var dock = World.Find<DockFlow>(roots);
-            Sticks(dock.m_Touch, World.Get<TouchController>(dock, "m_LeftTouch"), World.Get<TouchController>(dock, "m_RightTouch"));
-            var ship = World.Find<PlayerControlerDock>(roots);
-            World.Get<Transform>(ship, "m_MinPos").position = new Vector3(-10, -10);
-            World.Get<Transform>(ship, "m_MaxPos").position = new Vector3(10, 10);
-        });
+        World.StartInDock();
         var dockShip = PlayerControlerDock.I.GetPlayerTransf;
         Drag(0, Left, Left + new Vector2(0, 100));
         float y = dockShip.position.y;
@@ -46,14 +33,6 @@ public class TouchTests
 
     static Vector2 Left => new Vector2(Screen.width * 0.25f, 300);
     static Vector2 Right => new Vector2(Screen.width * 0.75f, 300);
-
-    /// <summary>The scene's touch receiver with its two sticks.</summary>
-    static void Sticks(MultiTouchReciever touch, TouchController left, TouchController right)
-    {
-        World.Set(touch, "m_LeftCont", left);
-        World.Set(touch, "m_RightCont", right);
-        World.Set(right, "m_TouchSide", SIDE.Right);
-    }
 
     /// <summary>A finger lands, moves, and stays down; two frames each.</summary>
     static void Drag(int finger, Vector2 from, Vector2 to)

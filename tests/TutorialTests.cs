@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,12 +9,7 @@ public class TutorialTests
     public void FirstRunShowsEachTutorialPageInOrderSavesTheFlagAndTheNextRunSkipsIt()
     {
         var pages = new[] { "m_TutoMainObj", "m_TutoControlObj", "m_TutoStageObj", "m_TutoPracticeObj" };
-        string folder = World.StartIn(SCENE.Main, (name, roots) =>
-        {
-            if (name != "Scene_Main") return;
-            var tutorial = World.Find<UiMainTutorial>(roots);
-            foreach (var field in pages.Append("m_TutoRescue").Append("m_TutoTreasure")) World.Get<GameObject>(tutorial, field).SetActive(false);
-        });
+        string folder = World.StartIn(SCENE.Main);
         World.Until(MainFlow.State.Tutorial);
         Assert.Equal(0f, Time.timeScale);
 
@@ -51,13 +45,7 @@ public class TutorialTests
     [Fact]
     public void DockTutorialShowsOnceItsOkSavesTheFlagAndHandsTheDockBack()
     {
-        World.StartIn(SCENE.Dock, (name, roots) =>
-        {
-            if (name != "Scene_Dock") return;
-            var tutorial = World.Find<UiTutoDock>(roots);
-            World.Get<GameObject>(tutorial, "m_TutoDockObj").SetActive(false);
-            World.Get<GameObject>(tutorial, "m_FirstRecommendObj").SetActive(false);
-        });
+        World.StartIn(SCENE.Dock);
         World.Frames(1);
         var page = World.Get<GameObject>(UiTutoDock.I, "m_TutoDockObj");
         Assert.True(UiTutoDock.I.IsCurrentState(UiTutoDock.State.Dock));

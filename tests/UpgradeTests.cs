@@ -73,8 +73,6 @@ public class UpgradeTests
         {
             if (name != "Scene_Dock") return;
             LocalDataMgr.I.m_GameData.m_UpgradeNum = 10;
-            World.Set(World.Find<DockObjTerra>(), "m_TriggerColl", new GameObject("TerraTrigger").AddComponent<CircleCollider2D>());
-            World.Set(World.Find<UnlockZone>(), "m_TriggerColl", new GameObject("ZoneTrigger").AddComponent<CircleCollider2D>());
         });
         var terra = World.Get<Collider2D>(World.Find<DockObjTerra>(), "m_TriggerColl");
         var zone = World.Get<Collider2D>(World.Find<UnlockZone>(), "m_TriggerColl");

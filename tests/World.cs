@@ -37,7 +37,6 @@ public static class World
             StandIn.SceneBuilt += (name, roots) =>
             {
                 Roots[name] = roots;
-                TestData.Fill(name, roots);
                 Inspector?.Invoke(name, roots);
             };
             s_Registered = true;
@@ -121,16 +120,7 @@ public static class World
     }
 
     /// <summary>The first component of that type in these roots (a scene's, in the inspector callback).</summary>
-    public static T Find<T>(GameObject[] roots) where T : Component
-    {
-        foreach (var root in roots)
-        {
-            if (root == null) continue;
-            var found = root.GetComponentInChildren<T>();
-            if (found != null) return found;
-        }
-        return null;
-    }
+    public static T Find<T>(GameObject[] roots) where T : Component => Layout.Find<T>(roots);
 
     /// <summary>The behaviours of that type on active objects, wherever they stand (the engine's own list).</summary>
     public static T[] Live<T>() where T : Behaviour
@@ -148,19 +138,9 @@ public static class World
     public static void Touch(Component target, Collider2D with = null) =>
         target.gameObject.SendMessage("OnTriggerEnter2D", with ?? Collider());
 
-    public static T Get<T>(object owner, string field) => (T)FieldOf(owner.GetType(), field).GetValue(owner);
+    public static T Get<T>(object owner, string field) => Layout.Get<T>(owner, field);
 
-    public static void Set(object owner, string field, object value) => FieldOf(owner.GetType(), field).SetValue(owner, value);
-
-    static FieldInfo FieldOf(Type type, string name)
-    {
-        for (var t = type; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(type.Name, name);
-    }
+    public static void Set(object owner, string field, object value) => Layout.Set(owner, field, value);
 
     /// <summary>The exceptions the frames logged.</summary>
     public static string Errors()
