@@ -613,8 +613,7 @@ public class BuffMgr : MonoBehaviour
     {
         // 現在の有効バフリストにすでに同じタイプのスキルがある場合はデータを入れ替える
         bool findBuff = false;
-        // Which meter slot to reuse. It stays at 0 for a new buff unless a new meter is created
-        // below.
+        // Which meter slot the buff shows on: the overwritten entry's, else the lowest free one.
         int overWriteNo = 0;
 
         // 後ろからバフを調べて、同じ名前の効果（たとえばSildなど）があったら新しいスキルで上書きする
@@ -635,22 +634,20 @@ public class BuffMgr : MonoBehaviour
         // もし同じ効果がなかったら、新規リストとして追加する
         if (findBuff == false)
         {
-            // A fresh entry uses the list count as its meter slot. If an earlier removal left the
-            // count below the highest BuffNo in use, two active entries can end up sharing one
-            // meter.
-            m_BuffList.Add(new BuffData(m_BuffList.Count, _type, _buffDebuff, _time));
+            // A fresh entry takes the lowest meter slot that no running entry holds.
+            while (m_BuffList.Exists(buff => buff.BuffNo == overWriteNo))
+            {
+                overWriteNo++;
+            }
         }
-        else
-        {
-            // 上書き分の状態を入れる
-            m_BuffList.Add(new BuffData(overWriteNo, _type, _buffDebuff, _time));
-        }
+        // 上書き分の状態を入れる
+        m_BuffList.Add(new BuffData(overWriteNo, _type, _buffDebuff, _time));
 
         // もしマテリアルの数でバフ個数の方が多かったら新しいマテリアルを生成する
         if (m_BuffList.Count > m_BuffMaterImage.Count)
         {
-            // A meter is created only when entries outnumber meters. The new entry's slot is then
-            // forced to the last index.
+            // A meter is created only when entries outnumber meters, that is when every meter is
+            // in use; the new entry's free slot is then the new meter's index.
             var _materObj = Instantiate(m_MaterObjBase, m_MaterParent,false);
 
             var _image = _materObj.GetComponent<Image>();

@@ -2996,10 +2996,10 @@ public class MainManager : MonoBehaviour
 							dropNum--;
 							WeaponData data1 = m_EquipedWeaponDataList[i];
 							data1.transform.SetParent(StageMgr.I.m_WeaponParent);
-							// FuncBreakWeapon removes the entry from the list while i keeps going,
-							// so the element that slid into this index is not checked in this
-							// pass.
+							// FuncBreakWeapon removes the entry from the list, so the element that
+							// slides into this index is checked next.
 							FuncBreakWeapon(data1, false);
+							i--;
 						}
 					}
 				}
@@ -3295,8 +3295,15 @@ public class MainManager : MonoBehaviour
 				break;
 			case ITEM_EFFECT.AddScore:
 				int score = 4000+1000*CurrentStageNo;
-				m_StageScore += score;
-				UpdateStageScore();
+				if (GameArchive.I.IsModeVoyage || GameArchive.I.IsModeTowardsTerra)
+				{
+					DirectAddMainScore(score);
+				}
+				else
+				{
+					m_StageScore += score;
+					UpdateStageScore();
+				}
 				getItemText = "+" + score + " SCORE!";
 				break;
 			case ITEM_EFFECT.Repair:

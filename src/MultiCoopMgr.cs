@@ -655,6 +655,7 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 	}
 	[PunRPC]
 	public void RcvUseActiveCardModule(int _type, int _value){
+		BuffMgr.I.OtherPlayerUseCardModule(_type, _value);
 	}
 
 	//死んだことを知らせる

@@ -59,14 +59,14 @@ public class SceneSelecter : MonoBehaviour {
             m_FadeFilter.enabled = true;
             StartCoroutine(LoadSceneAndWait(_sceneName, _fadeTime));
         });
-        // This is set at once, before the scene has loaded. Scenes other than Main and Dock leave
-        // the banner as it is.
+        // This is set at once, before the scene has loaded. Scenes other than Main and Dock, and
+        // the dock once no-ads is bought, leave the banner as it is.
         m_CurrentScene = _scene;
         if (_scene == SCENE.Main)
         {
             AdmobBanner.I.DestroyBanner();
         }
-        else if (_scene == SCENE.Dock)
+        else if (_scene == SCENE.Dock && !GameArchive.I.IsNoAds)
         {
             AdmobBanner.I.m_TryLoadCount = 0;
             AdmobBanner.I.RequestAndLoadBanner();

@@ -231,8 +231,7 @@ public class UiRandomSupport : StateObjectBase<UiRandomSupport, UiRandomSupport.
 		}
 		else
 		{
-			// There is no space between "Attached" and the module name.
-			resultStr = "Attached" + CommonDefine.GetRandomSupportLog() + " module to your ship!\n\n" + CommonDefine.GetRandomSupportDetailLog();
+			resultStr = "Attached " + CommonDefine.GetRandomSupportLog() + " module to your ship!\n\n" + CommonDefine.GetRandomSupportDetailLog();
 		}
 
 		m_ResultText.text = resultStr;

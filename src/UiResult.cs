@@ -783,11 +783,11 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
         {
             PushAdBonusButton();
         }
-        else if( GameArchive.I.m_InterAdCount >= CommonDefine.TriggerCountShowAd )
+        else if( !GameArchive.I.IsNoAds && GameArchive.I.m_InterAdCount >= CommonDefine.TriggerCountShowAd )
         {
             AdMobInterstitial.I.Show(CallBackInterAd);
         }
-		else if( GameArchive.I.m_InterAdTimer >= CommonDefine.TriggerTimerShowAd )
+		else if( !GameArchive.I.IsNoAds && GameArchive.I.m_InterAdTimer >= CommonDefine.TriggerTimerShowAd )
 		{
 			AdMobInterstitial.I.Show(CallBackInterAd);
 		}

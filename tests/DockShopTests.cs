@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -88,7 +89,7 @@ public class DockShopTests
         Assert.Equal(support, World.Get<Text>(UiRandomSupport.I, "m_SupportText").text);
         var result = World.Get<Text>(UiRandomSupport.I, "m_ResultText");
         Assert.True(result.gameObject.activeSelf);
-        Assert.Contains(support, result.text);
+        Assert.StartsWith("Attached " + support + " module to your ship!", result.text);
         Assert.Equal("", World.Errors());
     }
 
@@ -141,6 +142,11 @@ public class DockShopTests
         UiPurchase.I.CompleteNoAds();
         UiPurchase.I.CompleteDoubleCash();
         Assert.True(noAdsSold.activeSelf && doubleCashSold.activeSelf);
+        Assert.False(AdmobBanner.I.IsShown);
+        SceneSelecter.I.ChangeScene(SCENE.Dock);
+        World.Seconds(2f);
+        Assert.Equal("Scene_Dock", SceneManager.GetActiveScene().name);
+        Assert.False(AdmobBanner.I.IsShown);
 
         World.StartInDock(folder: folder);
         Assert.True(GameArchive.I.IsNoAds && GameArchive.I.IsDoubleCash);

@@ -78,7 +78,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void CoopHostFliesAloneTakesAPartnerSendsTheStageChangeAndFliesOnWhenThePartnerLeaves()
+    public void CoopHostFliesAloneTakesAPartnerTradesStageAndCardsAndFliesOnWhenThePartnerLeaves()
     {
         Start(false);
         World.Frames(3);
@@ -98,6 +98,9 @@ public class OnlineTests
         Assert.Equal((int)DIFFICULTY.StarFighter, PhotonNetwork.room.CustomProperties["diff"]);
         Assert.Equal(CoopState.Multi, MultiCoopMgr.I.m_CurrentCoopState);
         Assert.Equal(GameArchive.I.PlayerName, Sent("RcvPlayerName")[0]);
+        World.Get<ModuleParam[]>(ModuleCardMaster.I, "m_ModuleParams")[(int)MODULE_CARD_EFFECT.GiftCash].isActiveCard = true;
+        PhotonStandIn.DeliverRpc("RcvUseActiveCardModule", (int)MODULE_CARD_EFFECT.GiftCash, 200);
+        Assert.EndsWith("Gift from a rival", World.Get<Text>(UiMainPlayerLog.I, "m_LogText").text);
 
         PhotonStandIn.OtherPlayerLeaves();
         World.Seconds(1.1f);

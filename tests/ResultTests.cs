@@ -53,6 +53,23 @@ public class ResultTests
         Assert.Equal("", World.Errors());
     }
 
+    [Fact]
+    public void WithNoAdsTheResultShowsNoInterstitial()
+    {
+        World.StartRun((name, roots) =>
+        {
+            if (name != "Scene_Main") return;
+            GameArchive.I.PurchaseNoAds();
+            GameArchive.I.m_InterAdCount = CommonDefine.TriggerCountShowAd;
+        });
+        World.Until(MainFlow.State.Gaming);
+        LoseTheLastShip(300, 0);
+        World.Seconds(8f);
+        Assert.Equal("300", Shown("m_ScoreResultText"));
+        Assert.DoesNotContain("AdMobInterstitial", World.Log.ToString());
+        Assert.Equal("", World.Errors());
+    }
+
     [Theory]
     [InlineData(MODE.Main, 300, 500, "300", 500f, 500f)]
     [InlineData(MODE.Voyage, 7000, 5000, "7,000", 7000f, 7000f)]

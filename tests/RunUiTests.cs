@@ -26,11 +26,7 @@ public class RunUiTests
             if (name != "Scene_Main") return;
             LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard.Add(new ModuleCard { ListId = 1, ModuleCardTypeNo = (int)MODULE_CARD_EFFECT.HeavyWeapon, ModuleCardEffectValue = 50 });
             LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList.Add(1);
-            var meter = Layout.Prefab("BuffMeter", typeof(Image));
-            var label = new GameObject("Name");
-            label.AddComponent<Text>();
-            label.transform.SetParent(meter.transform, false);
-            World.Set(World.Find<BuffMgr>(roots), "m_MaterObjBase", meter);
+            Meter(roots);
         });
         World.Until(MainFlow.State.Gaming);
         var card = World.Get<ActiveCardButton[]>(MainManager.I, "m_ActiveCardButtonArray")[0];
@@ -50,6 +46,64 @@ public class RunUiTests
         World.Seconds(1f);
         Assert.Equal(1f, BuffMgr.I.m_BuffAllWeaponAttackRate, 3);
         Assert.Equal("", World.Errors());
+    }
+
+    [Fact]
+    public void EachRunningBuffShowsOnItsOwnMeterWithItsOwnLabel()
+    {
+        World.StartRun((name, roots) =>
+        {
+            if (name == "Scene_Main") Meter(roots);
+        });
+        World.Until(MainFlow.State.Gaming);
+        BuffMgr.I.GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Buff, 10, 3f);
+        BuffMgr.I.GetBuff(BUFF_TYPE.Muteki, BUFF_DEBUFF.Buff, 0, 1f);
+        BuffMgr.I.GetBuff(BUFF_TYPE.CounterEnemy, BUFF_DEBUFF.Buff, 0, 3f);
+        World.Seconds(1.2f);
+        BuffMgr.I.GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Buff, 50, 3f);
+        World.Frames(1);
+
+        var running = World.Get<List<BuffData>>(BuffMgr.I, "m_BuffList");
+        var meters = World.Get<List<Image>>(BuffMgr.I, "m_BuffMaterImage");
+        var labels = World.Get<List<Text>>(BuffMgr.I, "m_BuffMaterText");
+        Assert.Equal(3, running.Select(buff => buff.BuffNo).Distinct().Count());
+        foreach (var buff in running)
+        {
+            Assert.Equal(buff.BuffType.ToString(), labels[buff.BuffNo].text);
+            Assert.True(meters[buff.BuffNo].gameObject.activeSelf);
+        }
+        Assert.Equal(3, meters.Count);
+    }
+
+    [Fact]
+    public void DropSingleShotDropsTheSingleShotsOfLowestHpFirst()
+    {
+        World.StartRun();
+        World.Until(MainFlow.State.Gaming);
+        var equipped = World.Get<List<WeaponData>>(MainManager.I, "m_EquipedWeaponDataList");
+        var weapons = new[] { (WEAPON_TYPE.SingleShot, 1), (WEAPON_TYPE.SingleShot, 1), (WEAPON_TYPE.SingleShot, 2), (WEAPON_TYPE.DubbleShot, 3) }
+            .Select(w =>
+            {
+                var data = Layout.Prefab(w.Item1.ToString(), typeof(WeaponData)).GetComponent<WeaponData>();
+                data.m_WeaponType = w.Item1;
+                data.m_Hp = w.Item2;
+                return data;
+            }).ToArray();
+        equipped.AddRange(weapons);
+
+        MainManager.I.DropSingleShot(2);
+        Assert.Equal(new[] { weapons[2], weapons[3] }, equipped);
+        Assert.Same(StageMgr.I.m_WeaponParent, weapons[1].transform.parent);
+    }
+
+    /// <summary>The buff meter prefab: a meter image with its label under it.</summary>
+    static void Meter(GameObject[] roots)
+    {
+        var meter = Layout.Prefab("BuffMeter", typeof(Image));
+        var label = new GameObject("Name");
+        label.AddComponent<Text>();
+        label.transform.SetParent(meter.transform, false);
+        World.Set(World.Find<BuffMgr>(roots), "m_MaterObjBase", meter);
     }
 
     [Fact]

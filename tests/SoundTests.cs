@@ -34,7 +34,7 @@ public class SoundTests
     }
 
     [Fact]
-    public void PlaySeUsesBaseTimesCallTimesSavedUserVolumeAndWaitsForItsDelay()
+    public void PlaySeUsesBaseTimesCallTimesSavedUserVolumeDropsAQuickRepeatAndWaitsForItsDelay()
     {
         string folder = World.StartIn(SCENE.Dock);
         SoundMgr.I.ChangedSeVolByUser(50);
@@ -51,6 +51,11 @@ public class SoundTests
         SoundMgr.I.PlaySe(SeType.Button_Act, 0.5f);
         Assert.True(sources[(int)SeType.Button_Act].isPlaying);
         Assert.Equal(0.2f, sources[(int)SeType.Button_Act].volume, 3);
+        SoundMgr.I.PlaySe(SeType.Button_Act, 1f);
+        Assert.Equal(0.2f, sources[(int)SeType.Button_Act].volume, 3);
+        World.Seconds(0.1f);
+        SoundMgr.I.PlaySe(SeType.Button_Act, 1f);
+        Assert.Equal(0.4f, sources[(int)SeType.Button_Act].volume, 3);
 
         SoundMgr.I.PlaySe(SeType.Button_Cancel, 1f, 1f, 0.5f);
         World.Seconds(0.4f);

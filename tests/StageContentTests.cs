@@ -67,6 +67,23 @@ public class StageContentTests
     }
 
     [Fact]
+    public void AStageItemsScoreGoesToTheRunsScoreInVoyage()
+    {
+        RunTests.Start(MODE.Voyage);
+        World.Until(MainFlow.State.Gaming);
+        for (int i = 0; i < 200; i++)
+        {
+            int score = MainManager.I.Score;
+            MainManager.I.ActivteStageItemEffect(Vector2.zero);
+            var got = Regex.Match(World.Get<Text>(UiMainPlayerLog.I, "m_LogText").text.Split('\n').Last(), @"^\+(\d+) SCORE!$");
+            if (!got.Success) continue;
+            Assert.Equal(score + int.Parse(got.Groups[1].Value), MainManager.I.Score);
+            return;
+        }
+        Assert.Fail("The stage item never gave score");
+    }
+
+    [Fact]
     public void StageItemCountsOnlyPlayerAttacksAndGivesItsEffectAtZero()
     {
         RunTests.Start(MODE.Main, null, roots =>

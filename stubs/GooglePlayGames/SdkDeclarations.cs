@@ -1,4 +1,5 @@
-// Stand-in for the Google Play Games plugin's types that only its pieces in src/ name (GooglePlayGames, Com.Google.*, Google.Developers): empty.
+// Stand-in for the Google Play Games plugin's types that only its pieces in src/ name (GooglePlayGames, Com.Google.*, Google.Developers): empty;
+// a namespace that src/ names in a using only has no types.
 namespace GooglePlayGames
 {
     public interface TokenClient
@@ -26,30 +27,18 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.Events
 {
-    public interface IEvent
-    {
-    }
 }
 
 namespace GooglePlayGames.BasicApi.Multiplayer
 {
-    public class Invitation
-    {
-    }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public interface ISavedGameMetadata
-    {
-    }
 }
 
 namespace Google.Developers
 {
-    public class JavaObjWrapper
-    {
-    }
 }
 
 namespace Com.Google.Android.Gms.Common.Api

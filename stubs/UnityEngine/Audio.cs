@@ -1,4 +1,5 @@
-// Stand-in for Unity's AudioSource and FFTWindow (UnityEngine): keeps its settings and whether it plays; nothing is heard.
+// Stand-in for Unity's AudioSource and FFTWindow (UnityEngine): keeps its settings, whether it plays and how far (in real
+// time, frame by frame); nothing is heard.
 namespace UnityEngine
 {
     public enum FFTWindow
@@ -29,6 +30,11 @@ namespace UnityEngine
         }
 
         public void Stop() { isPlaying = false; }
+
+        void Update()
+        {
+            if (isPlaying) time += Time.unscaledDeltaTime;
+        }
 
         // Silence: every band is zero.
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
