@@ -106,7 +106,7 @@ public static class Layout
         Get<UnityEngine.UI.Text>(Find<UiMainPlayerLog>(roots), "m_LogText").gameObject.SetActive(false);
     }
 
-    /// <summary>Scene_Dock: the dock's sticks with the dock ship's bounds, and the panels that start hidden.</summary>
+    /// <summary>Scene_Dock: the dock's sticks (also the settings' stick editor's) with the dock ship's bounds, and the panels that start hidden.</summary>
     static void FillDock(GameObject[] roots)
     {
         var dock = Find<DockFlow>(roots);
@@ -115,6 +115,9 @@ public static class Layout
         Set(left, "IsDockScene", true);
         Set(right, "IsDockScene", true);
         Sticks(dock.m_Touch, left, right);
+        var setting = Find<SettingUI>(roots);
+        Set(setting, "m_LeftCountroller", left);
+        Set(setting, "m_RightCountroller", right);
         var ship = Find<PlayerControlerDock>(roots);
         Get<Transform>(ship, "m_MinPos").position = new Vector3(-10, -10);
         Get<Transform>(ship, "m_MaxPos").position = new Vector3(10, 10);

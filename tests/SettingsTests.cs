@@ -53,6 +53,9 @@ public class SettingsTests
         Field<RectTransform>("m_RightStickRectTransf").anchoredPosition = new Vector2(-260, 410);
         Field<Slider>("m_LeftStickSizeSlider").value = 1.4f;
         ui.ChangeStickSize(0);
+        Field<Slider>("m_RightStickSizeSlider").value = 1.25f;
+        ui.ChangeStickSize(1);
+        Assert.Equal(93.75f, World.Get<TouchController>(DockFlow.I, "m_RightTouch").m_CurrentDistanceMax);
         Field<Slider>("m_RightStickSizeSlider").value = 1.02f;
         ui.ChangeStickSize(1);
         ui.PushOkMoveControler();
