@@ -103,7 +103,7 @@ public class AiPirate : MonoBehaviour
                 {
                     if(m_WeaponSensor) Destroy(m_WeaponSensor);
 				    Destroy(this.gameObject);
-                });
+                }).SetLink(gameObject);
             }
         }
 
@@ -145,9 +145,8 @@ public class AiPirate : MonoBehaviour
     void SetTargetPos()
     {
         Vector2 difPos = MainManager.I.EnemyTargetTransf.position - m_MyTransf.position;
-        // Subtracting -90 adds 90 degrees, which differs from the other enemies' -90, so the
-        // pirate's sprite up points the opposite way relative to its heading.
-        float   angle  = Mathf.Atan2(difPos.y, difPos.x) * Mathf.Rad2Deg - (-90) + m_RotaOffset;
+        // The pirate moves along its local up, so up is turned to the target (plus the offset).
+        float   angle  = Mathf.Atan2(difPos.y, difPos.x) * Mathf.Rad2Deg - 90 + m_RotaOffset;
 
         m_MyTransf.localRotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }

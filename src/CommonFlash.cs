@@ -30,6 +30,7 @@ public class CommonFlash : MonoBehaviour
         // Resets to opaque white each time, so a repeated flash restarts from full brightness.
         m_FlashImage.color = Color.white;
         m_FlashImage.enabled = true;
+        m_FlashImage.DOKill();
         m_FlashImage.DOFade(0.0f, _time).SetUpdate(true).OnComplete(() =>
         {
             m_FlashImage.enabled = false;

@@ -99,8 +99,10 @@ public class EnemyCommonParam : MonoBehaviour
 		if( m_IsMutation )
 		{
 			scaleVal=CommonDefine.ENEMY_MUTANT_SIZE;
-			// Mutants get ten times the final HP, which for a guest boss includes the sentinel.
-			m_Hp *= 10;
+			// Mutants get ten times the final HP; a co-op guest's boss keeps the sentinel, since
+			// the host holds its real HP.
+			if( !( CommonDefine.IsBoss(MyEnmeyNo) && GameArchive.I.IsCoop && !MultiCoopMgr.I.IsHost ) )
+				m_Hp *= 10;
 		}
 
 		//大きさ変更

@@ -3032,9 +3032,9 @@ public class MainManager : MonoBehaviour
 			return;
 		}
 
-		// With auto bomb, a hit that would cost a life fires a bomb instead, and the bomb's
-		// no-damage state then covers the player.
-		if(m_AutoBomb && m_BombNum > 0)
+		// With auto bomb, a hit that would cost a life fires a bomb instead when one can be used,
+		// and the bomb's no-damage state then covers the player.
+		if(m_AutoBomb && m_BombNum > 0 && MainFlow.I.IsCurrentState(MainFlow.State.Gaming) && !BuffMgr.I.m_BuffSealedUseBomb)
 		{
 			RcvUseBomb();
 			return;

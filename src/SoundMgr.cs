@@ -95,7 +95,8 @@ public class SoundMgr : MonoBehaviour
 
         // SEのセットアップ
         string _tmpPath = ResourcePath.GetPath( ResourcePath.RESOURCE_TYPE.SeClip);
-        GameObject _seParentObj = Instantiate( new GameObject(), transform, false);
+        GameObject _seParentObj = new GameObject();
+        _seParentObj.transform.SetParent( transform, false);
         _seParentObj.name = "SeSource";
         int _seTypeNum = System.Enum.GetValues(typeof(SeType)).Length;
         // Creates one AudioSource per SeType, indexed by enum value. Enum values must run 0..n-1,
@@ -110,7 +111,8 @@ public class SoundMgr : MonoBehaviour
         }
 
         // BGMのセットアップ
-        GameObject _bgmParentObj = Instantiate( new GameObject(), transform, false);
+        GameObject _bgmParentObj = new GameObject();
+        _bgmParentObj.transform.SetParent( transform, false);
         _bgmParentObj.name = "BgmSource";
         int _bgmTypeNum = System.Enum.GetValues(typeof(BgmType)).Length;
         for( int i=0; i < _bgmTypeNum; i++){
@@ -127,7 +129,8 @@ public class SoundMgr : MonoBehaviour
         m_BgmClipArray = null;
 
         // 環境音のセットアップ
-        GameObject _envParentObj = Instantiate( new GameObject(), transform, false);
+        GameObject _envParentObj = new GameObject();
+        _envParentObj.transform.SetParent( transform, false);
         _envParentObj.name = "EnvSource";
         m_EnvSrc = _envParentObj.AddComponent<AudioSource>();
         m_EnvSrc.playOnAwake = false;
@@ -224,10 +227,11 @@ public class SoundMgr : MonoBehaviour
     /// <param name="_isLoop">ループするか</param>
     /// <param name="_fadeTime">演出のフェードアウトした時間</param>
     public void PlayBgm( BgmType _bgmType, float _vol = 1, bool _isLoop = true, float _fadeTime = 1, bool isClossFade = false){
-        // Asking for the same track sets its volume at once with no fade, and restarts it only if
-        // it has stopped.
+        // Asking for the same track sets its volume and loop at once with no fade, and restarts it
+        // only if it has stopped.
         if( m_CurrentBgm == _bgmType){
             CurrentBgmSource.volume = _vol * m_BgmUserVol / 100;
+            CurrentBgmSource.loop = _isLoop;
 			if( CurrentBgmSource.isPlaying == false)
             	CurrentBgmSource.Play();
 			
@@ -236,8 +240,8 @@ public class SoundMgr : MonoBehaviour
 
         // 音量が鳴っているものをフェードアウト
         if( m_BgmSrcList[(int)m_CurrentBgm].isPlaying){
-            // The old track fades to zero but is not stopped.
-            m_BgmSrcList[(int)m_CurrentBgm].DOFade( 0, _fadeTime);
+            // The old track fades to zero, on unscaled time like the new one, but is not stopped.
+            m_BgmSrcList[(int)m_CurrentBgm].DOFade( 0, _fadeTime).SetUpdate(true);
         }
 
         m_CurrentBgm = _bgmType;
@@ -336,6 +340,8 @@ public class SoundMgr : MonoBehaviour
     /// 環境音停止
     /// </summary>
     public void StopEnv( float _fadeTime = 1){
+        // The ambience can be asked for again once stopped.
+        m_CurrentEnv = EnvSoundType.None;
         if( m_EnvSrc.isPlaying){
             m_EnvSrc.DOFade( 0, _fadeTime).SetUpdate(true).OnComplete(()=>{
                 m_EnvSrc.Stop();

@@ -20,11 +20,11 @@ public class Supernova : MonoBehaviour
 			} );
 		} );
 
-		// Toggles the collider every second forever, so it hits only in alternating one-second
-		// windows.
+		// Toggles the collider every second while the supernova lasts, so it hits only in
+		// alternating one-second windows.
 		DOVirtual.DelayedCall( 1f, () =>
 		{
 			m_Coll.enabled = !m_Coll.enabled;
-		}, true ).SetLoops( -1 );
+		}, true ).SetLoops( -1 ).SetLink( gameObject );
 	}
 }

@@ -17,6 +17,7 @@ public class TimeScaleCounter : MonoBehaviour
         if (!m_CounterText)
         {
             Destroy(this);
+            enabled = false;
         }
     }
 

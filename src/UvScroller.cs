@@ -20,14 +20,17 @@ public class UvScroller : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Reading .material creates a per-renderer material instance, so this offset does not
-		// change other objects that share the asset.
-		Vector2 uvOffset = m_UvScrollRenderers[0].material.GetTextureOffset("_MainTex");
-		// Offset grows at m_ScrollVect UV units per second on scaled time, so scrolling stops
-		// while paused.
-		uvOffset += m_ScrollVect * Time.deltaTime;
+		foreach (Renderer uvRenderer in m_UvScrollRenderers)
+		{
+			// Reading .material creates a per-renderer material instance, so this offset does not
+			// change other objects that share the asset.
+			Vector2 uvOffset = uvRenderer.material.GetTextureOffset("_MainTex");
+			// Offset grows at m_ScrollVect UV units per second on scaled time, so scrolling stops
+			// while paused.
+			uvOffset += m_ScrollVect * Time.deltaTime;
 
-		// renderer の material に対して、テクスチャの位置をオフセットさせる
-		m_UvScrollRenderers[0].material.SetTextureOffset("_MainTex", uvOffset);
+			// renderer の material に対して、テクスチャの位置をオフセットさせる
+			uvRenderer.material.SetTextureOffset("_MainTex", uvOffset);
+		}
 	}
 }

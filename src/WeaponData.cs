@@ -79,11 +79,11 @@ public class WeaponData : MonoBehaviour {
 
 		// 回復
 		if( m_WeaponType == WEAPON_TYPE.Armor){
-			// Repair does nothing while HP is exactly at its base maximum.
-			if( m_Hp == (int)MainManager.I.GetValue02(m_WeaponType))
+			// Repair does nothing while HP is at or above its base maximum (bonus HP).
+			if( m_Hp >= (int)MainManager.I.GetValue02(m_WeaponType))
 				return;
 		}else{
-			if( m_Hp == CommonDefine.WeaponsDurability)
+			if( m_Hp >= CommonDefine.WeaponsDurability)
 				return;
 		}
 

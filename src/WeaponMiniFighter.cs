@@ -41,6 +41,11 @@ public class WeaponMiniFighter : MonoBehaviour
 
 	private void OnDisable()
 	{
+		// The detached fighter hides with its mount; OnEnable brings it back.
+		if (m_MiniFighterObj != null)
+		{
+			m_MiniFighterObj.SetActive(false);
+		}
 	}
 
 	private void OnEnable()

@@ -15,11 +15,15 @@ public class CombatTests
         Assert.Same(World.Get<Transform>(MainManager.I, "m_WeaponParent"), weapon.transform.parent);
         Assert.Equal(1, MainManager.I.EquipedWeaponNum);
 
+        World.Set(MainManager.I, "m_AddWeaponHp", 1);
         StageMgr.I.SpawnWeapon(new Vector2(5, 5));
         var refused = Loose();
         World.Touch(refused, OpenSetter().GetComponent<Collider2D>());
         Assert.False(refused.m_IsSet);
         Assert.Equal(1, MainManager.I.EquipedWeaponNum);
+        World.Frames(1);
+        refused.RestoreHp(1);
+        Assert.Equal(4, refused.m_Hp);
 
         World.Seconds(1f);
         var shot = MainManager.I.GetBulletData(PLAYER_BULLET.SingleShot).m_BulletPool.First(b => b.activeSelf);
@@ -62,6 +66,13 @@ public class CombatTests
         Assert.Equal(15 * coins.Length, MainManager.I.Cash);
         World.Seconds(1f);
         Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
+
+        var prefab = Layout.Prefab("Pirate", typeof(AiPirate));
+        World.Set(prefab.GetComponent<AiPirate>(), "m_MyTransf", prefab.transform);
+        var target = MainManager.I.EnemyTargetTransf.position;
+        var pirate = UnityEngine.Object.Instantiate(prefab, target + new Vector3(0f, -5f), Quaternion.identity).transform;
+        World.Seconds(0.2f);
+        Assert.InRange(Vector2.Distance(pirate.position, target), 1.5f, 2.5f);
         Assert.Equal("", World.Errors());
     }
 

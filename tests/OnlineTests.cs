@@ -135,6 +135,14 @@ public class OnlineTests
             Assert.Equal(STAR_SYSTEM.Fottun, GameArchive.I.CurrentStarSystem);
             Assert.Equal(DIFFICULTY.SpaceTrucker, GameArchive.I.CurrentDifficulty);
             Assert.Equal(CoopState.Multi, MultiCoopMgr.I.m_CurrentCoopState);
+
+            var prefab = Layout.Prefab("Boss", typeof(EnemyCommonParam)).GetComponent<EnemyCommonParam>();
+            prefab.MyEnmeyNo = EnemyNo.BossCircle;
+            prefab.m_IsMutation = true;
+            var boss = UnityEngine.Object.Instantiate(prefab, new Vector3(30f, 30f), Quaternion.identity);
+            boss.Damage(10001);
+            Assert.NotNull(Sent("RcvBossDamage"));
+            UnityEngine.Object.Destroy(boss.gameObject);
         }
 
         if (end == "death") PhotonStandIn.DeliverRpc("RcvHostDeath", 2000, 4);

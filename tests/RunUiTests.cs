@@ -174,6 +174,8 @@ public class RunUiTests
         World.StartRun();
         World.Until(MainFlow.State.Gaming);
         int lives = MainManager.I.PlayerRemain;
+        World.Set(MainManager.I, "m_AutoBomb", true);
+        BuffMgr.I.m_BuffSealedUseBomb = true;
         MainManager.I.RcvPlayerMiss();
         Assert.Equal(lives - 1, MainManager.I.PlayerRemain);
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Miss));

@@ -31,6 +31,29 @@ public class SoundTests
         SoundMgr.I.PlayBgm(BgmType.Result, 0.5f);
         Assert.True(result.isPlaying);
         Assert.Equal(0.3f, result.volume, 3);
+
+        Time.timeScale = 0f;
+        SoundMgr.I.PlayBgm(BgmType.Music01);
+        World.Seconds(1.1f);
+        Assert.Equal(0f, result.volume, 3);
+        Assert.Equal(0.6f, SoundMgr.I.CurrentBgmSource.volume, 3);
+    }
+
+    [Fact]
+    public void TheFirstTrackLoopsAndAStoppedAmbienceCanBeAskedForAgain()
+    {
+        World.StartIn(SCENE.GameStart);
+        SoundMgr.I.PlayBgm(BgmType.Voyage);
+        Assert.True(SoundMgr.I.CurrentBgmSource.isPlaying);
+        Assert.True(SoundMgr.I.CurrentBgmSource.loop);
+
+        var ambience = World.Get<AudioSource>(SoundMgr.I, "m_EnvSrc");
+        SoundMgr.I.PlayEnvSe(EnvSoundType.Main);
+        SoundMgr.I.StopEnv(0.5f);
+        World.Seconds(0.6f);
+        Assert.False(ambience.isPlaying);
+        SoundMgr.I.PlayEnvSe(EnvSoundType.Main);
+        Assert.True(ambience.isPlaying);
     }
 
     [Fact]

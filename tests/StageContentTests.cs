@@ -137,9 +137,16 @@ public class StageContentTests
         StageMgr.I.SpawnNovaVoyage();
         World.Seconds(6f);
         var nova = World.Live<Supernova>().Single();
+        var novaColl = nova.GetComponent<Collider2D>();
         Assert.InRange(nova.transform.localScale.x, 100f, 249f);
         World.Seconds(8f);
         Assert.True(nova == null);
+        bool collOn = novaColl.enabled;
+        for (int i = 0; i < 3; i++)
+        {
+            World.Seconds(0.5f);
+            Assert.Equal(collOn, novaColl.enabled);
+        }
 
         PlayerControler.I.GetPlayerTransf.position = new Vector3(1000f, 0f);
         World.Frames(2);
