@@ -176,7 +176,8 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 			CommonDialog.I.AddText ("The partner left the room.", 3f);
 		}
 		if (IsHost) {
-			m_OtherPlayerObj.visibleAllSprite (false);
+			// A host still waiting alone has no partner object yet.
+			if (m_OtherPlayerObj) m_OtherPlayerObj.visibleAllSprite (false);
 			// Only Multi and Wait change state; a host already in Solo or SoloAfterMulti keeps its
 			// state and only shows the message.
 			if (m_CurrentCoopState == CoopState.Multi) {

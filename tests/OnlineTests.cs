@@ -109,6 +109,18 @@ public class OnlineTests
         Assert.Equal("", World.Errors());
     }
 
+    [Fact]
+    public void ACoopHostStillWaitingAloneWhoPausesTheAppFliesOnAlone()
+    {
+        Start(false);
+        World.Until(MainFlow.State.Gaming);
+        MultiCoopMgr.I.gameObject.SendMessage("OnApplicationPause", true);
+        World.Frames(2);
+        Assert.Null(PhotonNetwork.room);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Gaming));
+        Assert.Equal("", World.Errors());
+    }
+
     [Theory]
     [InlineData(true, "death", "Scene_Main")]
     [InlineData(true, "leaves", "Scene_Main")]
