@@ -178,8 +178,9 @@ public class UiPause : StateObjectBase<UiPause, UiPause.State>
 		MainBinder.I.m_MainUiFade.FadeIn( 0.5f, () => {
 			m_MainPanel.localScale = Vector3.zero;
 			
-			// In battle or co-op the game flow state is not changed back to Gaming.
-			if( GameArchive.I.IsBattle || GameArchive.I.IsCoop )			// Battleはこの状態のままでいい
+			// In battle or co-op, or once the run has reached its result, the game flow state is
+			// not changed back to Gaming.
+			if( GameArchive.I.IsBattle || GameArchive.I.IsCoop || MainFlow.I.IsCurrentState( MainFlow.State.Result ) )			// Battleはこの状態のままでいい
 				return;
 
 			MainFlow.I.ChangeState( MainFlow.State.Gaming );

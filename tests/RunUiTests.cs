@@ -166,6 +166,13 @@ public class RunUiTests
         MainFlow.I.PushPause();
         Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Miss));
         Assert.True(UiPause.I.IsCurrentState(UiPause.State.None));
+
+        World.Seconds(5f);
+        World.Set(MainManager.I, "m_PlayerRemain", 0);
+        MainFlow.I.PushPause();
+        MainManager.I.RcvPlayerMiss();
+        World.Seconds(2f);
+        Assert.True(MainFlow.I.IsCurrentState(MainFlow.State.Result));
     }
 
     [Fact]
