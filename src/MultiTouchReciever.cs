@@ -137,8 +137,8 @@ public class MultiTouchReciever : MonoBehaviour
 						}
 					}
 					break;
-				// Only Ended frees a stick; a Canceled touch leaves its id held until ResetTouch
-				// or a pause.
+				// An ended or a cancelled touch frees its stick.
+				case TouchPhase.Canceled:
 				case TouchPhase.Ended:		// タッチ
 					if (touch.fingerId == m_LeftTouchId)
 					{

@@ -17,6 +17,12 @@ public class TouchTests
         Assert.Equal(270f, PlayerControler.I.GetPlayerRotaTransf.eulerAngles.z, 1);
         Lift(0, Left + new Vector2(100, 0));
         Assert.Equal(Vector2.zero, body.velocity);
+        Drag(2, Left, Left + new Vector2(100, 0));
+        Touch(2, Left + new Vector2(100, 0), TouchPhase.Canceled);
+        Assert.Equal(Vector2.zero, body.velocity);
+        Drag(3, Left, Left + new Vector2(0, 100));
+        Assert.True(body.velocity.y > 0f);
+        Lift(3, Left + new Vector2(0, 100));
         Assert.Equal("", World.Errors());
 
         World.StartInDock();
