@@ -76,10 +76,11 @@ public class MultiTouchReciever : MonoBehaviour
         }
         for (int touchIndex = 0; touchIndex < Input.touchCount; touchIndex++)
 		{
-			// Only the first two touches are read; a third finger ends processing for the frame.
-			if(touchIndex > 1)
+			// Only the first two touches can take a stick; a later one is read only when it is a
+			// stick's finger, which a finger resting on the UI can push to a later index.
+			if(touchIndex > 1 && Input.touches [touchIndex].fingerId != m_LeftTouchId && Input.touches [touchIndex].fingerId != m_RightTouchId)
 			{
-				return;
+				continue;
 			}
 
 			Touch touch = Input.touches [touchIndex];
