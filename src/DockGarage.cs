@@ -29,6 +29,8 @@ public class DockGarage : MonoBehaviour
 	public void SetGarage(int _shipNo = 0)
 	{
 		//シップの親を削除
+		// The renderers of the ships removed here leave the colour list with them.
+		m_ShipSpriteList.RemoveAll(s => s.transform.parent.parent == m_ShipsParent);
 		foreach (Transform tr in m_ShipsParent)
 		{
 			Destroy(tr.gameObject);
@@ -37,12 +39,8 @@ public class DockGarage : MonoBehaviour
 		//現在のシップ点滅コルーチンを停止する
 		if (m_visibleCycle != null) StopCoroutine(m_visibleCycle);
 
-		// m_IsRandom is never reset to false, so once a garage shows random ships later fixed
-		// calls still behave as random.
-		if (_shipNo == 0)
-		{
-			m_IsRandom = true;
-		}
+		// Random only when no ship is named, so a later fixed call shows its own ship.
+		m_IsRandom = _shipNo == 0;
 
 		//解放レベルを参照する
 		m_UnlockLv = LocalDataMgr.I.m_GameData.m_ShipUnlockLv;

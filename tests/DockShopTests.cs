@@ -11,6 +11,10 @@ public class DockShopTests
     {
         World.StartInDock();
         var garage = World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0];
+        garage.SetGarage();
+        garage.SetGarage(1);
+        World.Frames(1);
+        Assert.DoesNotContain(World.Get<List<SpriteRenderer>>(garage, "m_ShipSpriteList"), s => s == null);
 
         World.Touch(garage);
 
