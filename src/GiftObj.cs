@@ -63,6 +63,8 @@ public class GiftObj : MonoBehaviour
         }
         else
         {
+            // Cleared for each ad, so only this ad's reward callback can pay the gift.
+            m_GetReawrd = false;
             // The end handler is registered before Show so the ad can't finish before anyone is
             // listening.
             AdMobReward.I.SetEndRewardedHandler( CallBackReward );

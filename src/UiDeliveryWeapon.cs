@@ -247,7 +247,9 @@ public class UiDeliveryWeapon : StateObjectBase<UiDeliveryWeapon, UiDeliveryWeap
         else
         {
             // Two callbacks: RcvGetReaward marks the reward as earned, and the end handler decides
-            // the result after the ad closes.
+            // the result after the ad closes. The flag is cleared first, so only this ad's reward
+            // counts.
+            m_GetReawrd = false;
             AdMobReward.I.SetEndRewardedHandler(CallBackReward);
 
             AdMobReward.I.Show(RcvGetReaward);
@@ -256,7 +258,6 @@ public class UiDeliveryWeapon : StateObjectBase<UiDeliveryWeapon, UiDeliveryWeap
 
     public void RcvGetReaward()
     {
-        // The flag is never reset here. Once set, later ad closes still pay out.
         m_GetReawrd = true;
     }
 

@@ -155,6 +155,8 @@ public class UiRandomSupport : StateObjectBase<UiRandomSupport, UiRandomSupport.
 		}
 		else
 		{
+			// Cleared for each ad, so only this ad's reward callback grants a support.
+			m_GetReawrd = false;
 			AdMobReward.I.SetEndRewardedHandler(CallBackReward);
 			AdMobReward.I.Show(RcvGetReaward, null);
 		}
@@ -172,8 +174,6 @@ public class UiRandomSupport : StateObjectBase<UiRandomSupport, UiRandomSupport.
 
 	public void AfterWatchedVideo()
 	{
-		// m_GetReawrd is never set back to false here, so after one reward every later ad close
-		// also counts as rewarded.
 		if (m_GetReawrd)
 		{
 			FuncGetSupport();

@@ -54,6 +54,10 @@ public class DockShopTests
 
         Assert.Equal(15000 + 4000, LocalDataMgr.I.m_GameData.m_Cash);
         Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.Wait));
+        GiftObj.I.SetGift(true, CommonDefine.GIFT_VALUE);
+        World.Touch(GiftObj.I);
+        GiftObj.I.AfterWatchedVideo();
+        Assert.Equal(15000 + 4000, LocalDataMgr.I.m_GameData.m_Cash);
         World.StartIn(SCENE.GameStart, folder: folder);
         Assert.False(LocalDataMgr.I.m_GameData.m_HaveGift);
         Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountGift);
