@@ -99,14 +99,15 @@ public class DockScoreViewer : MonoBehaviour
         m_Transf            = transform;
         m_Transf.localPosition   = m_StartPos;
         // SetUpdate(true) ignores timeScale, so the panel keeps moving while the game is paused;
-        // -1 loops forever, restarting at m_StartPos each pass.
-        m_Transf.DOMove( m_EndPos, m_Time ).SetEase( Ease.Linear ).SetUpdate( true ).SetLoops( -1 );
+        // -1 loops forever, restarting at m_StartPos each pass. Both ends are in local space.
+        m_Transf.DOLocalMove( m_EndPos, m_Time ).SetEase( Ease.Linear ).SetUpdate( true ).SetLoops( -1 );
 
         TempAlpha = 0.5f;
         DOTween.To( () => TempAlpha, num => TempAlpha = num, 0f, m_Time )
         .SetEase( Ease.InOutQuad )
         .SetUpdate( true )
-        .SetLoops( -1 );
+        .SetLoops( -1 )
+        .SetLink( gameObject );
 
         // Only the first child is shown, halfway through the first pass; with an empty array
         // nothing is scheduled.
@@ -115,7 +116,7 @@ public class DockScoreViewer : MonoBehaviour
             DOVirtual.DelayedCall( m_Time / 2, () =>
             {
                 m_Child[0].SetActive( true );
-            } );
+            } ).SetLink( gameObject );
         }
     }
 }

@@ -12,6 +12,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.m_Ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.m_Loops = loops; return t; }
         public static T SetId<T>(this T t, object objectId) where T : Tween { t.m_Id = objectId; return t; }
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { t.m_Link = gameObject; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.m_OnStart = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_OnComplete = action; return t; }
 

@@ -8,6 +8,7 @@ namespace DG.Tweening
     {
         internal object m_Target;
         internal object m_Id;
+        internal UnityEngine.GameObject m_Link; // SetLink: the tween goes when this object is destroyed
         internal float m_Duration;
         internal int m_Loops = 1;           // -1: forever; each loop restarts from the start value
         internal bool m_Unscaled;
@@ -28,7 +29,7 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        internal bool TargetGone => m_Target is UnityEngine.Object o && o == null;
+        internal bool TargetGone => (m_Target is UnityEngine.Object o && o == null) || (m_Link is UnityEngine.Object l && l == null);
 
         // Active and not nested: DOTween's runner drives it.
         internal bool Running => m_Active && m_Owner == null;
