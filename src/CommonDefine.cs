@@ -8,9 +8,8 @@ public static class CommonDefine
 
   
     /// <summary>
-    /// Maps a scene enum to the scene name to load. NONE and unknown values log an error and still
-    /// return a name so the caller gets a non-null string. That fallback has no underscore, unlike
-    /// the GameStart case.
+    /// Maps a scene enum to the scene name to load. NONE and unknown values log an error and fall
+    /// back to the game start scene.
     /// </summary>
     public static string GetSceneString(SCENE _scene)
     {
@@ -25,7 +24,7 @@ public static class CommonDefine
             case SCENE.NONE:
             default:
                 Debug.LogError("存在しないシーンが渡されました");
-                return "SceneGameStart";
+                return "Scene_GameStart";
         }
     }
 
