@@ -183,7 +183,7 @@ public class GameArchive : MonoBehaviour
         m_LockedRoom = PlayerPrefs.GetInt(LOCK_ROOM_KEY, 0) == 1;
 
         //設定
-        m_VisibleEffect = true;
+        m_VisibleEffect = PlayerPrefs.GetInt(EFFECT_SETTING, 1) == 1;
         m_CurrentCardModuleSetNo = PlayerPrefs.GetInt(CardModuleSetNo, 0);
         m_CurrentGameSpeed = PlayerPrefs.GetFloat(GAME_SPEED_KEY, 1.0f);
         m_PlayerName = PlayerPrefs.GetString(PLAYER_NAME_KEY, "Player");
@@ -1267,7 +1267,7 @@ public class GameArchive : MonoBehaviour
             {
                 // The last grade draws from min up to, but not including, the lower edge of the
                 // band above it. This picks up whatever values are left over after the division.
-                _newCard.ModuleCardEffectValue = UnityEngine.Random.Range(minValue, maxValue - rangePiece * grade);
+                _newCard.ModuleCardEffectValue = UnityEngine.Random.Range(minValue, maxValue - rangePiece * grade + 1);
             }
             else
             {
