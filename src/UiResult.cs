@@ -706,7 +706,7 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 		// Ignores presses outside UnlockShip, for example after the panel has already been closed.
 		if( !IsCurrentState( State.UnlockShip ) ) return;
 		SoundMgr.I.PlaySe( SeType.Button_Act );
-		m_UnlockNewShipPanel.DOScale(1f,0.3f).SetUpdate(true).OnComplete( ()=> {
+		m_UnlockNewShipPanel.DOScale(0f,0.3f).SetUpdate(true).OnComplete( ()=> {
 			m_UnlockNewShipPanel.gameObject.SetActive(false);
 			ButtonVisible();
 		});
