@@ -443,13 +443,14 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 		m_DummyBombTrnasf.position = MainBinder.I.m_PlayerTransf.position;
 		m_DummyBombTrnasf.gameObject.SetActive (true);
 		// Plays a dummy bomb locally that grows to the bomb range, stays for TimeBombTIme, then
-		// shrinks and hides. DOKill first stops a tween still running from an earlier bomb.
+		// shrinks and hides. DOKill first stops the tweens and the delayed call (its id is the
+		// dummy bomb) still running from an earlier bomb.
 		m_DummyBombTrnasf.DOScale (MainManager.I.BombRangeRate, 0.3f).OnComplete (() => {
 			DOVirtual.DelayedCall (MainManager.I.TimeBombTIme, () => {
 				m_DummyBombTrnasf.DOScale (0, 0.3f).OnComplete (() => {
 					m_DummyBombTrnasf.gameObject.SetActive (false);
 				});
-			}).SetUpdate (false);
+			}).SetUpdate (false).SetId (m_DummyBombTrnasf);
 		});
 	}
 	[PunRPC]
@@ -476,7 +477,7 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 				m_DummyBombTrnasf.DOScale (0, 0.3f).OnComplete (() => {
 					m_DummyBombTrnasf.gameObject.SetActive (false);
 				});
-			}).SetUpdate (false);
+			}).SetUpdate (false).SetId (m_DummyBombTrnasf);
 		});
 	}
 
