@@ -21,8 +21,7 @@ public class RainbowText : MonoBehaviour
     void Start()
     {
         m_Text = GetComponent<Text>();
-        // The text's starting alpha is read here but passed as HSV value (brightness), not as
-        // alpha.
+        // The text's starting alpha is kept through the hue cycle.
         m_Alpha = m_Text.color.a;
     }
 
@@ -37,7 +36,9 @@ public class RainbowText : MonoBehaviour
                 m_Hue -= 1.0f;
             }
 
-            m_Text.color = Color.HSVToRGB(m_Hue, m_Svalue, m_Alpha);
+            Color color = Color.HSVToRGB(m_Hue, m_Svalue, 1.0f);
+            color.a = m_Alpha;
+            m_Text.color = color;
         }
     }
 }
