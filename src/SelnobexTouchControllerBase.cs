@@ -115,6 +115,7 @@ public class SelnobexTouchControllerBase : MonoBehaviour
         {
             m_ImageTouchStartRect.position = m_FixtyPos.position;
             m_TouchCurrentPos = GetLocalPosition(m_ImageCurrentTouchRect, _Pos);
+            m_FIxedFirstTouchPos = m_TouchCurrentPos;
             m_ImageCurrentTouchRect.anchoredPosition = m_TouchCurrentPos;
             m_ImageCurrentTouchRect.gameObject.SetActive(true);
 
@@ -126,7 +127,6 @@ public class SelnobexTouchControllerBase : MonoBehaviour
                 float dist = Vector2.Distance(m_TouchCurrentPos, m_ImageTouchStartRect.anchoredPosition);
                 if (dist > m_CurrentDistanceMax + 50.0f)
                 {
-                    m_FIxedFirstTouchPos = m_TouchCurrentPos;
                     m_CanDrag = false;
                 }
             }
