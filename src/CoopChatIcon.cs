@@ -36,8 +36,9 @@ public class CoopChatIcon : MonoBehaviour
         m_ChatIconTransf.localScale = Vector3.zero;
         m_ChatIconImage.sprite = m_ChatSpriteArray[_chatNo];
 
-        // Only the hold delay is stored, so an earlier pop-in or shrink tween may still be running
-        // when this one starts.
+        // An earlier pop-in or shrink tween and the stored hold delay are killed, so only this
+        // icon's timing runs.
+        m_ChatIconTransf.DOKill();
         if (m_ChatTween != null)
         {
             m_ChatTween.Kill();
