@@ -176,7 +176,8 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 			CommonDialog.I.AddText ("The partner left the room.", 3f);
 		}
 		if (IsHost) {
-			m_OtherPlayerObj.visibleAllSprite (false);
+			// A host still waiting alone has no partner object yet.
+			if (m_OtherPlayerObj) m_OtherPlayerObj.visibleAllSprite (false);
 			// Only Multi and Wait change state; a host already in Solo or SoloAfterMulti keeps its
 			// state and only shows the message.
 			if (m_CurrentCoopState == CoopState.Multi) {
@@ -442,13 +443,14 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 		m_DummyBombTrnasf.position = MainBinder.I.m_PlayerTransf.position;
 		m_DummyBombTrnasf.gameObject.SetActive (true);
 		// Plays a dummy bomb locally that grows to the bomb range, stays for TimeBombTIme, then
-		// shrinks and hides. DOKill first stops a tween still running from an earlier bomb.
+		// shrinks and hides. DOKill first stops the tweens and the delayed call (its id is the
+		// dummy bomb) still running from an earlier bomb.
 		m_DummyBombTrnasf.DOScale (MainManager.I.BombRangeRate, 0.3f).OnComplete (() => {
 			DOVirtual.DelayedCall (MainManager.I.TimeBombTIme, () => {
 				m_DummyBombTrnasf.DOScale (0, 0.3f).OnComplete (() => {
 					m_DummyBombTrnasf.gameObject.SetActive (false);
 				});
-			}).SetUpdate (false);
+			}).SetUpdate (false).SetId (m_DummyBombTrnasf);
 		});
 	}
 	[PunRPC]
@@ -475,7 +477,7 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 				m_DummyBombTrnasf.DOScale (0, 0.3f).OnComplete (() => {
 					m_DummyBombTrnasf.gameObject.SetActive (false);
 				});
-			}).SetUpdate (false);
+			}).SetUpdate (false).SetId (m_DummyBombTrnasf);
 		});
 	}
 

@@ -11,6 +11,10 @@ public class DockShopTests
     {
         World.StartInDock();
         var garage = World.Get<DockGarage[]>(DockFlow.I, "m_SelectRentalGarage")[0];
+        garage.SetGarage();
+        garage.SetGarage(1);
+        World.Frames(1);
+        Assert.DoesNotContain(World.Get<List<SpriteRenderer>>(garage, "m_ShipSpriteList"), s => s == null);
 
         World.Touch(garage);
 
@@ -50,6 +54,10 @@ public class DockShopTests
 
         Assert.Equal(15000 + 4000, LocalDataMgr.I.m_GameData.m_Cash);
         Assert.True(DockFlow.I.IsCurrentState(DockFlow.State.Wait));
+        GiftObj.I.SetGift(true, CommonDefine.GIFT_VALUE);
+        World.Touch(GiftObj.I);
+        GiftObj.I.AfterWatchedVideo();
+        Assert.Equal(15000 + 4000, LocalDataMgr.I.m_GameData.m_Cash);
         World.StartIn(SCENE.GameStart, folder: folder);
         Assert.False(LocalDataMgr.I.m_GameData.m_HaveGift);
         Assert.Equal(1, LocalDataMgr.I.m_GameData.m_CountGift);
