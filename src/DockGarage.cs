@@ -29,8 +29,8 @@ public class DockGarage : MonoBehaviour
 	public void SetGarage(int _shipNo = 0)
 	{
 		//シップの親を削除
-		// The renderers of the ships removed here leave the colour list with them.
-		m_ShipSpriteList.RemoveAll(s => s.transform.parent.parent == m_ShipsParent);
+		// The list holds only these ships' renderers, so it empties with them.
+		m_ShipSpriteList.Clear();
 		foreach (Transform tr in m_ShipsParent)
 		{
 			Destroy(tr.gameObject);
