@@ -1353,7 +1353,7 @@ public class MainManager : MonoBehaviour
 				MultiBattleMgr.I.SendRemain();
 				MultiBattleMgr.I.SendBombNum(m_BombNum);
 				MultiBattleMgr.I.SendDroneNum();
-				MultiBattleMgr.I.SendShipType((int)m_CashShipTypeNo);
+				MultiBattleMgr.I.SendShipType(m_CashShipTypeNo);
 				MultiBattleMgr.I.SendPlayerName();
 			}
 		}
