@@ -1021,7 +1021,7 @@ public class MainManager : MonoBehaviour
 		}
 
 		int addWeaponModuleTypeNo = 1;	// ADD WEAPON		
-		int addWeaponToShipModuleTypeNo = 49;	// ADD WEAPON TO Ship	
+		int addWeaponToShipModuleTypeNo = (int)MODULE_CARD_EFFECT.AddWeaponToShip;	// ADD WEAPON TO Ship	
 
 		for (int i = 0; i < CommonDefine.SELECTABLE_UPGRADE_MODULE_NUM; i++)
 		{
@@ -1047,9 +1047,9 @@ public class MainManager : MonoBehaviour
 					int max2Weapon = System.Enum.GetValues(typeof(WEAPON_TYPE)).Length;
 					currentAddableWeaponNoForAddWeaponToShip = new List<int>();
 
-					int tempInvalidNo = 4;
-					int tempInvalidNo2 = 13;
-					int tempInvalidNo3 = 12;
+					int tempInvalidNo = (int)WEAPON_TYPE.Engine;
+					int tempInvalidNo2 = (int)WEAPON_TYPE.MiniFighter;
+					int tempInvalidNo3 = (int)WEAPON_TYPE.Armor;
 					for (int j = 1; j < max2Weapon; j++)
 					{
 						if (j == tempInvalidNo || j == tempInvalidNo2 || j == tempInvalidNo3)
