@@ -1184,9 +1184,9 @@ public class MainManager : MonoBehaviour
 				// ver up
 				if(GameArchive.I.m_OnlineVersion == "1.4")
 				{
-					if(enemyNo == 21)
+					if(enemyNo == (int)EnemyNo.BugSpawner)
 					{
-						enemyNo = 1;
+						enemyNo = (int)EnemyNo.Zako;
 					}
 				}
 
@@ -1249,7 +1249,7 @@ public class MainManager : MonoBehaviour
 	private void SetDroneButton(int _num)
 	{
 		List<int> droneArray = CommonDefine.GetDroneTypeArray(m_DroneTypeNo);
-		int noDecoy = 5;
+		int noDecoy = (int)DRONE_TYPE.Decoy;
 
 		for(int i = 0;i < _num;i++)
 		{
