@@ -3675,8 +3675,8 @@ public class MainManager : MonoBehaviour
 			return 30f;
 		}
 
-		float baseDamage = (int)MasterData.I.GetWeaponParam(_type).MoveSpeed;
-		return baseDamage;
+		float moveSpeed = (int)MasterData.I.GetWeaponParam(_type).MoveSpeed;
+		return moveSpeed;
 	}
 
 	public int Score{get{return m_Score;}}
