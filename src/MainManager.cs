@@ -948,17 +948,17 @@ public class MainManager : MonoBehaviour
 
 	private void AddWeaponToShipCore(int _typeNo)
 	{
-		GameObject obj = StageMgr.I.SpawnCoreWeapon(_typeNo);
-		WeaponData data = obj.GetComponent<WeaponData>();
-		SpriteRenderer spriteRend = obj.GetComponent<SpriteRenderer>();
+		GameObject weaponObj = StageMgr.I.SpawnCoreWeapon(_typeNo);
+		WeaponData data = weaponObj.GetComponent<WeaponData>();
+		SpriteRenderer spriteRend = weaponObj.GetComponent<SpriteRenderer>();
 		spriteRend.sortingOrder = -3;
 		data.IsCoreWeapon();
 
 		// 取り付け完了アクション
-		Transform objTransf = obj.transform;
-		objTransf.SetParent(m_WeaponParent);
-		objTransf.localPosition = Vector2.zero;
-		objTransf.localRotation = Quaternion.Euler(0, 0, 0);
+		Transform weaponTransf = weaponObj.transform;
+		weaponTransf.SetParent(m_WeaponParent);
+		weaponTransf.localPosition = Vector2.zero;
+		weaponTransf.localRotation = Quaternion.Euler(0, 0, 0);
 	}
 
 	private void SetActiveCardModule()
@@ -1710,8 +1710,8 @@ public class MainManager : MonoBehaviour
 							if(GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
 							{
 								EnemyNo enemyNo = EnemyNo.BossCircle;
-								GameObject obj = EnemyMgr.I.InstanceEnemy(enemyNo, spawnPos, false);
-								EnemyCommonParam param = obj.GetComponent<EnemyCommonParam>();
+								GameObject bossObj = EnemyMgr.I.InstanceEnemy(enemyNo, spawnPos, false);
+								EnemyCommonParam param = bossObj.GetComponent<EnemyCommonParam>();
 								m_BossParams.Add(param);
 							}
 							else
@@ -1724,8 +1724,8 @@ public class MainManager : MonoBehaviour
 										enemyNo = EnemyNo.BossSquare;
 									}
 
-									GameObject obj = EnemyMgr.I.InstanceEnemy(enemyNo, spawnPos, false);
-									EnemyCommonParam param = obj.GetComponent<EnemyCommonParam>();
+									GameObject bossObj = EnemyMgr.I.InstanceEnemy(enemyNo, spawnPos, false);
+									EnemyCommonParam param = bossObj.GetComponent<EnemyCommonParam>();
 									m_BossParams.Add(param);
 								}
 							}
