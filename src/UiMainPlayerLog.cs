@@ -36,8 +36,7 @@ public class UiMainPlayerLog : MonoBehaviour
 	{
 		if (m_LogText.gameObject.activeSelf)
 		{
-			Text logText = m_LogText;
-			logText.text = logText.text + "\n" + _log;
+			m_LogText.text = m_LogText.text + "\n" + _log;
 		}
 		else
 		{
