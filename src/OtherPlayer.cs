@@ -128,7 +128,7 @@ public class OtherPlayer : MonoBehaviour
 
         if (_weaponNo == (int)WEAPON_TYPE.Cannon)
         {
-            GameObject tObj = (GameObject)Instantiate(m_CannonSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
+            GameObject tObj = Instantiate(m_CannonSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
             Transform tTransf = tObj.transform;
             tTransf.localScale = Vector3.one;
             tTransf.localPosition = Vector3.zero;
@@ -137,7 +137,7 @@ public class OtherPlayer : MonoBehaviour
 
         if (_weaponNo == (int)WEAPON_TYPE.Saw)
         {
-            GameObject tObj = (GameObject)Instantiate(m_SawSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
+            GameObject tObj = Instantiate(m_SawSpriteObj, m_WeaponSpriteRArray[_indexY, _indexX].transform, false);
             Transform tTransf = tObj.transform;
             tTransf.localScale = Vector3.one;
             tTransf.localPosition = Vector3.zero;
