@@ -59,7 +59,7 @@ public class AiBossSquare : MonoBehaviour
 	void Update() {
 		// In voyage mode the sensor marker is removed once the player gets within 20 units of the
 		// boss.
-		if(GameArchive.I.IsModeVoyage && (bool)m_WeaponSensor) {
+		if(GameArchive.I.IsModeVoyage && m_WeaponSensor) {
 			float _dis = Vector2.Distance(m_Transf.position, PlayerControler.I.GetPlayerTransf.position);
 			if(_dis < 20) { Destroy(m_WeaponSensor); }
 		}
