@@ -218,7 +218,7 @@ public class AiBossSquare : MonoBehaviour
 	/// </summary>
 	void LaserMove() {
 		if(!gameObject.activeSelf) { return; }
-		int _wallChildNum = m_LaserChild.Length;
+		int _laserChildNum = m_LaserChild.Length;
 		m_MySequence = DOTween.Sequence()
 			.SetId(m_AnimSeq)
 			.Append(m_Transf.DOMove(m_NextPos, m_TempInterval).SetEase(Ease.InQuad))     //移動
@@ -228,7 +228,7 @@ public class AiBossSquare : MonoBehaviour
 					.DOBlendableLocalRotateBy(new Vector3(0, 0, m_NextRotate), m_TempInterval + m_TimeLaser, RotateMode.FastBeyond360)
 					.SetEase(Ease.InQuad);
 					SoundMgr.I.PlaySe(SeType.BossLaser);
-					for(int i = 0; i < _wallChildNum; i++) {
+					for(int i = 0; i < _laserChildNum; i++) {
 						int _useIndex = i + m_RndChildIndex;
 						// Wraps with m_WallPos.Length while indexing m_LazerPos, so both arrays
 						// need at least as many entries as the offset range reaches.
@@ -242,14 +242,14 @@ public class AiBossSquare : MonoBehaviour
 			})
 			.AppendInterval(m_TimeLaser)
 			.AppendCallback(() => {     //子供を戻す
-				for(int i = 0; i < _wallChildNum; i++) {
+				for(int i = 0; i < _laserChildNum; i++) {
 					//壁を戻す
 					m_LaserChild[i].DOLocalMove(Vector3.zero, 2.0f).SetEase(Ease.InQuart);
 				}
 			})
 			.AppendInterval(2.0f)
 			.OnComplete(() => {
-				for(int i = 0; i < _wallChildNum; i++) {
+				for(int i = 0; i < _laserChildNum; i++) {
 					m_LaserChildFollow[i].m_IsFollow = true;
 				}
 				ChangeAct();
