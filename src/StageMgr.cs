@@ -1323,8 +1323,8 @@ public class StageMgr : MonoBehaviour
                 // default of 1.
                 for (int j = 2; j < numWeaponMax; j++)
                 {
-                    float tmpType = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
-                    tmpRate += tmpType;
+                    float tmpAppearanceRate = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
+                    tmpRate += tmpAppearanceRate;
 
 
 
@@ -1440,8 +1440,8 @@ public class StageMgr : MonoBehaviour
                 for (int j = 2; j < numWeaponMax; j++)
                 {
 
-                    float tmpType = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
-                    tmpRate += tmpType;
+                    float tmpAppearanceRate = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
+                    tmpRate += tmpAppearanceRate;
 
                     if (playerLottery < tmpRate)
                     {
@@ -1692,8 +1692,8 @@ public class StageMgr : MonoBehaviour
         float tmpRate = 0;
         for (int j = 2; j < System.Enum.GetValues(typeof(WEAPON_TYPE)).Length; j++)
         {
-            float tmpType = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
-            tmpRate += tmpType;
+            float tmpAppearanceRate = MainManager.I.GetAppearanceRate((WEAPON_TYPE)j);
+            tmpRate += tmpAppearanceRate;
 
             if (playerLottery < tmpRate)
             {
