@@ -12,13 +12,13 @@ public class UpgradeModuleButton : MonoBehaviour
 	{
 		ModuleParam moduleParam = ModuleCardMaster.I.GetModuleParam(_cardData.ModuleCardTypeNo);
 		m_TitleText.text = CommonDefine.GetModuleCardName(_cardData.ModuleCardTypeNo, _cardData.WeaponNo);
-		string text = string.Empty;
+		string detailText = string.Empty;
 		// Placeholders are filled after the language is chosen, so both texts must use the same
 		// #nn# and #ww# tokens.
-		text = ((!GameArchive.I.RegionIsJapan()) ? moduleParam.DetailTextEn : moduleParam.DetailTextJp);
-		text = text.Replace("#nn#", _cardData.ModuleCardEffectValue.ToString());
-		text = text.Replace("#ww#", CommonDefine.GetWeaponName((WEAPON_TYPE)_cardData.WeaponNo));
-		m_DetailText.text = text;
+		detailText = ((!GameArchive.I.RegionIsJapan()) ? moduleParam.DetailTextEn : moduleParam.DetailTextJp);
+		detailText = detailText.Replace("#nn#", _cardData.ModuleCardEffectValue.ToString());
+		detailText = detailText.Replace("#ww#", CommonDefine.GetWeaponName((WEAPON_TYPE)_cardData.WeaponNo));
+		m_DetailText.text = detailText;
 	}
 
 	public void Selected()
