@@ -17,10 +17,10 @@ public class WarmBody : MonoBehaviour
 		}
 		if (!m_IsWarmBody && _coll.gameObject.CompareTag("BulletShield"))
 		{
-			BulletShieldArmer component = _coll.GetComponent<BulletShieldArmer>();
-			if (component != null)
+			BulletShieldArmer shieldArmer = _coll.GetComponent<BulletShieldArmer>();
+			if (shieldArmer != null)
 			{
-				component.Damage();
+				shieldArmer.Damage();
 			}
 		}
 	}
