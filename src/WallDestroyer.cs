@@ -9,11 +9,11 @@ public class WallDestroyer : MonoBehaviour
 	{
 		if (_coll.gameObject.CompareTag("StageObj"))
 		{
-			StageObj component = _coll.GetComponent<StageObj>();
-			if ((bool)component)
+			StageObj stageObj = _coll.GetComponent<StageObj>();
+			if (stageObj)
 			{
 				// The hardest walls get the larger break effect.
-				if (component.m_Durability == WALL_DURABILITY.MostHard)
+				if (stageObj.m_Durability == WALL_DURABILITY.MostHard)
 				{
 					EffectMgr.I.PlayEffect(MAIN_EFFECT.BreakStageEffectBig, _coll.transform.position);
 				}
