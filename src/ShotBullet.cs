@@ -32,18 +32,18 @@ public class ShotBullet : MonoBehaviour
 			m_BulletSpawnPoint = m_Transf;
 		}
 		// Only these four weapons scale fire rate; others keep a multiplier of 1.
-		float num = 1f;
+		float rateMultiplier = 1f;
 		switch (m_WeaponType)
 		{
 		case WEAPON_TYPE.SingleShot:
 		case WEAPON_TYPE.DubbleShot:
 		case WEAPON_TYPE.Penetrate:
 		case WEAPON_TYPE.Gatling:
-			num = MainManager.I.GetValue02(m_WeaponType);
+			rateMultiplier = MainManager.I.GetValue02(m_WeaponType);
 			break;
 		}
 		// Example: 0.3 s with a multiplier of 1.5 gives 0.2 s between shots.
-		m_Interval /= num;
+		m_Interval /= rateMultiplier;
 		// A random start offset keeps several mounts from firing in step.
 		m_Timer = UnityEngine.Random.Range(0f, 1f);
 	}
@@ -55,9 +55,9 @@ public class ShotBullet : MonoBehaviour
 			m_Timer += SelnobexTime.GetWorldSpeed();
 			if (m_Timer > m_Interval)
 			{
-				float num = Vector2.Distance(m_Transf.position, PlayerControler.I.GetPlayerTransf.position);
+				float distance = Vector2.Distance(m_Transf.position, PlayerControler.I.GetPlayerTransf.position);
 				// Mounts far from the player still reset the timer but fire nothing.
-				if (num < CommonDefine.BULLET_KILL_DISTANCE)
+				if (distance < CommonDefine.BULLET_KILL_DISTANCE)
 				{
 					if (m_ShotAct != null)
 					{
