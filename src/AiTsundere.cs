@@ -85,17 +85,17 @@ public class AiTsundere : MonoBehaviour
             ShipAngle
         );
 
-        bool Flag = false;
+        bool inFront = false;
 
         if(angle <= m_FaceAngle)
         {
-            Flag = true;
+            inFront = true;
         }
 
         Vector2 difPos = MainManager.I.EnemyTargetTransf.position - m_MyTransf.position;
         float   angle2  = 0;
 
-        if(Flag)
+        if(inFront)
         {
             // In front: heading is +90 degrees plus the random offset.
             angle2  = Mathf.Atan2(difPos.y, difPos.x) * Mathf.Rad2Deg - (-90) + m_RotaOffset;
