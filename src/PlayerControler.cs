@@ -58,8 +58,8 @@ public class PlayerControler : MonoBehaviour
 		{
 			// In cockpit mode input is relative to the ship, so the move vector is rotated by the
 			// ship's current heading.
-			Vector3 vector3All = Quaternion.Euler(0, 0, m_PlayerRotateTransf.eulerAngles.z) * vect;
-			m_PlayerRigid.velocity = vector3All;
+			Vector3 rotatedVect = Quaternion.Euler(0, 0, m_PlayerRotateTransf.eulerAngles.z) * vect;
+			m_PlayerRigid.velocity = rotatedVect;
 		}
 		else
 		{
@@ -112,9 +112,7 @@ public class PlayerControler : MonoBehaviour
 
 	public float DistancePlayer(Transform _target)
 	{
-		float distance = Vector2.Distance(m_PlayerMoveTransf.position, _target.position);
-
-		return distance;
+		return Vector2.Distance(m_PlayerMoveTransf.position, _target.position);
 	}//DistancePlayer
 
 
