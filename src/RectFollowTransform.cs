@@ -34,13 +34,11 @@ public class RectFollowTransform : SelnobexMonoBehaviour
         // Vector3 with z = 0.
         if (!m_TargeRigid)
         {
-            Vector3 ScreenPos = ConvertTransfToCameraRect(m_TargetTransform.position, m_worldCamera, m_UiCamera, m_Canves);
-            return ScreenPos;
+            return ConvertTransfToCameraRect(m_TargetTransform.position, m_worldCamera, m_UiCamera, m_Canves);
         }
         else
         {
-            Vector3 ScreenPos = ConvertTransfToCameraRect(m_TargeRigid.position, m_worldCamera, m_UiCamera, m_Canves);
-            return ScreenPos;
+            return ConvertTransfToCameraRect(m_TargeRigid.position, m_worldCamera, m_UiCamera, m_Canves);
         }
     }
     public void SetTarget(Transform _target)
