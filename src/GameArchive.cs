@@ -687,13 +687,13 @@ public class GameArchive : MonoBehaviour
     /// <summary>メインモードかどうかを返します</summary>
     public bool IsModeMain
     {
-        get { bool isModeMain = m_CurrentMode == MODE.Main; return isModeMain; }
+        get { return m_CurrentMode == MODE.Main; }
     }
 
     /// <summary>ゾーンモードかどうかを返します</summary>
     public bool IsModeZone
     {
-        get { bool isModeZone = m_CurrentMode == MODE.Zone; return isModeZone; }
+        get { return m_CurrentMode == MODE.Zone; }
     }
 
 
@@ -701,14 +701,14 @@ public class GameArchive : MonoBehaviour
     /// <summary>ボヤージュモードかどうかを返します</summary>
     public bool IsModeVoyage
     {
-        get { bool isModeVoyage = m_CurrentMode == MODE.Voyage; return isModeVoyage; }
+        get { return m_CurrentMode == MODE.Voyage; }
     }
 
     public int CurrentSelectPalatte { get { return m_SelectPaletteNo; } }
 
     public bool IsModeTowardsTerra
     {
-        get { bool isModeTowardsHub = m_CurrentMode == MODE.TowardsTerra; return isModeTowardsHub; }
+        get { return m_CurrentMode == MODE.TowardsTerra; }
     }
 
     public TERRA_DISTANCE CurrentTerraDistance { get { return m_CurrentTerraDistance; } }
@@ -750,12 +750,9 @@ public class GameArchive : MonoBehaviour
     {
         get
         {
-            int _setNo = m_CurrentCardModuleSetNo;
             // This returns the live stored list, not a copy, so callers that change it change the
             // saved loadout. Any set number other than 1 selects set 0.
-            List<int> result = _setNo == 1 ? LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList01 : LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList;
-
-            return result;
+            return m_CurrentCardModuleSetNo == 1 ? LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList01 : LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList;
         }
     }
 
@@ -763,10 +760,7 @@ public class GameArchive : MonoBehaviour
     {
         get
         {
-            int _setNo = m_CurrentCardModuleSetNo;
-            List<int> result = _setNo == 1 ? LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList01 : LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList;
-
-            return result;
+            return m_CurrentCardModuleSetNo == 1 ? LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList01 : LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList;
         }
     }
 
