@@ -1165,11 +1165,11 @@ public class GameArchive : MonoBehaviour
             m_CardRateArray = new float[rangeCnt];
             for (int i = 0; i < rangeCnt; i++)
             {
-                float _temp = ModuleCardMaster.I.GetModuleParam(i).FindRatePoint;
+                float _ratePoint = ModuleCardMaster.I.GetModuleParam(i).FindRatePoint;
                 // The sum and the array are filled in the same pass, so the total always equals
                 // the sum of the array entries that the walk below adds up.
-                m_CardRateSum += _temp;
-                m_CardRateArray[i] = _temp;
+                m_CardRateSum += _ratePoint;
+                m_CardRateArray[i] = _ratePoint;
             }
         }
 
@@ -1236,15 +1236,15 @@ public class GameArchive : MonoBehaviour
             // The returned array holds one weight per grade, and the loop compares its running sum
             // against a draw from 0 to 100. Grade 0 comes first in the array and maps to the
             // highest values.
-            int[] _array = CommonDefine.ModuleCardValueFromSeparateNum(rangeValue);
+            int[] _gradeRateArray = CommonDefine.ModuleCardValueFromSeparateNum(rangeValue);
 
             int rangeSum = 0;
             // If the running sum never reaches the draw, grade stays 0, which is the top band.
             int grade = 0;
             float _gradeRandom = UnityEngine.Random.Range(0f, 100f);
-            for (int i = 0; i < _array.Length; i++)
+            for (int i = 0; i < _gradeRateArray.Length; i++)
             {
-                rangeSum += _array[i];
+                rangeSum += _gradeRateArray[i];
                 if (_gradeRandom <= rangeSum)
                 {
                     grade = i;
@@ -1255,9 +1255,9 @@ public class GameArchive : MonoBehaviour
             // Integer division cuts the range into equal bands, and any remainder goes to the
             // lowest band. Example: a range of 10 over 3 grades gives bands of 3, with grade 0
             // covering 14 down to 12 and grade 1 covering 11 down to 9.
-            int rangePiece = (maxValue - minValue + 1) / _array.Length;
+            int rangePiece = (maxValue - minValue + 1) / _gradeRateArray.Length;
 
-            if (grade >= (_array.Length - 1))
+            if (grade >= (_gradeRateArray.Length - 1))
             {
                 // The last grade draws from min up to, but not including, the lower edge of the
                 // band above it. This picks up whatever values are left over after the division.
