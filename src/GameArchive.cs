@@ -164,7 +164,7 @@ public class GameArchive : MonoBehaviour
     public void LoadPrefs()
     {
         //画面設定
-        m_CurrentTargetFps = (FRAMERATE)PlayerPrefs.GetInt(TARGET_FPS_KEY, 1);
+        m_CurrentTargetFps = (FRAMERATE)PlayerPrefs.GetInt(TARGET_FPS_KEY, (int)FRAMERATE.FPS_60);
         if (m_CurrentTargetFps == FRAMERATE.FPS_60)
         {
             Application.targetFrameRate = 60;
@@ -175,7 +175,7 @@ public class GameArchive : MonoBehaviour
         }
         SetResolution();
 
-        m_ReviewPanelState = (REVIEW_STATE)PlayerPrefs.GetInt(REVIEW_STATE_KEY, 1);
+        m_ReviewPanelState = (REVIEW_STATE)PlayerPrefs.GetInt(REVIEW_STATE_KEY, (int)REVIEW_STATE.Later);
 
         //ゲームゲーム
         m_CurrentSuppport = (RANDOM_SUPPORT)PlayerPrefs.GetInt(RANDOM_SUPPORT_KEY, 0);
@@ -1205,7 +1205,7 @@ public class GameArchive : MonoBehaviour
         // Every other effect keeps weaponNo at 0.
         int weaponNo = 0;
         //武器を選ばないモジュールは武器を-1
-        if (effectNo == 1 || effectNo == 49)
+        if (effectNo == (int)MODULE_CARD_EFFECT.OneWeaponDamageRate || effectNo == (int)MODULE_CARD_EFFECT.AddWeaponToShip)
         {
             int cnt = System.Enum.GetValues(typeof(WEAPON_TYPE)).Length;
             do
@@ -1214,7 +1214,7 @@ public class GameArchive : MonoBehaviour
                 // 0 is never picked. The loop redraws until it gets a number other than the three
                 // it excludes.
                 weaponNo = UnityEngine.Random.Range(1, cnt);
-            } while (weaponNo == 13 || weaponNo == 4 || weaponNo == 12);//でーたが設定されてないものを除外
+            } while (weaponNo == (int)WEAPON_TYPE.MiniFighter || weaponNo == (int)WEAPON_TYPE.Engine || weaponNo == (int)WEAPON_TYPE.Armor);//でーたが設定されてないものを除外
         }
 
         _newCard.WeaponNo = weaponNo;
