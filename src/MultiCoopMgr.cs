@@ -291,9 +291,9 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 	#region Other
 	//僚機を出現
 	public void SpawnOtherPlayer(){
-		GameObject obj = GameObject.Instantiate (m_OtherPlayerPrefab, Vector2.zero, Quaternion.identity);
-		m_OtherPlayerObj = obj.GetComponent<OtherPlayer> ();
-		m_OtherPlayerTransf = obj.transform;
+		GameObject otherPlayerObj = GameObject.Instantiate (m_OtherPlayerPrefab, Vector2.zero, Quaternion.identity);
+		m_OtherPlayerObj = otherPlayerObj.GetComponent<OtherPlayer> ();
+		m_OtherPlayerTransf = otherPlayerObj.transform;
 		// The partner stays hidden until RcvOtherInfo shows it.
 		m_OtherPlayerObj.visibleAllSprite (false);
 
@@ -513,8 +513,7 @@ public class MultiCoopMgr : Photon.MonoBehaviour {
 		if (m_CurrentCoopState != CoopState.Multi) {
 			return;
 		}
-		int sendData = MainManager.I.HaveDroneNum;
-		m_PhotonView.RPC ("RcvDroneNum", PhotonTargets.Others,sendData);
+		m_PhotonView.RPC ("RcvDroneNum", PhotonTargets.Others,MainManager.I.HaveDroneNum);
 	}
 	[PunRPC]
 	public void RcvDroneNum(int _value){
