@@ -240,9 +240,9 @@ public class UiDeliveryWeapon : StateObjectBase<UiDeliveryWeapon, UiDeliveryWeap
         // With no-ads, the watch button fills every free slot at once without showing an ad.
         if (GameArchive.I.IsNoAds)
         {
-            int num = CommonDefine.DELIVERY_WEAPON_MAX - LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList.Count;
+            int freeSlotNum = CommonDefine.DELIVERY_WEAPON_MAX - LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList.Count;
 
-            FuncGetWeapon(num);
+            FuncGetWeapon(freeSlotNum);
         }
         else
         {
@@ -266,23 +266,23 @@ public class UiDeliveryWeapon : StateObjectBase<UiDeliveryWeapon, UiDeliveryWeap
         if (m_GetReawrd)
         {
             // Fills every free slot. For example, with a max of 5 and 2 held, 3 weapons are added.
-            int num = CommonDefine.DELIVERY_WEAPON_MAX - LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList.Count;
+            int freeSlotNum = CommonDefine.DELIVERY_WEAPON_MAX - LocalDataMgr.I.m_GameData.m_DeliveryWeaponsList.Count;
 
-            FuncGetWeapon(num);
+            FuncGetWeapon(freeSlotNum);
         }
         else
         {
-            string str = string.Empty;
+            string message = string.Empty;
 
             if (GameArchive.I.RegionCode == REGION.JAPANESE)
             {
-                str = "報酬を受け取れませんでした。";
+                message = "報酬を受け取れませんでした。";
             }
             else
             {
-                str = "Could not receive the rewards.";
+                message = "Could not receive the rewards.";
             }
-            CommonDialog.I.AddText(str, 3f);
+            CommonDialog.I.AddText(message, 3f);
 
             ChangeState(State.Wait);
         }
