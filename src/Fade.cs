@@ -51,6 +51,6 @@ public class Fade : MonoBehaviour
 
     void FadeTo(float _range, float _time, Action _onComplete)
     {
-        DOTween.To(() => m_Range, (num) => DirectRange = num, _range, _time).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() => _onComplete());
+        DOTween.To(() => m_Range, (range) => DirectRange = range, _range, _time).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() => _onComplete());
     }
 }
