@@ -20,7 +20,7 @@ public class UiWeaponStats : MonoBehaviour
 	{
 		int equipWeaponMax = MainManager.I.EquipWeaponMax;
 		int equipedWeaponNum = MainManager.I.EquipedWeaponNum;
-		int num = equipWeaponMax - equipedWeaponNum;
+		int freeSlotNum = equipWeaponMax - equipedWeaponNum;
 		while (m_SetImageList.Count < equipWeaponMax)
 		{
 			m_SetImageList.Add(Object.Instantiate(m_SetImage, m_ImageParent, false).GetComponent<Image>());
@@ -28,7 +28,7 @@ public class UiWeaponStats : MonoBehaviour
 		for (int i = 0; i < m_SetImageList.Count; i++)
 		{
 			// Example: max 5 and 2 equipped gives 3 coloured icons, then 2 grey ones.
-			if (i < num)
+			if (i < freeSlotNum)
 			{
 				m_SetImageList[i].color = StageMgr.I.PlayerColor;
 			}
