@@ -25,12 +25,12 @@ public class MasterData : MonoBehaviour
     {
         // Weapon params are indexed by enum value, so the list order must follow WEAPON_TYPE. A
         // value past the end returns null, and callers must handle it.
-        int num = (int)_type;
-        if (num >= m_WeaponParam.Count)
+        int index = (int)_type;
+        if (index >= m_WeaponParam.Count)
         {
             return null;
         }
-        return m_WeaponParam[num];
+        return m_WeaponParam[index];
     }
 
     //Tipsを返す
