@@ -711,8 +711,7 @@ public static class CommonDefine
         {
             // Gift value grows by 15 per gift already received, starting at 4000 and capped at
             // 10000. The cap is reached at 400 gifts.
-            int num = Mathf.Clamp(4000 + (15 * LocalDataMgr.I.m_GameData.m_CountGift), 4000, 10000);
-            return num;
+            return Mathf.Clamp(4000 + (15 * LocalDataMgr.I.m_GameData.m_CountGift), 4000, 10000);
         }
     }
     public static int SELECT_RENTAL_NUM { get { return 3; } }
