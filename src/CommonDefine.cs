@@ -753,145 +753,145 @@ public static class CommonDefine
     public static int[,] GetWeaponArray(SHIP_TYPE _type)
     {
 
-        int[,] array = new int[3, 3];
+        int[,] weaponArray = new int[3, 3];
         switch(_type)
         {
             case SHIP_TYPE.None:
-            default: array = new int[,] { { 0, 0, 0 }, { 0, 1, 0 }, { 0, 0, 0 } }; break;
-            case SHIP_TYPE.Single: array = new int[,] { 
+            default: weaponArray = new int[,] { { 0, 0, 0 }, { 0, 1, 0 }, { 0, 0, 0 } }; break;
+            case SHIP_TYPE.Single: weaponArray = new int[,] { 
                 { 1, 0, 1},
                 { 0, 1, 0},
                 { 0, 0, 0} }; break;
-            case SHIP_TYPE.SingleVirtical: array = new int[,] {
+            case SHIP_TYPE.SingleVirtical: weaponArray = new int[,] {
                 { 0, 1, 0},
                 { 0, 1, 0},
                 { 0, 2, 0} }; break;
-            case SHIP_TYPE.SingleHorizon: array = new int[,] {
+            case SHIP_TYPE.SingleHorizon: weaponArray = new int[,] {
                     { 0, 4, 0},
                     { 1, 1, 1},
                     { 0, 0, 0} }; break;
-            case SHIP_TYPE.Double: array = new int[,] {
+            case SHIP_TYPE.Double: weaponArray = new int[,] {
                 { 0, 1, 0},
                 { 0, 1, 0},
                 { 2, 0, 2} }; break;
-             case SHIP_TYPE.Bomber:  array = new int[,]  {
+             case SHIP_TYPE.Bomber:  weaponArray = new int[,]  {
                 { 0,  0, 0},
                 { 0,  1, 0},
                 { 9,  0, 9} }; break;
-            case SHIP_TYPE.Defender:  array = new int[,] {
+            case SHIP_TYPE.Defender:  weaponArray = new int[,] {
                 { 0, 12, 0},
                 { 12, 1, 12 },
                 { 0, 12, 0 } }; break;
-            case SHIP_TYPE.God:  array = new int[,] {
+            case SHIP_TYPE.God:  weaponArray = new int[,] {
                    { 5, 4, 5},
                    { 12,  1, 12},
                    { 10,  3, 10} }; break;
-            case SHIP_TYPE.Laser:  array = new int[,] {
+            case SHIP_TYPE.Laser:  weaponArray = new int[,] {
                    { 3, 0, 3},
                    { 0, 1 , 0},
                    { 0, 0, 0} }; break;
-            case SHIP_TYPE.Penetrate:  array = new int[,] {
+            case SHIP_TYPE.Penetrate:  weaponArray = new int[,] {
                    { 5, 0, 5},
                    { 0, 1 , 0},
                    { 0, 1, 0} }; break;
-            case SHIP_TYPE.PingPong:  array = new int[,] {
+            case SHIP_TYPE.PingPong:  weaponArray = new int[,] {
                 { 0, 0, 0},
                 { 11, 1 , 11},
                 { 0, 1, 0} }; break;
-            case SHIP_TYPE.Rapid:  array = new int[,] {
+            case SHIP_TYPE.Rapid:  weaponArray = new int[,] {
                    { 4, 0, 4},
                    { 0, 1, 0},
                    { 0, 16, 0} }; break;
-            case SHIP_TYPE.Rocketer:  array = new int[,] {
+            case SHIP_TYPE.Rocketer:  weaponArray = new int[,] {
                    { 0, 1, 0},
                    { 0, 1 , 0},
                    { 10, 0, 10} }; break;
-            case SHIP_TYPE.ShotGuner:  array = new int[,] {
+            case SHIP_TYPE.ShotGuner:  weaponArray = new int[,] {
                 { 0, 0, 0},
                 { 0, 1 , 0},
                 { 6, 12, 6}  }; break;
-            case SHIP_TYPE.Spiker:  array = new int[,] {
+            case SHIP_TYPE.Spiker:  weaponArray = new int[,] {
                    { 8, 0, 0},
                    { 0, 1, 0 },
                    { 0, 0, 8 } }; break;
-            case SHIP_TYPE.Wider:  array = new int[,] {
+            case SHIP_TYPE.Wider:  weaponArray = new int[,] {
                    { 0, 0, 0},
                    { 7, 1 , 7 },
                    { 0, 0, 0} }; break;
-            case SHIP_TYPE.HappyTrigger:   array = new int[,] {
+            case SHIP_TYPE.HappyTrigger:   weaponArray = new int[,] {
                 { 1, 0, 1},
                 { 1, 1 , 1 },
                 { 0, 1, 0} }; break;
-            case SHIP_TYPE.Ace:    array = new int[,] {
+            case SHIP_TYPE.Ace:    weaponArray = new int[,] {
                { 10, 0, 10 },
                { 5,  1, 5 },
                { 0, 16, 0} }; break;
-            case SHIP_TYPE.Gatekeeper:    array = new int[,] {
+            case SHIP_TYPE.Gatekeeper:    weaponArray = new int[,] {
                    { 0,  12, 0},
                    { 8,   1, 8 },
                    { 0,  12, 0}  }; break;
-            case SHIP_TYPE.Killer:    array = new int[,] {
+            case SHIP_TYPE.Killer:    weaponArray = new int[,] {
                    { 0, 8, 0},
                    { 9,1 , 9}, 
                    { 6,  0, 6} }; break;
-            case SHIP_TYPE.Dice:    array = new int[,] {
+            case SHIP_TYPE.Dice:    weaponArray = new int[,] {
                    { 2, 0, 2},
                    { 0, 1, 0},
                    { 1, 0, 1} }; break;
-            case SHIP_TYPE.Senpai:    array = new int[,] {
+            case SHIP_TYPE.Senpai:    weaponArray = new int[,] {
                    { 3, 5, 0}, 
                    { 0, 1, 0}, 
                    { 0, 12, 3} }; break;
-            case SHIP_TYPE.Hurricane:  array = new int[,] {
+            case SHIP_TYPE.Hurricane:  weaponArray = new int[,] {
                { 8, 0, 0},
                { 0, 1 , 8},
                { 8, 0, 0}}; break;
-            case SHIP_TYPE.Phalanx:  array = new int[,] {
+            case SHIP_TYPE.Phalanx:  weaponArray = new int[,] {
                    { 12,5,12},
                    { 0, 1 , 0},
                    { 12,5,12} }; break;
-            case SHIP_TYPE.Bullet:  array = new int[,]{
+            case SHIP_TYPE.Bullet:  weaponArray = new int[,]{
                 { 9, 9, 9},
                 { 16, 1 , 16},
                 { 9, 9, 9} }; break;
-            case SHIP_TYPE.BullHorn:  array = new int[,] {
+            case SHIP_TYPE.BullHorn:  weaponArray = new int[,] {
                    { 1,2,1},
                    { 12,1, 12},
                    { 6,0,6} }; break;
-            case SHIP_TYPE.BearClaw:  array = new int[,] {
+            case SHIP_TYPE.BearClaw:  weaponArray = new int[,] {
                    { 7,0,7},
                    { 3, 1 , 3},
                    { 12, 3, 12} }; break;
-            case SHIP_TYPE.Raiden:  array = new int[,] {
+            case SHIP_TYPE.Raiden:  weaponArray = new int[,] {
                    { 0,5,0},
                    { 15,1, 15},
                    { 0,  0, 0} }; break;
-            case SHIP_TYPE.Storm:  array = new int[,] {
+            case SHIP_TYPE.Storm:  weaponArray = new int[,] {
                    { 15,  0, 15},
                    { 0,   1, 0},
                    { 15,  0, 15} }; break;
-            case SHIP_TYPE.RunGun:  array = new int[,] {
+            case SHIP_TYPE.RunGun:  weaponArray = new int[,] {
                    { 0,   14, 0},
                    { 0,   1, 0},
                    { 4,   14, 4} }; break;
-            case SHIP_TYPE.Dragoon:  array = new int[,] {
+            case SHIP_TYPE.Dragoon:  weaponArray = new int[,] {
                    { 4,   3, 4},
                    { 14,  1, 14},
                    { 15,  6, 15} }; break;
-            case SHIP_TYPE.Yamato:  array = new int[,] {
+            case SHIP_TYPE.Yamato:  weaponArray = new int[,] {
                     {12,   14,  12},
                     {14,    1,  14},
                     {2,    12,  2} }; break;
-            case SHIP_TYPE.Friends:  array = new int[,] {
+            case SHIP_TYPE.Friends:  weaponArray = new int[,] {
                    { 13,  0, 13},
                    { 0,   1, 0},
                    { 0,   0, 0} }; break;
-            case SHIP_TYPE.Factory:  array = new int[,] {
+            case SHIP_TYPE.Factory:  weaponArray = new int[,] {
                    { 7,   13, 7},
                    { 0,   1,  0},
                    {13,   0, 13} }; break;
         }
-        return array;
+        return weaponArray;
     }
     public static string GetShipTypeName(SHIP_TYPE _type)
     {
