@@ -134,8 +134,8 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         {
             // Remaining free cards equal 10 minus LastListId. This is never zero or negative here,
             // because the branch requires LastListId < 10.
-            int a = 10 - LocalDataMgr.I.m_ModuleCardData.LastListId;
-            m_BuyCostText.text = "Free x" + a;
+            int freeRemain = 10 - LocalDataMgr.I.m_ModuleCardData.LastListId;
+            m_BuyCostText.text = "Free x" + freeRemain;
         }
         else
         {
@@ -372,11 +372,11 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         for (int i = 0; i < LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard.Count; i++)
         {
             //マスタから固有の情報を取ってくる
-            ModuleParam a = ModuleCardMaster.I.GetModuleParam(LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo);
+            ModuleParam param = ModuleCardMaster.I.GetModuleParam(LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo);
             //効果値がマックスを超えていたら直す
-            if (LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardEffectValue > a.MaxEffectValue)
+            if (LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardEffectValue > param.MaxEffectValue)
             {
-                LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardEffectValue = a.MaxEffectValue;
+                LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardEffectValue = param.MaxEffectValue;
                 saveFlag = true;
             }
 
@@ -408,31 +408,31 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
     /// </summary>
     void CheckHaveCard()
     {
-        bool flag = true;
+        bool noCard = true;
         for (int i = 0; i < LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard.Count; i++)
         {
             //マスタから固有の情報を取ってくる
-            ModuleParam a = ModuleCardMaster.I.GetModuleParam(LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo);
+            ModuleParam param = ModuleCardMaster.I.GetModuleParam(LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo);
 
             if (m_CurrentCardType == CardModuleUiType.Passive)
             {
-                if (!a.isActiveCard)
+                if (!param.isActiveCard)
                 {
-                    flag = false;
+                    noCard = false;
                     break;
                 }
             }
             else
             {
-                if (a.isActiveCard)
+                if (param.isActiveCard)
                 {
-                    flag = false;
+                    noCard = false;
                     break;
                 }
             }
         }
 
-        m_NoCardModuleObj.SetActive(flag);
+        m_NoCardModuleObj.SetActive(noCard);
     }
 
     /// <summary>
@@ -440,12 +440,12 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
     /// </summary>
     public void InstanceButton(ModuleCard _cardData)
     {
-        ModuleParam a = ModuleCardMaster.I.GetModuleParam(_cardData.ModuleCardTypeNo);
+        ModuleParam param = ModuleCardMaster.I.GetModuleParam(_cardData.ModuleCardTypeNo);
 
         GameObject buttonObj;
         // Active and passive cards go to separate parents, which belong to the two views that
         // ChangeView toggles.
-        if (a.isActiveCard)
+        if (param.isActiveCard)
         {
             buttonObj = Instantiate(m_ModuleButtonBase, m_ActiveButtonParent, false);
         }
@@ -455,42 +455,42 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         }
 
         buttonObj.SetActive(true);
-        ModuleCardButton b = buttonObj.GetComponent<ModuleCardButton>();
-        b.SetModuleCard(_cardData);
+        ModuleCardButton button = buttonObj.GetComponent<ModuleCardButton>();
+        button.SetModuleCard(_cardData);
 
         // The equip mark is chosen from the loadout that is current when the buttons are built.
         // PushCardSetButton rebuilds the list so the marks follow a switch of set.
         if (GameArchive.I.currentCardSetNo == 1)
         {
-            if (a.isActiveCard)
+            if (param.isActiveCard)
             {
                 if (LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList01.Contains(_cardData.ListId))
                 {
-                    b.SetEquipSign(true);
+                    button.SetEquipSign(true);
                 }
             }
             else
             {
                 if (LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList01.Contains(_cardData.ListId))
                 {
-                    b.SetEquipSign(true);
+                    button.SetEquipSign(true);
                 }
             }
         }
         else
         {
-            if (a.isActiveCard)
+            if (param.isActiveCard)
             {
                 if (LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList.Contains(_cardData.ListId))
                 {
-                    b.SetEquipSign(true);
+                    button.SetEquipSign(true);
                 }
             }
             else
             {
                 if (LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList.Contains(_cardData.ListId))
                 {
-                    b.SetEquipSign(true);
+                    button.SetEquipSign(true);
                 }
             }
         }
@@ -566,24 +566,24 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         }
 
         SoundMgr.I.PlaySe(SeType.Button_Act);
-        ModuleCard a = _button.m_ModuleCard;
-        ModuleParam b = ModuleCardMaster.I.GetModuleParam(a.ModuleCardTypeNo);
+        ModuleCard card = _button.m_ModuleCard;
+        ModuleParam param = ModuleCardMaster.I.GetModuleParam(card.ModuleCardTypeNo);
 
 
-        string d = string.Empty;
+        string detail = string.Empty;
         if (GameArchive.I.RegionIsJapan())
         {
-            d = b.DetailTextJp;
+            detail = param.DetailTextJp;
         }
         else
         {
-            d = b.DetailTextEn;
+            detail = param.DetailTextEn;
         }
         // Detail text templates replace #nn# with the effect value and #ww# with the weapon name.
-        d = d.Replace("#nn#", a.ModuleCardEffectValue.ToString());
-        d = d.Replace("#ww#", CommonDefine.GetWeaponName((WEAPON_TYPE)a.WeaponNo));
+        detail = detail.Replace("#nn#", card.ModuleCardEffectValue.ToString());
+        detail = detail.Replace("#ww#", CommonDefine.GetWeaponName((WEAPON_TYPE)card.WeaponNo));
 
-        m_DtailText.text = d;
+        m_DtailText.text = detail;
         // The marker is moved under the pressed button so it follows that button in the scroll
         // list. NoSelect moves it back under this object.
         m_SelectCardSign.SetParent(_button.transform, false);
@@ -592,7 +592,7 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
         m_SelectModuleCardButton = _button;
 
         //売却ボタン、装備ボタンを操作できるように
-        ChangeButtons(a);
+        ChangeButtons(card);
 
         //新しい判定コマンドが出ていたら消す
         if (_button.m_ModuleCard.IsNew)
