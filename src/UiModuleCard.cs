@@ -699,9 +699,9 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
             // it can only switch Equip off.
             if (ModuleCardMaster.I.GetModuleParam(_data.ModuleCardTypeNo).m_IsAbleToEquipOnlyOne)
             {
-                // The name is inverted: it stays true when no equipped card of this type is found,
+                // It stays true when no equipped card of this type is found,
                 // which leaves Equip as the block above set it.
-                bool invalidEquip = true;
+                bool canEquip = true;
 
 
                 if (GameArchive.I.currentCardSetNo == 1)
@@ -713,7 +713,7 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
                         ModuleCard card = GameArchive.I.GetModuleCard(LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList01[i]);
                         if (card.ModuleCardTypeNo == _data.ModuleCardTypeNo)
                         {
-                            invalidEquip = false;
+                            canEquip = false;
                             break;
                         }
                     }
@@ -723,7 +723,7 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
                         ModuleCard card = GameArchive.I.GetModuleCard(LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList01[i]);
                         if (card.ModuleCardTypeNo == _data.ModuleCardTypeNo)
                         {
-                            invalidEquip = false;
+                            canEquip = false;
                             break;
                         }
                     }
@@ -735,7 +735,7 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
                         ModuleCard card = GameArchive.I.GetModuleCard(LocalDataMgr.I.m_ModuleCardData.m_SettingModuleList[i]);
                         if (card.ModuleCardTypeNo == _data.ModuleCardTypeNo)
                         {
-                            invalidEquip = false;
+                            canEquip = false;
                             break;
                         }
                     }
@@ -745,13 +745,13 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
                         ModuleCard card = GameArchive.I.GetModuleCard(LocalDataMgr.I.m_ModuleCardData.m_SettingActiveModuleList[i]);
                         if (card.ModuleCardTypeNo == _data.ModuleCardTypeNo)
                         {
-                            invalidEquip = false;
+                            canEquip = false;
                             break;
                         }
                     }
                 }
 
-                if (!invalidEquip)
+                if (!canEquip)
                 {
                     m_EquipButtonCanvas.alpha = 0.5f;
                     m_EquipButtonCanvas.interactable = false;
