@@ -201,13 +201,13 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 	{
 		// One worker per unlock level, at least 1 and at most 50; for example level 0 still gives
 		// 1 and level 80 gives 50.
-		int num = Mathf.Clamp(LocalDataMgr.I.m_GameData.m_ShipUnlockLv, 1, 50);
-		for (int i = 0; i < num; i++)
+		int humanNum = Mathf.Clamp(LocalDataMgr.I.m_GameData.m_ShipUnlockLv, 1, 50);
+		for (int i = 0; i < humanNum; i++)
 		{
 			Vector2 spawnPos = new Vector2(Random.Range(m_DockHumanMinPos.position.x, m_DockHumanMaxPos.position.x),
 										   Random.Range(m_DockHumanMinPos.position.y, m_DockHumanMaxPos.position.y));
-			GameObject obj = Instantiate(m_DockHumanPrefab, spawnPos, Quaternion.identity, this.m_DockHumanParent);
-			m_DockHumanTransfList.Add(obj.transform);
+			GameObject humanObj = Instantiate(m_DockHumanPrefab, spawnPos, Quaternion.identity, this.m_DockHumanParent);
+			m_DockHumanTransfList.Add(humanObj.transform);
 		}
 	}
 
@@ -265,13 +265,13 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 			}
 
 			//ランダムできめる
-			int un = LocalDataMgr.I.m_GameData.m_ShipUnlockLv;
-			List<int> intList = new List<int>();
+			int unlockLv = LocalDataMgr.I.m_GameData.m_ShipUnlockLv;
+			List<int> shipNoList = new List<int>();
 			// Candidates are ship numbers 1 to the unlock level; each pick is removed so no two
 			// offers show the same ship.
-			for (int i = 1; i <= un; i++)
+			for (int i = 1; i <= unlockLv; i++)
 			{
-				intList.Add(i);
+				shipNoList.Add(i);
 			}
 
 			for (int i = 0; i < currentRentalShipNumberArray.Length; i++)
@@ -280,10 +280,10 @@ public class DockFlow : StateObjectBase<DockFlow, DockFlow.State>
 				if (i >= m_SelectRentalGarage.Length) break;
 
 				// Random.Range excludes Count, so the index stays within the list as it shrinks.
-				int shipTypeNo = intList[UnityEngine.Random.Range(0, intList.Count)];
+				int shipTypeNo = shipNoList[UnityEngine.Random.Range(0, shipNoList.Count)];
 				this.m_SelectRentalGarage[i].SetGarage(shipTypeNo);
 				currentRentalShipNumberArray[i] = shipTypeNo;
-				intList.Remove(shipTypeNo);
+				shipNoList.Remove(shipTypeNo);
 			}
 
 			//生成されたシップ番号を保存
