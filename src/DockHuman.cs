@@ -125,8 +125,7 @@ public class DockHuman : MonoBehaviour
         {
             m_DockHumanAnim.Play( "DockHuman_Work" );
 
-            float t = Random.Range( 3f, 6f );
-            DOVirtual.DelayedCall( t, () =>
+            DOVirtual.DelayedCall( Random.Range( 3f, 6f ), () =>
             {
                 ChangeAct();
             } );
