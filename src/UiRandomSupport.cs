@@ -134,8 +134,7 @@ public class UiRandomSupport : StateObjectBase<UiRandomSupport, UiRandomSupport.
 
 	public void ChangeSupportText()
 	{
-		string str = CommonDefine.GetRandomSupportLog();
-		m_SupportText.text = str;
+		m_SupportText.text = CommonDefine.GetRandomSupportLog();
 	}
 
 	public void PushWatch()
