@@ -34,15 +34,15 @@ public class RankingData
     {
         if (Highscore > 0)
         {
-            NewHighscore = (int)(Highscore / 3);
+            NewHighscore = Highscore / 3;
         }
         if (HighYoyageScore > 0)
         {
-            NewHighYoyageScore = (int)(HighYoyageScore / 3);
+            NewHighYoyageScore = HighYoyageScore / 3;
         }
         if (SurvivePlanet > 0)
         {
-            NewSurvivePlanet = (int)(SurvivePlanet / 2);
+            NewSurvivePlanet = SurvivePlanet / 2;
         }
 
 
