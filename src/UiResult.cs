@@ -371,7 +371,7 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 		}
 
 		// --
-		int cash = (int)(m_ResultCash+wiiRewardCash);
+		int cash = m_ResultCash+wiiRewardCash;
 		GameArchive.I.GetLostCash( cash );
 
 		// ----------------------------
@@ -390,8 +390,8 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
 			RankingUtility.ReportProgress(ACHIEVEMENT.VoyageScore1000000, achievementRateVoyage1000000 );
 
 			// 救助数
-			float achievement25 = LocalDataMgr.I.m_GameData.m_RescueNum/100f;
-			RankingUtility.ReportProgress(ACHIEVEMENT.Rescue100Human, achievement25 );
+			float achievementRateRescue100 = LocalDataMgr.I.m_GameData.m_RescueNum/100f;
+			RankingUtility.ReportProgress(ACHIEVEMENT.Rescue100Human, achievementRateRescue100 );
 		}
 		//  サバイブスコア
 		else if( GameArchive.I.IsModeMain && !GameArchive.I.IsBattle )
