@@ -66,14 +66,14 @@ public class EnemyMgr : MonoBehaviour
   /// </summary>
   public void EnemyInit()
   {
-    int _int = CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX;
+    int _intervalMax = CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX;
     // Interval cap shrinks by 3 per stage, floored at 250. For example, at stage 10 the cap is the
     // max minus 30, unless that drops below 250.
-    _int = Mathf.Clamp(_int - MainManager.I.CurrentStageNo * 3, 250, CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX);
+    _intervalMax = Mathf.Clamp(_intervalMax - MainManager.I.CurrentStageNo * 3, 250, CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX);
 
     // First mutant comes after 80 up to one less than the cap of mutable spawns, since
     // Random.Range with ints excludes the upper bound.
-    _NextMutateEnemy = UnityEngine.Random.Range(80, _int);
+    _NextMutateEnemy = UnityEngine.Random.Range(80, _intervalMax);
     // 敵のリズムスタート
     StartCoroutine(RhythmCycle());
     // 敵の配置情報を取得しておく
@@ -108,23 +108,23 @@ public class EnemyMgr : MonoBehaviour
       }
       for (int _j = 0; _j < _count; _j++)
       {
-        GameObject _prefab = Instantiate(m_EnemyData[_i].m_EnemyPrefab, _spawnPos, _rot, _spawnParent);
-        EnemyCommonParam _enemyParam = _prefab.GetComponent<EnemyCommonParam>();
+        GameObject _enemyObj = Instantiate(m_EnemyData[_i].m_EnemyPrefab, _spawnPos, _rot, _spawnParent);
+        EnemyCommonParam _enemyParam = _enemyObj.GetComponent<EnemyCommonParam>();
         // Boss sorting orders count up from -1 because m_BossSpawnCount starts at -2. Each boss
         // instance is then drawn over the ones created before it.
         if (CommonDefine.IsBoss(m_EnemyData[_i].m_EnemyNo))
         {
           // ボスだったら
           m_BossSpawnCount++;
-          SortingGroup _sortG = _prefab.GetComponent<SortingGroup>();
+          SortingGroup _sortG = _enemyObj.GetComponent<SortingGroup>();
           if (_sortG)
           {
             _sortG.sortingOrder = m_BossSpawnCount;
           }
         }
         // Pooled objects start inactive; InstanceEnemy activates them on demand.
-        _prefab.SetActive(false);
-        m_EnemyData[_i].m_PoolObjs[_j] = _prefab;
+        _enemyObj.SetActive(false);
+        m_EnemyData[_i].m_PoolObjs[_j] = _enemyObj;
         m_EnemyData[_i].m_EnemyParam[_j] = _enemyParam;
         // m_Index records the pool slot, which is the index exchanged with other players in
         // RcvEnemyDeathFromOther and RcvBossDamage.
@@ -520,17 +520,17 @@ public class EnemyMgr : MonoBehaviour
             else
             {
               // 移動方向に応じて変える
-              Vector2 _factor = PlayerControler.I.GetVelocity;
+              Vector2 _velocity = PlayerControler.I.GetVelocity;
               // _distributionRange*_countIndex is converted to radians before it is subtracted
               // from 90, so 90 here is in radians, not degrees.
-              if (_factor == Vector2.zero)
+              if (_velocity == Vector2.zero)
               {
                 // 雑に右上に 少しバラけさせる
                 _rad = 90 - _distributionRange * _countIndex * Mathf.Deg2Rad;
               }
               else
               {
-                Vector2 _normal = _factor.normalized;
+                Vector2 _normal = _velocity.normalized;
                 // X Yをランダムに散らせる
                 Vector2 _randVec = new Vector2(UnityEngine.Random.Range(-5.0f, 5.0f), UnityEngine.Random.Range(-5.0f, 5.0f));
                 _pos = (Vector2)PlayerControler.I.GetPlayerTransf.position + _normal * _distance + _randVec;
@@ -602,7 +602,7 @@ public class EnemyMgr : MonoBehaviour
     }
     // Takes the next slot in round-robin order even if it is still active; a live enemy there is
     // reset and moved.
-    GameObject _obj = m_EnemyData[_no].m_PoolObjs[m_EnemyData[_no].m_Count];
+    GameObject _enemyObj = m_EnemyData[_no].m_PoolObjs[m_EnemyData[_no].m_Count];
 
     // 対戦での敵ボタン由来かどうか
     if (GameArchive.I.IsBattle)
@@ -611,8 +611,8 @@ public class EnemyMgr : MonoBehaviour
     }
 
     // Deactivate, move, then reactivate so the enemy's OnEnable runs again at the new position.
-    _obj.SetActive(false);
-    _obj.transform.position = _pos;
+    _enemyObj.SetActive(false);
+    _enemyObj.transform.position = _pos;
     if (CommonDefine.IsAbleToMutateEnemy(_enemyNo))
     {
       // Countdown of mutable spawns. At 0 this one mutates and the countdown rerolls with the same
@@ -621,17 +621,17 @@ public class EnemyMgr : MonoBehaviour
       {
         m_EnemyData[_no].m_EnemyParam[m_EnemyData[_no].m_Count].m_IsMutation = true;
 
-        int _int = CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX;
-        _int = Mathf.Clamp(_int - MainManager.I.CurrentStageNo * 3, 250, CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX);
+        int _intervalMax = CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX;
+        _intervalMax = Mathf.Clamp(_intervalMax - MainManager.I.CurrentStageNo * 3, 250, CommonDefine.APPEAR_MUTANT_ENEMY_INTERVAL_MAX);
 
-        _NextMutateEnemy = UnityEngine.Random.Range(80, _int);
+        _NextMutateEnemy = UnityEngine.Random.Range(80, _intervalMax);
       }
       else
       {
         _NextMutateEnemy--;
       }
     }
-    _obj.SetActive(true);
+    _enemyObj.SetActive(true);
     // プールが超えたら0にする
     m_EnemyData[_no].m_Count++;
     // Wraps the round-robin pointer back to slot 0 at the pool size.
@@ -643,14 +643,14 @@ public class EnemyMgr : MonoBehaviour
     // ボス生成
     if (!GameArchive.I.IsModeVoyage && CommonDefine.IsBoss(_enemyNo))
     {
-      EnemyCommonParam _bossParam = _obj.GetComponent<EnemyCommonParam>();
+      EnemyCommonParam _bossParam = _enemyObj.GetComponent<EnemyCommonParam>();
       if (_bossParam)
       {
         MainManager.I.m_BossParams.Add(_bossParam);
       }
     }
 
-    return _obj;
+    return _enemyObj;
   }
 
   /// <summary>
@@ -696,8 +696,8 @@ public class EnemyMgr : MonoBehaviour
     EnemyNo _nextNo = CommonDefine.GetRandomElite();
     // May return an object already in m_EliteObjList when the pool wraps, so the list can hold
     // duplicates.
-    GameObject _obj = InstanceEnemy(_nextNo, StageMgr.I.GetRandomStagePos, false);
-    m_EliteObjList.Add(_obj);
+    GameObject _eliteObj = InstanceEnemy(_nextNo, StageMgr.I.GetRandomStagePos, false);
+    m_EliteObjList.Add(_eliteObj);
   }
 
   /// <summary>
