@@ -46,7 +46,7 @@ public class EffectMgr : MonoBehaviour
 		{
 			// Entry 2 gets the cockpit prefab here, before the pool is built, so its pooled copies
 			// are made from that prefab.
-			m_EffectDataArray[ 2 ].m_EffectPrefab = m_EnemyDeathCommonCockpit;
+			m_EffectDataArray[ (int)MAIN_EFFECT.EnemyDeathCommon ].m_EffectPrefab = m_EnemyDeathCommonCockpit;
 		}
 
 		for( int i = 0; i < DEATH_CIRCLE_POOL_MAX; ++i )
@@ -87,9 +87,9 @@ public class EffectMgr : MonoBehaviour
 
 		// The slot is taken before m_Count advances. Once all m_CanPoolNum instances are in use,
 		// the oldest one is cut short and replayed.
-		GameObject obj = m_EffectDataArray[ effectNo ].m_PoolObjs[ m_EffectDataArray[ effectNo ].m_Count ];
+		GameObject effectObj = m_EffectDataArray[ effectNo ].m_PoolObjs[ m_EffectDataArray[ effectNo ].m_Count ];
 		//プールしたオブジェクトを一度Disableすることで、パーティクルがリプレイされるようにする
-		obj.SetActive( false );
+		effectObj.SetActive( false );
 		++m_EffectDataArray[ effectNo ].m_Count;
 		// The index wraps at m_CanPoolNum, so m_PoolObjs must hold at least that many entries.
 		// With a pool of 3, m_Count runs 0,1,2,0.
@@ -98,8 +98,8 @@ public class EffectMgr : MonoBehaviour
 			m_EffectDataArray[ effectNo ].m_Count = 0;
 		}
 
-		obj.transform.rotation = Quaternion.Euler( 0, 0, RotationZ );
-		obj.transform.position = _pos;
+		effectObj.transform.rotation = Quaternion.Euler( 0, 0, RotationZ );
+		effectObj.transform.position = _pos;
 
 		//SE入れる場所があるか
 		if( m_EffectDataArray[ effectNo ].m_EffectSe != SeType.None )
@@ -112,7 +112,7 @@ public class EffectMgr : MonoBehaviour
 		// transparent black.
 		if( _size > 0f || m_EffectDataArray[ effectNo ].m_ChangeColor || _effect == MAIN_EFFECT.EnemyDeathCommon )
 		{
-			ParticleSystem particle = obj.GetComponent<ParticleSystem>();
+			ParticleSystem particle = effectObj.GetComponent<ParticleSystem>();
 			if( particle )
 			{
 				if( m_EffectDataArray[ effectNo ].m_ChangeColor )
@@ -128,7 +128,7 @@ public class EffectMgr : MonoBehaviour
 		}
 		// Activation comes last, after position, rotation, colour and size are set, so the replay
 		// starts with the new values.
-		obj.SetActive( true );
+		effectObj.SetActive( true );
 	}
 	//エフェクトの色を変える
 	void ChangeEffectColor( ParticleSystem _effect, Color _color )
