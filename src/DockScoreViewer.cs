@@ -103,7 +103,7 @@ public class DockScoreViewer : MonoBehaviour
         m_Transf.DOLocalMove( m_EndPos, m_Time ).SetEase( Ease.Linear ).SetUpdate( true ).SetLoops( -1 );
 
         TempAlpha = 0.5f;
-        DOTween.To( () => TempAlpha, num => TempAlpha = num, 0f, m_Time )
+        DOTween.To( () => TempAlpha, alpha => TempAlpha = alpha, 0f, m_Time )
         .SetEase( Ease.InOutQuad )
         .SetUpdate( true )
         .SetLoops( -1 )
