@@ -468,11 +468,11 @@ public class UpgradeMaster : MonoBehaviour
             float baseValue = (float)100 / (System.Enum.GetValues(typeof(WEAPON_TYPE)).Length - 1);
             float min = CommonDefine.RateSpawnWeaponKindMin;
             // The length must be at least three, or this divides by zero or a negative count.
-            float value2 = (baseValue - min) / (valueWepon.m_AppearRate.Length - 2);
+            float step = (baseValue - min) / (valueWepon.m_AppearRate.Length - 2);
             rates[0] = 0;
             for (int i = 1; i < valueWepon.m_AppearRate.Length - 1; i++)
             {
-              rates[i] = min + value2 * (i - 1);
+              rates[i] = min + step * (i - 1);
             }
             rates[valueWepon.m_AppearRate.Length - 1] = baseValue;
 
