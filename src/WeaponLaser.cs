@@ -20,9 +20,8 @@ public class WeaponLaser : MonoBehaviour
 	private void Start()
 	{
 		m_ThisTransf = base.transform;
-		float value = MainManager.I.GetValue02(WEAPON_TYPE.Laser);
 		// Beam length scales with the laser upgrade value.
-		m_Distance *= value;
+		m_Distance *= MainManager.I.GetValue02(WEAPON_TYPE.Laser);
 		// A random delay of up to 0.5 s staggers lasers mounted together.
 		DOVirtual.DelayedCall(UnityEngine.Random.Range(0f, 0.5f), delegate
 		{
@@ -36,8 +35,8 @@ public class WeaponLaser : MonoBehaviour
 		{
 		}).AppendCallback(delegate
 		{
-			float num = Vector2.Distance(m_ThisTransf.position, PlayerControler.I.GetPlayerTransf.position);
-			if (num < CommonDefine.BULLET_KILL_DISTANCE)
+			float distance = Vector2.Distance(m_ThisTransf.position, PlayerControler.I.GetPlayerTransf.position);
+			if (distance < CommonDefine.BULLET_KILL_DISTANCE)
 			{
 				MainManager.I.PlayShotSound(WEAPON_TYPE.Laser);
 			}
