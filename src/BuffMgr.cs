@@ -159,18 +159,18 @@ public class BuffMgr : MonoBehaviour
 
             case MODULE_CARD_EFFECT.Muteki:
                 // For timed cards _value is the duration, and the effect amount is zero.
-                GetBuff(BUFF_TYPE.Muteki, BUFF_DEBUFF.Buff, (int)0, (float)_value);
+                GetBuff(BUFF_TYPE.Muteki, BUFF_DEBUFF.Buff, 0, (float)_value);
                 break;
 
             case MODULE_CARD_EFFECT.SendBackEnemy:
                 if (GameArchive.I.IsBattle == false) { return; }
-                GetBuff(BUFF_TYPE.CounterEnemy, BUFF_DEBUFF.Buff, (int)0, (float)_value);
+                GetBuff(BUFF_TYPE.CounterEnemy, BUFF_DEBUFF.Buff, 0, (float)_value);
                 break;
 
             case MODULE_CARD_EFFECT.HeavyWeapon:
                 // Here _value is the attack bonus percentage for a fixed 15 seconds. For example,
                 // 50 raises the rate from 1 to 1.5.
-                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Buff, (int)_value, (float)15.0f);
+                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Buff, _value, 15.0f);
 
                 // 喋らせる
                 if (GameArchive.I.RegionIsJapan())
@@ -184,7 +184,7 @@ public class BuffMgr : MonoBehaviour
                 break;
 
             case MODULE_CARD_EFFECT.SpeedUp:
-                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Buff, (int)_value, (float)15.0f);
+                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Buff, _value, 15.0f);
                 break;
 
             case MODULE_CARD_EFFECT.StealBomb:
@@ -206,7 +206,7 @@ public class BuffMgr : MonoBehaviour
                     }
                 }
 
-                MainManager.I.AddBomb((int)_value);
+                MainManager.I.AddBomb(_value);
                 break;
 
             case MODULE_CARD_EFFECT.SendBoss:
@@ -307,8 +307,8 @@ public class BuffMgr : MonoBehaviour
                 SoundMgr.I.PlaySe(SeType.SetWeaponPowerUp);
                 // A 100% speed debuff takes the move multiplier down by a full 1.0, so for example
                 // 1 drops to 0, freezing movement for 5 seconds while attack doubles.
-                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Buff, (int)100, (float)5.0f);
-                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Debuff, (int)100, (float)5.0f);
+                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Buff, 100, 5.0f);
+                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Debuff, 100, 5.0f);
                 break;
 
             case MODULE_CARD_EFFECT.SpawnAsteroid:
@@ -374,13 +374,13 @@ public class BuffMgr : MonoBehaviour
                 // 敵ボタンは、特定の時間ボタンを無効にする
                 SoundMgr.I.PlaySe(SeType.Alarm);
                 // Here _value is the duration of the seal received from the rival.
-                GetBuff(BUFF_TYPE.SealedUsingEnemy, BUFF_DEBUFF.Debuff, (int)0, (int)_value);
+                GetBuff(BUFF_TYPE.SealedUsingEnemy, BUFF_DEBUFF.Debuff, 0, _value);
                 break;
 
             case MODULE_CARD_EFFECT.SealBomb:
                 // 爆弾は、特定の時間ボタンを無効にする
                 SoundMgr.I.PlaySe(SeType.Alarm);
-                GetBuff(BUFF_TYPE.SealedUsingBomb, BUFF_DEBUFF.Debuff, (int)0, (int)_value);
+                GetBuff(BUFF_TYPE.SealedUsingBomb, BUFF_DEBUFF.Debuff, 0, _value);
                 break;
 
             case MODULE_CARD_EFFECT.SpeedDown:
@@ -395,7 +395,7 @@ public class BuffMgr : MonoBehaviour
                 {
                     UiMainPlayerLog.I.SetLog("Engine was Hacked!\nLowering Power!", 3.0f);
                 }
-                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Debuff, (int)_value, (float)15.0f);
+                GetBuff(BUFF_TYPE.Speed, BUFF_DEBUFF.Debuff, _value, 15.0f);
                 break;
 
             case MODULE_CARD_EFFECT.BreakWeapon:
@@ -439,7 +439,7 @@ public class BuffMgr : MonoBehaviour
 
             case MODULE_CARD_EFFECT.WeakWeapon:
                 SoundMgr.I.PlaySe(SeType.Alarm);
-                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Debuff, (int)_value, (float)15.0f);
+                GetBuff(BUFF_TYPE.AllWeaponAttack, BUFF_DEBUFF.Debuff, _value, 15.0f);
                 break;
 
             case MODULE_CARD_EFFECT.GiftCash:
@@ -459,7 +459,7 @@ public class BuffMgr : MonoBehaviour
                 // The total is split into 20 drops using integer division, so the remainder is
                 // lost. For example, 130 gives 20 drops of 6, which is 120 in total; anything
                 // under 20 gives 20 drops of 0.
-                int _allMoney = (int)_value;
+                int _allMoney = _value;
                 for (int i = 0; i < 20; i++)
                 {
                     var _ranPos = new Vector2(Random.Range(-5.0f, 5.0f), Random.Range(-5.0f, 5.0f));
