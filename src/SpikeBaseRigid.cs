@@ -14,7 +14,7 @@ public class SpikeBaseRigid : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		Vector2 vector = (Vector2)m_FollowTrans.position - m_Rigid.position;
-		m_Rigid.velocity = vector * 10f;
+		Vector2 gap = (Vector2)m_FollowTrans.position - m_Rigid.position;
+		m_Rigid.velocity = gap * 10f;
 	}
 }
