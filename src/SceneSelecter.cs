@@ -54,7 +54,7 @@ public class SceneSelecter : MonoBehaviour {
         string _sceneName = CommonDefine.GetSceneString(_scene);
         // SetUpdate(true) ignores Time.timeScale, so this also runs while paused. Loading starts
         // only after the fade reaches 1.
-        DOTween.To(() => TempFade, (num) => TempFade = num, 1, _fadeTime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() =>
+        DOTween.To(() => TempFade, (rate) => TempFade = rate, 1, _fadeTime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() =>
         {
             m_FadeFilter.enabled = true;
             StartCoroutine(LoadSceneAndWait(_sceneName, _fadeTime));
@@ -91,7 +91,7 @@ public class SceneSelecter : MonoBehaviour {
             // it opaque.
             m_FadeFilter.DOFade(1f, 0f).SetUpdate(true);
         });
-        DOTween.To(() => TempFade, (num) => TempFade = num, 0, _fadeTime).SetEase(Ease.Linear).SetUpdate(true);
+        DOTween.To(() => TempFade, (rate) => TempFade = rate, 0, _fadeTime).SetEase(Ease.Linear).SetUpdate(true);
     }
     public SCENE GetCurrentScene()
     {
