@@ -305,10 +305,10 @@ public class MultiBattleMgr : Photon.MonoBehaviour
             int otherStar = 1;
 
             // プロパティ情報を取得
-            ExitGames.Client.Photon.Hashtable tmpStarSystem = PhotonNetwork.room.CustomProperties;
+            ExitGames.Client.Photon.Hashtable roomProperties = PhotonNetwork.room.CustomProperties;
 
             // マスター側から貰ったスター値をルームプロパティから取得
-            object star = tmpStarSystem["StarSystem"];
+            object star = roomProperties["StarSystem"];
 
             /*  通信エラーでnullの場合の対処  */
             if (star != null)
@@ -325,7 +325,7 @@ public class MultiBattleMgr : Photon.MonoBehaviour
             m_BattleStageSystemArray = new int[m_StageNum];
 
             // マスター側から貰った対戦ステージごとの所持星システム配列を取得
-            object systemArray = tmpStarSystem["SystemArray"];
+            object systemArray = roomProperties["SystemArray"];
 
             /*  通信エラーでnullの場合の対処  */
             if (systemArray != null)
