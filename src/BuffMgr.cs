@@ -294,9 +294,9 @@ public class BuffMgr : MonoBehaviour
                 var stageObj = MainBinder.I.m_StageObj.transform;
                 // Deactivates each child but leaves the parent active. The receiving side
                 // deactivates the parent instead.
-                foreach (Transform i in stageObj)
+                foreach (Transform child in stageObj)
                 {
-                    i.gameObject.SetActive(false);
+                    child.gameObject.SetActive(false);
                 }
 
                 // 時空の歪みを発生させる
