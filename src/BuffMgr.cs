@@ -505,7 +505,7 @@ public class BuffMgr : MonoBehaviour
                 }
 
                 // 6 is the enemy number passed to the spawner for this card.
-                StageMgr.I.SpawnEnemyButtonEnemy(6, 1);
+                StageMgr.I.SpawnEnemyButtonEnemy((int)EnemyNo.Rotater, 1);
                 break;
 
             case MODULE_CARD_EFFECT.SendMesRival:
