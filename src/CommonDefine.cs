@@ -457,13 +457,13 @@ public static class CommonDefine
 
     public static int WINNER_REWARD_CASH { get { return 1200; } }
     /// <summary>
-    /// The Terra values below branch on CurrentTerraDistance cast to int. Only 0 selects the short
-    /// course (goal 600, 4 bonus cash spawns, 800 total, faster enemy interval 0.45). Any other
-    /// value selects the long course.
+    /// The Terra values below branch on CurrentTerraDistance. Only Short selects the short course
+    /// (goal 600, 4 bonus cash spawns, 800 total, faster enemy interval 0.45). Any other value
+    /// selects the long course.
     /// </summary>
     public static float GOAL_DISTANCE_TERRA {
         get {
-            if ((int)GameArchive.I.CurrentTerraDistance == 0)
+            if (GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
             {
                 return 600;
             }
@@ -474,7 +474,7 @@ public static class CommonDefine
     {
         get
         {
-            if ((int)GameArchive.I.CurrentTerraDistance == 0)
+            if (GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
             {
                 return 4;
             }
@@ -488,7 +488,7 @@ public static class CommonDefine
     {
         get
         {
-            if ((int)GameArchive.I.CurrentTerraDistance == 0)
+            if (GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
             {
                 return 800;
             }
@@ -503,7 +503,7 @@ public static class CommonDefine
     public static float INTERVAL_TERRA_ENEMY {
         get
         {
-            if ((int)GameArchive.I.CurrentTerraDistance == 0)
+            if (GameArchive.I.CurrentTerraDistance == TERRA_DISTANCE.Short)
             {
                 return 0.45f;
             }
