@@ -381,10 +381,10 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
             }
 
             //50パーセントミスに属性変が銃900になっていたら
-            if (LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo == 49
-                        && LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].WeaponNo == 12)
+            if (LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].ModuleCardTypeNo == (int)MODULE_CARD_EFFECT.AddWeaponToShip
+                        && LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].WeaponNo == (int)WEAPON_TYPE.Armor)
             {
-                LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].WeaponNo = 2;
+                LocalDataMgr.I.m_ModuleCardData.m_HaveModuleCard[i].WeaponNo = (int)WEAPON_TYPE.DubbleShot;
                 saveFlag = true;
             }
 
@@ -699,8 +699,8 @@ public class UiModuleCard : StateObjectBase<UiModuleCard, UiModuleCard.State>
             // it can only switch Equip off.
             if (ModuleCardMaster.I.GetModuleParam(_data.ModuleCardTypeNo).m_IsAbleToEquipOnlyOne)
             {
-                // It stays true when no equipped card of this type is found,
-                // which leaves Equip as the block above set it.
+                // It stays true when no equipped card of this type is found, which leaves Equip as
+                // the block above set it.
                 bool canEquip = true;
 
 
