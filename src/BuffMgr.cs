@@ -504,7 +504,6 @@ public class BuffMgr : MonoBehaviour
                     UiMainPlayerLog.I.SetLog("Big Enemy was Teleported!", 3.0f);
                 }
 
-                // 6 is the enemy number passed to the spawner for this card.
                 StageMgr.I.SpawnEnemyButtonEnemy((int)EnemyNo.Rotater, 1);
                 break;
 
