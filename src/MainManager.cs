@@ -952,7 +952,7 @@ public class MainManager : MonoBehaviour
 		WeaponData data = weaponObj.GetComponent<WeaponData>();
 		SpriteRenderer spriteRend = weaponObj.GetComponent<SpriteRenderer>();
 		spriteRend.sortingOrder = -3;
-		data.IsCoreWeapon();
+		data.SetCoreWeapon();
 
 		// 取り付け完了アクション
 		Transform weaponTransf = weaponObj.transform;
@@ -2125,16 +2125,16 @@ public class MainManager : MonoBehaviour
 		}
 
 		// score
-		bool offlineGuest = false;
+		bool coopGuest = false;
 		// A coop guest earns no score of its own; the host's totals are copied in through
 		// SetCoopGuestScore.
 		if(GameArchive.I.IsCoop && !MultiCoopMgr.I.IsHost)
 		{
-			offlineGuest = true;
+			coopGuest = true;
 		}
 
 		int getScore = CommonDefine.GetEnemyValue(_enemyNo);
-		if(!offlineGuest)
+		if(!coopGuest)
 		{
 			// score x 100 check
 			if (m_DebugScorex100)

@@ -47,7 +47,7 @@ public class WeaponData : MonoBehaviour {
 		}
 	}
 
-	public void IsCoreWeapon(){
+	public void SetCoreWeapon(){
 		m_MoneySensor.enabled = false;
 		gameObject.layer = 0;
 	}
