@@ -473,8 +473,8 @@ public class MainManager : MonoBehaviour
 			m_BulletDataArray[i].m_BulletPool = new GameObject[m_BulletDataArray[i].m_PoolNum];
 			m_BulletDataArray[i].m_BulletTransform = new Transform[m_BulletDataArray[i].m_PoolNum];
 
-			int num = m_BulletDataArray[i].m_PoolNum;
-			for (int j = 0; j < num; j++)
+			int poolNum = m_BulletDataArray[i].m_PoolNum;
+			for (int j = 0; j < poolNum; j++)
 			{
 				GameObject clone = Instantiate(m_BulletDataArray[i].m_Prefab, m_BulletParent, false);
 				clone.SetActive(false);
@@ -1133,8 +1133,8 @@ public class MainManager : MonoBehaviour
 			spawnEnemyNo = tempAllEnmeyNo[Random.Range(0, tempAllEnmeyNo.Count)];
 
 			// ボタンに初期数配布
-			int num = m_EnemySpriteData[spawnEnemyNo].MaxNum/2;
-			m_EnemyButtonArray[spawnEnemyNo].AddEnemy(num);
+			int addNum = m_EnemySpriteData[spawnEnemyNo].MaxNum/2;
+			m_EnemyButtonArray[spawnEnemyNo].AddEnemy(addNum);
 
 			tempAllEnmeyNo.Remove(spawnEnemyNo);
 		}
@@ -2500,9 +2500,9 @@ public class MainManager : MonoBehaviour
 		MainBinder.I.m_NegativeFilter.enabled = true;
 		NegativeProp = 1f;
 		// Flash goes from full to none over 0.7 seconds, then the filter is turned off.
-		DOTween.To((float num) =>
+		DOTween.To((float prop) =>
 		{
-			NegativeProp = num;
+			NegativeProp = prop;
 		}, 1f, 0f, 0.7f).SetEase(Ease.Linear).OnComplete(()=>
 		{
 			MainBinder.I.m_NegativeFilter.enabled = false;
@@ -2519,9 +2519,9 @@ public class MainManager : MonoBehaviour
 	{
 		SelnobexTime.SetTimeScale(0.6f);
 
-		DOTween.To(() => Time.timeScale, (float num) =>
+		DOTween.To(() => Time.timeScale, (float scale) =>
 		{
-			Time.timeScale = num;
+			Time.timeScale = scale;
 		}, 1f, 3f).SetEase(Ease.InQuart).SetUpdate(true);
 	}
 
@@ -2749,14 +2749,14 @@ public class MainManager : MonoBehaviour
 			});
 		}
 
-		DOTween.To(() => TempScore, (int num) =>
+		DOTween.To(() => TempScore, (int score) =>
 		{
-			TempScore = num;
+			TempScore = score;
 		}, m_Score, 1.5f).SetEase(Ease.Linear).SetUpdate(true);
 
-		DOTween.To(() => TempStageScore, (int num) =>
+		DOTween.To(() => TempStageScore, (int score) =>
 		{
-			TempStageScore = num;
+			TempStageScore = score;
 		}, m_StageScore, 1.5f).SetEase(Ease.Linear).SetUpdate(true).OnComplete(()=>
 		{
 		});
@@ -3531,8 +3531,8 @@ public class MainManager : MonoBehaviour
 				}
 			}
 
-			int num = m_EnemySpriteData[ram].MaxNum;
-			m_EnemyButtonArray[ram].AddEnemy(num);
+			int addNum = m_EnemySpriteData[ram].MaxNum;
+			m_EnemyButtonArray[ram].AddEnemy(addNum);
 			// The enemy is removed after use so each call's stocks go to different buttons; _num
 			// past the number of button enemies leaves an empty list to pick from.
 			TotalRandomItemList.Remove(ram);
