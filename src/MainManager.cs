@@ -3591,8 +3591,7 @@ public class MainManager : MonoBehaviour
 	{
 		get
 		{
-			bool ret = m_PlayerRemain < 0;
-			return ret;
+			return m_PlayerRemain < 0;
 		}
 	}
 	public float BombRangeRate {get{return m_BombRange;}}
@@ -3719,29 +3718,17 @@ public class MainManager : MonoBehaviour
 	public float RateFindWeapon{get{return m_RateFindWeapon;}}
 	public float GetAppearanceRate(WEAPON_TYPE _type)
 	{
-		float ret = 0f;
-
-		ret = m_AllWeaponArrearanceRate[(int)_type];
-
-		return ret;
+		return m_AllWeaponArrearanceRate[(int)_type];
 	}
 
 	public float GetValue01(WEAPON_TYPE _type)
 	{
-		float ret = 1f;
-
-		ret = m_AllWeaponValue01[(int)_type];
-
-		return ret;
+		return m_AllWeaponValue01[(int)_type];
 	}
 
 	public float GetValue02(WEAPON_TYPE _type)
 	{
-		float ret = 1f;
-
-		ret = m_AllWeaponValue02[(int)_type];
-
-		return ret;
+		return m_AllWeaponValue02[(int)_type];
 	}
 	public int EquipedWeaponNum{get{return m_EquipedWeaponNum;}}
 	public int EquipWeaponMax{get{return m_MaxEquipWeapon;}}
@@ -3749,8 +3736,7 @@ public class MainManager : MonoBehaviour
 	{
 		get
 		{
-			bool ret = EquipedWeaponNum < EquipWeaponMax;
-			return ret;
+			return EquipedWeaponNum < EquipWeaponMax;
 		}
 	}
 }

@@ -16,15 +16,13 @@ public static class SoundDefine
 		// The path is the resource root followed by the enum member's name, so renaming a BgmType
 		// member changes which clip is loaded.
 		string resFileRoot = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.BgmClip);
-		string Result = resFileRoot + _type.ToString();
-		return Result;
+		return resFileRoot + _type.ToString();
 	}
 
 	public static string GetEnvClipPath(EnvSoundType _type)
 	{
 		string resFileRoot = ResourcePath.GetPath(ResourcePath.RESOURCE_TYPE.EnvClip);
-		string Result = resFileRoot + _type.ToString();
-		return Result;
+		return resFileRoot + _type.ToString();
 	}
 
 	public static List<int> GetSelectedBgms()
