@@ -891,16 +891,16 @@ public class UiResult : StateObjectBase<UiResult, UiResult.State>
         else
         {
 			// 最後まで動画を見てなければパス
-			string str = string.Empty;
+			string message = string.Empty;
 			if( GameArchive.I.RegionCode == REGION.JAPANESE )
 			{
-				str = "報酬を受け取れませんでした。";
+				message = "報酬を受け取れませんでした。";
 			}
 			else
 			{
-				str = "Could not receive the rewards.";
+				message = "Could not receive the rewards.";
 			}
-			CommonDialog.I.AddText( str, 3f );
+			CommonDialog.I.AddText( message, 3f );
 
            	// ここからリザルト
            	StartAddExp();
